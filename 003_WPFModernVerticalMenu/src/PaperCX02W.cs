@@ -1,0 +1,187 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+
+namespace WPFModernVerticalMenu
+{
+
+
+    //*********************************************************************
+    //*                        PROCEDURES/FUNCTIONS                       *
+    //*********************************************************************
+
+    public static class PaperCX02W
+    {
+        public const int MediaNumMax = 64;
+
+        const int DC_PAPERNAMES = 16;
+        const int DC_PAPERS = 2;
+
+
+        [DllImport("winspool.drv", EntryPoint = "DeviceCapabilitiesW", CharSet = CharSet.Unicode, ExactSpelling = true,
+            CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+        public static extern int DeviceCapabilities(string pDevice,
+                    string pPort, int fwCapability, IntPtr pOutput, IntPtr pDevMode);
+
+        [DllImport("winspool.drv", EntryPoint = "EnumFormsW", CharSet = CharSet.Ansi, ExactSpelling = true,
+            CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+        public static extern bool EnumForms(
+                    int hPrinter,
+                    int Level,
+                    IntPtr pForm,
+                    int cbBuf,
+                    ref int pcbNeeded,
+                    ref int pcReturned);
+
+
+        public static bool GetPaperSizeInfo(string sPrinterName)
+        {
+            // Names first, then codes. A code failure leaves new names beside older codes.
+            bool rc = false;
+
+
+            rc = GetPaperSizeName(sPrinterName);
+            if (rc == false)
+            {
+                return false;
+            }
+
+            rc = GetPaperSizeNumber(sPrinterName);
+            return rc;
+        }
+
+
+        public static bool GetPaperSizeName(string sPrinterName)
+        {
+            bool rc = false;
+            string port;
+            int tmp;
+            IntPtr ptr = IntPtr.Zero;
+            IntPtr ret = IntPtr.Zero;
+            int szBuf;
+            int i;
+            const int BufSize = 128;
+            byte[] buff = null;
+
+
+
+            //プリンタポート取得
+            port = GetPrinterPort.GetPortName(sPrinterName);
+            // A null output buffer returns only the number of names. Zero or less is reported as
+            // false.
+            tmp = DeviceCapabilities(sPrinterName, port, DC_PAPERNAMES,
+                                    IntPtr.Zero, IntPtr.Zero);
+            if (tmp <= 0)
+            {
+                return false;
+            }
+
+            try
+            {
+                // 64 two-byte characters per name gives 128 bytes a slot. For example, 5 names
+                // need 640 bytes.
+                ret = Marshal.AllocCoTaskMem(tmp * BufSize);
+                if (ret == IntPtr.Zero)
+                {
+                    return false;
+                }
+
+                szBuf = DeviceCapabilities(sPrinterName, port, DC_PAPERNAMES,
+                                        ret, IntPtr.Zero);
+                if (szBuf <= 0)
+                {
+                    Marshal.FreeCoTaskMem(ret);
+                    return false;
+                }
+
+                ptr = Marshal.AllocCoTaskMem(BufSize);
+                if (ptr == IntPtr.Zero)
+                {
+                    return false;
+                }
+
+                buff = new byte[tmp * BufSize + 1];
+                Marshal.Copy(ret, buff, 0, tmp * BufSize);
+
+                for (i = 0; i <= tmp - 1; i++)
+                {
+                    // One slot is moved into ptr so that PtrToStringUni starts at that name.
+                    Marshal.Copy(buff, i * BufSize, ptr, BufSize);
+                    PaperSize[i].Name = Marshal.PtrToStringUni(ptr);
+                }
+
+                rc = true;
+            }
+            catch
+            {
+                rc = false;
+            }
+            finally
+            {
+                // Freeing IntPtr.Zero does nothing, so both frees can always run here.
+                Marshal.FreeCoTaskMem(ptr);
+                Marshal.FreeCoTaskMem(ret);
+            }
+
+            return rc;
+        }
+
+
+        public static bool GetPaperSizeNumber(string sPrinterName)
+        {
+            string port;
+            int tmp;
+            int tmp2;
+            int i;
+            IntPtr ptr;
+
+
+            //プリンタポート取得
+            port = GetPrinterPort.GetPortName(sPrinterName);
+
+            tmp = DeviceCapabilities(sPrinterName, port, DC_PAPERS,
+                                    IntPtr.Zero, IntPtr.Zero);
+            if (tmp <= 0)
+            {
+                return false;
+            }
+
+            // Codes are 16-bit values, one per paper. For example, 5 papers need 10 bytes.
+            ptr = Marshal.AllocCoTaskMem(tmp * 2);
+            if (ptr == IntPtr.Zero)
+            {
+                return false;
+            }
+
+            tmp2 = DeviceCapabilities(sPrinterName, port, DC_PAPERS,
+                                    ptr, IntPtr.Zero);
+            if (tmp2 <= 0)
+            {
+                Marshal.FreeCoTaskMem(ptr);
+                return false;
+            }
+
+            for (i = 0; i <= tmp - 1; i++)
+            {
+                // The code at offset 2 * i belongs to the name at index i.
+                PaperSize[i].Number = Marshal.ReadInt16(ptr, 2 * i);
+            }
+
+            Marshal.FreeCoTaskMem(ptr);
+            return true;
+        }
+
+        public struct StructPaperSize
+        {
+            public string Name;
+            public int Number;
+        }
+
+        /// <summary>
+        /// Static and shared. Slots beyond the current driver's count keep values from earlier
+        /// calls.
+        /// </summary>
+        public static StructPaperSize[] PaperSize = new StructPaperSize[MediaNumMax];
+
+    }
+}
