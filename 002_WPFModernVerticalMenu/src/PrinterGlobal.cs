@@ -13,6 +13,7 @@ namespace WPFModernVerticalMenu
         public static string sPrinterName;
         public static string sPortName;
         public static int sPortNo;
+        public static Cx2APIWrapper sCx2APIInstance = new Cx2APIWrapper();
         #region Windows DLL function define
 
         /// <summary>

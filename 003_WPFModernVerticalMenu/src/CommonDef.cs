@@ -201,16 +201,24 @@ namespace WPFModernVerticalMenu
         //プリンタのステータス文字列を返す
         public static string GetStateStr(int UsbPort)
         {
-            uint st = 0;
+            return GetStateStr((uint)Cx2APIWrapper.PrgEnv.GetStatus(UsbPort));
+        }
+
+        //ステータスコードの文字列を返す
+        public static string GetStateStr(uint st)
+        {
             string strRet = "";
 
-            // The groups are tested in the order usual, setting, hardware, system, flash. The
-            // first group whose bit is set decides the branch.
-            st = Cx2APIWrapper.PrgEnv.GetStatus(UsbPort);
-            if ((st & GROUP_USUALLY) != 0)
+            // The error flag (the upper bit) is tested first; then the groups in the order usual,
+            // setting, hardware, system, flash. The first group whose bit is set decides the branch.
+            if ((st & STATUS_ERROR) != 0)
+            {   // The status is error.
+                strRet = "ERROR";
+            }
+            else if ((st & GROUP_USUALLY) != 0)
             {   // The status belongs to GROUP_USUALLY.
-                // The switch matches the full 32-bit value. Any extra bit, such as the 0x80000000
-                // error flag, finds no case and leaves the empty string.
+                // The switch matches the full 32-bit value, so a code with two flags set finds no
+                // case and leaves the empty string.
                 switch (st)
                 {
                     case STATUS_USUALLY_IDLE: strRet = "Idle"; break;
@@ -264,10 +272,6 @@ namespace WPFModernVerticalMenu
             else if ((st & GROUP_FLSHPROG) != 0)
             {   // The status belongs to GROUP_FLSHPROG.
                 strRet = "FLSHPROG MODE";
-            }
-            else if (st < 0)
-            {   // The status is error.
-                strRet = "ERROR";
             }
 
             // When nothing matched, this returns an empty string, never null.

@@ -76,7 +76,7 @@ namespace WPFModernVerticalMenu
             IntPtr PaperListPtr = PaperListGCH.AddrOfPinnedObject();
             DeviceName = PrinterGlobal.sPrinterName;
             ret2 = DeviceCapabilities(DeviceName, PortName, 16, PaperListPtr, IntPtr.Zero);
-            if (ret1 <= 0)
+            if (ret2 <= 0)
                 return;
             PaperListGCH.Free();
             ch = 0;
@@ -117,7 +117,7 @@ namespace WPFModernVerticalMenu
             IntPtr PaperListPtr = PaperListGCH.AddrOfPinnedObject();
             DeviceName = PrinterGlobal.sPrinterName;
             ret2 = DeviceCapabilities(DeviceName, PortName, 2, PaperListPtr, IntPtr.Zero);
-            if (ret1 <= 0)
+            if (ret2 <= 0)
                 return;
             PaperListGCH.Free();
 

@@ -90,7 +90,6 @@ namespace WPFModernVerticalMenu
                                         ret, IntPtr.Zero);
                 if (szBuf <= 0)
                 {
-                    Marshal.FreeCoTaskMem(ret);
                     return false;
                 }
 

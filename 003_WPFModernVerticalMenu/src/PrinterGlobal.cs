@@ -26,6 +26,7 @@ namespace WPFModernVerticalMenu
         public static string sPrinterName;
         public static string sPortName;
         public static int sPortNo;
+        public static Cx2APIWrapper sCx2APIInstance = new Cx2APIWrapper();
 
         [DllImport("kernel32.dll", EntryPoint = "lstrlenA",
         SetLastError = true,

@@ -707,8 +707,8 @@ namespace WPFModernVerticalMenu.Pages
                                         // upright and turned pixels are what gets written back.
                                         image.AutoOrient();
 
-                                        int originalImageWidth = image.Width;
-                                        int originalImageHeight = image.Height;
+                                        int originalImageWidth = (int)image.Width;
+                                        int originalImageHeight = (int)image.Height;
 
                                         // A square photo fails this test and goes to the rotating
                                         // branch.
@@ -758,8 +758,8 @@ namespace WPFModernVerticalMenu.Pages
                                     {
                                         image.AutoOrient();
 
-                                        int originalImageWidth = image.Width;
-                                        int originalImageHeight = image.Height;
+                                        int originalImageWidth = (int)image.Width;
+                                        int originalImageHeight = (int)image.Height;
 
                                         if (originalImageWidth > originalImageHeight)
                                         {
@@ -804,8 +804,8 @@ namespace WPFModernVerticalMenu.Pages
                                 {
                                     image.AutoOrient();
 
-                                    int originalImageWidth = image.Width;
-                                    int originalImageHeight = image.Height;
+                                    int originalImageWidth = (int)image.Width;
+                                    int originalImageHeight = (int)image.Height;
 
                                     if (originalImageWidth > originalImageHeight)
                                     {
@@ -855,8 +855,8 @@ namespace WPFModernVerticalMenu.Pages
                         {
                             image.AutoOrient();
 
-                            int originalImageWidth = image.Width;
-                            int originalImageHeight = image.Height;
+                            int originalImageWidth = (int)image.Width;
+                            int originalImageHeight = (int)image.Height;
 
                             if (originalImageWidth > originalImageHeight)
                             {

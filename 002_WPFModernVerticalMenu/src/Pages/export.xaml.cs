@@ -1267,8 +1267,8 @@ namespace WPFModernVerticalMenu.Pages
             {
                 image.AutoOrient();
 
-                int Width = image.Width;
-                int Height = image.Height;
+                int Width = (int)image.Width;
+                int Height = (int)image.Height;
 
                 if (Width > Height)
                 {
@@ -1357,8 +1357,8 @@ namespace WPFModernVerticalMenu.Pages
             {
                 image.AutoOrient();
 
-                int Width = image.Width;
-                int Height = image.Height;
+                int Width = (int)image.Width;
+                int Height = (int)image.Height;
 
                 if (Width > Height)
                 {

@@ -7,8 +7,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using WPFModernVerticalMenu.Helpers;
-using static WPFModernVerticalMenu.Pages.StatusBor;
 
 namespace WPFModernVerticalMenu.Pages
 {

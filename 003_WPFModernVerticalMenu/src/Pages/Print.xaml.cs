@@ -656,8 +656,8 @@ namespace WPFModernVerticalMenu.Pages
                                     image.AutoOrient();
 
                                     // 사진을 읽습니다.
-                                    int w = image.Width;
-                                    int h = image.Height;
+                                    int w = (int)image.Width;
+                                    int h = (int)image.Height;
 
                                     // 너비가 높이보다 큰 경우, 사진을 회전하지 않습니다.
                                     if (w > h)
@@ -688,8 +688,8 @@ namespace WPFModernVerticalMenu.Pages
                                 {
                                     image.AutoOrient();
                                     // 사진을 읽습니다.
-                                    int w = image.Width;
-                                    int h = image.Height;
+                                    int w = (int)image.Width;
+                                    int h = (int)image.Height;
 
                                     // 너비가 높이보다 큰 경우, 사진을 회전하지 않습니다.
                                     if (w > h)
@@ -718,8 +718,8 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 // 사진을 읽습니다.
                                 image.AutoOrient();
-                                int w = image.Width;
-                                int h = image.Height;
+                                int w = (int)image.Width;
+                                int h = (int)image.Height;
 
                                 // 너비가 높이보다 큰 경우, 사진을 회전하지 않습니다.
                                 if (w > h)
@@ -761,8 +761,8 @@ namespace WPFModernVerticalMenu.Pages
                     image.AutoOrient();
 
                     // 사진을 읽습니다.
-                    int w = image.Width;
-                    int h = image.Height;
+                    int w = (int)image.Width;
+                    int h = (int)image.Height;
 
                     // 너비가 높이보다 큰 경우, 사진을 회전하지 않습니다.
                     if (w > h)

@@ -1,4 +1,3 @@
-using CsjDrvIF;
 using ImageMagick;
 using System;
 using System.Collections.Generic;
@@ -864,8 +863,8 @@ namespace WPFModernVerticalMenu.Pages
                 // AutoOrient applies the EXIF rotation first, so width and height compare as the
                 // photo is viewed.
                 magickImage.AutoOrient();
-                int width = magickImage.Width;
-                int height = magickImage.Height;
+                int width = (int)magickImage.Width;
+                int height = (int)magickImage.Height;
 
                 if (width > height)
                 {
@@ -915,8 +914,8 @@ namespace WPFModernVerticalMenu.Pages
                         using (MagickImage image = new MagickImage(rute))
                         {
                             image.AutoOrient();
-                            int width = image.Width;
-                            int height = image.Height;
+                            int width = (int)image.Width;
+                            int height = (int)image.Height;
 
                             if (width > height)
                             {
@@ -935,8 +934,8 @@ namespace WPFModernVerticalMenu.Pages
                         using (MagickImage image = new MagickImage(rute))
                         {
                             image.AutoOrient();
-                            int width = image.Width;
-                            int height = image.Height;
+                            int width = (int)image.Width;
+                            int height = (int)image.Height;
 
                             if (width > height)
                             {
@@ -956,8 +955,8 @@ namespace WPFModernVerticalMenu.Pages
                     using (MagickImage image = new MagickImage(rute))
                     {
                         image.AutoOrient();
-                        int width = image.Width;
-                        int height = image.Height;
+                        int width = (int)image.Width;
+                        int height = (int)image.Height;
 
                         if (width > height)
                         {

@@ -156,5 +156,89 @@ namespace WPFModernVerticalMenu.Properties {
                 this["PathText"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        public int LastSelectedIndex {
+            get {
+                return ((int)(this["LastSelectedIndex"]));
+            }
+            set {
+                this["LastSelectedIndex"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("True")]
+        public bool ShowMessageOnClose {
+            get {
+                return ((bool)(this["ShowMessageOnClose"]));
+            }
+            set {
+                this["ShowMessageOnClose"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool PrintDialog {
+            get {
+                return ((bool)(this["PrintDialog"]));
+            }
+            set {
+                this["PrintDialog"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("2")]
+        public int IndexExiting {
+            get {
+                return ((int)(this["IndexExiting"]));
+            }
+            set {
+                this["IndexExiting"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("2")]
+        public int Sharpness {
+            get {
+                return ((int)(this["Sharpness"]));
+            }
+            set {
+                this["Sharpness"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool EnableICCProfiles {
+            get {
+                return ((bool)(this["EnableICCProfiles"]));
+            }
+            set {
+                this["EnableICCProfiles"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("1000")]
+        public int FileDropDelay {
+            get {
+                return ((int)(this["FileDropDelay"]));
+            }
+            set {
+                this["FileDropDelay"] = value;
+            }
+        }
     }
 }
