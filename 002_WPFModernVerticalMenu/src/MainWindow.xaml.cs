@@ -38,7 +38,6 @@ namespace WPFModernVerticalMenu
 
             // Load the last selected index when initializing the window
             LoadLastSelectedIndex();
-            cmbExistingPrint.SelectedIndex = 2;
 
             // Setting IsChecked here already raises the Checked or Unchecked handlers wired in
             // XAML, which write the same value back and save it.

@@ -26,7 +26,6 @@ namespace WPFModernVerticalMenu.Pages
             // gives slider position 2. Nothing is written back here because the page is not loaded
             // yet.
             DelaySlider.Value = (Properties.Settings.Default.FileDropDelay - 1000) / 1000.0;
-            cmbExistingPrint.SelectedIndex = 2;
             toggleMessageOnClose.IsChecked = Properties.Settings.Default.ShowMessageOnClose;
             togglePrintDialog.IsChecked = Properties.Settings.Default.PrintDialog;
             toggleICCProfiles.IsChecked = Properties.Settings.Default.EnableICCProfiles;
