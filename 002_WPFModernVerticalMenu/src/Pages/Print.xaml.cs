@@ -597,14 +597,13 @@ namespace WPFModernVerticalMenu.Pages
                     SetPrintSettingInfo();
                     Devmode1.PrintSetting(PrnSet, ref printdocument);
 
-                    // PrintPage decrements this once per page and asks for another page while it
-                    // stays above zero.
-                    HasMore = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
-
                     // Each copy is its own Print call and therefore its own job. currentValue
                     // never goes below 1 through the minus button.
                     for (int i = 0; i < currentValue; i++)
                     {
+                        // PrintPage decrements this once per page and asks for another page while it
+                        // stays above zero.
+                        HasMore = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
                         try
                         {
                             printdocument.Print();
