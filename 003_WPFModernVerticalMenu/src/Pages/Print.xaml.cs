@@ -265,8 +265,7 @@ namespace WPFModernVerticalMenu.Pages
         }
 
         /// <summary>
-        /// The full paths to print. Shared by browse, drop and Print_Click, and left untouched by
-        /// Clear.
+        /// The full paths to print. Shared by browse, drop and Print_Click, and emptied by Clear.
         /// </summary>
         List<string> path;
 
@@ -431,8 +430,8 @@ namespace WPFModernVerticalMenu.Pages
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                // As with Browse, each drop replaces path with only the files from this drop.
-                path = new List<string>();
+                // Each drop adds its files to path, as it does to the list box.
+                if (path == null) path = new List<string>();
                 string[] ImgExtensions = { ".emf", ".wmf" ,".jpg", ".jpeg", ".jfif", ".jpe",".png", ".bmp", ".dib" ,".rle", ".gif"
                     ,".emz", ".wmz", ".tif", ".tiff", ".svg", ".ico" };
                 string[] FileList = ((string[])e.Data.GetData(DataFormats.FileDrop));
@@ -468,6 +467,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             UploadingFileList.Items.Clear();
             Hide.Visibility = Visibility.Hidden;
+            path = new List<string>();
         }
 
         string[] files;
@@ -570,8 +570,8 @@ namespace WPFModernVerticalMenu.Pages
                     // "Clear" 버튼을 실행하기 위해 시뮬레이션
                     ButtonAutomationPeer peer = new ButtonAutomationPeer(clear);
                     // Invoking Clear through its automation peer raises its Click the same way a
-                    // user press does. It only empties the list box. path is left alone, so the
-                    // next copy pass still prints every file.
+                    // user press does. The click is queued and runs after Print_Click returns, so
+                    // the next copy pass still prints every file.
                     IInvokeProvider invokeProv = peer.GetPattern(PatternInterface.Invoke) as IInvokeProvider;
                     invokeProv.Invoke();
                   
@@ -858,6 +858,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             if(ComboBox.Text != "Please Select Printer")
             {
+                ComboBox_SelectionChanged(sender, null);
                 Resolution.IsEnabled = true;
                 Orientation.IsEnabled = true;
                 OvercoatFinish.IsEnabled = true;
