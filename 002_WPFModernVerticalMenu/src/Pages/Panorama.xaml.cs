@@ -565,6 +565,7 @@ namespace WPFModernVerticalMenu.Pages
                         if (this.DevidePanoramaImage() < 0)
                         {
                             System.Windows.MessageBox.Show("Failed to divide image: " + imageFile);
+                            continue;
                         }
 
                         if (!await this.MakePanoramaImage())
@@ -712,9 +713,9 @@ namespace WPFModernVerticalMenu.Pages
             catch (Exception ex)
             {
                 Logger.Error(ex, "Error dividing image.");
+                ret = -1;
             }
 
-            // A caught exception leaves ret at 0.
             return ret;
         }
 

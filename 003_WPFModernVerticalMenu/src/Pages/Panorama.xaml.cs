@@ -480,6 +480,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (DevidePanoramaImage() < 0)
                     {
                         MessageBox.Show("Failed to divide image: " + filePath);
+                        continue;
                     }
 
                     //create panorama image
