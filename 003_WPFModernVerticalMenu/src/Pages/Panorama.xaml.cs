@@ -341,7 +341,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                path = new List<string>(); //prepare for more files
+                if (path == null) path = new List<string>(); //prepare for more files
 
                 string[] extensions = { ".emf", ".wmf", ".jpg", ".jpeg", ".jfif", ".jpe", ".png", ".bmp", ".dib", ".rle", ".gif", ".emz", ".wmz", ".tif", ".tiff", ".svg", ".ico" };
                 string[] pathsInDrop = (string[])e.Data.GetData(DataFormats.FileDrop);
@@ -370,6 +370,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             UploadingFileList.Items.Clear();
             Hide.Visibility = Visibility.Hidden;
+            path?.Clear();
         }
 
 
@@ -472,6 +473,8 @@ namespace WPFModernVerticalMenu.Pages
                 m_printerName = ComboBox.Text;
                 m_portName = GetPrinterPortPano.GetPortName(ref m_printerName);
                 sPrintCtrl.OpenPort(m_printerName, m_portName);
+                if (!SetPaperSizeInformation())
+                    return;
                 foreach (string filePath in path)
                 {
                     LoadSourceFile(filePath);
@@ -536,6 +539,7 @@ namespace WPFModernVerticalMenu.Pages
 
             //divide original picture
             sDivParam.numOfDiv = Convert.ToUInt32(Numeric_NumOfDiv.SelectedItem.ToString());
+            Numeric_OverlapWidth = OverlappingWidth.SelectedItem != null ? (float.TryParse(OverlappingWidth.SelectedItem.ToString(), out float val) ? val : 2.0f) : 2.0f;
             // The overlap is converted to pixels at a fixed 300 per unit. With the default 2 this
             // gives 600 pixels, whatever resolution is chosen.
             sDivParam.overlapWidth = Convert.ToUInt32(Numeric_OverlapWidth * 300);  // overlapWidth must be input with the unit resolution
@@ -711,6 +715,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             if (ComboBox.Text != "Please Select Printer")
             {
+                InitializeAPI();
                 ComboBox_HighDensity.Visibility = Visibility.Visible;
                 ComboBox1.Visibility = Visibility.Visible;
                 Numeric_NumOfDiv.Visibility = Visibility.Visible;
@@ -729,7 +734,7 @@ namespace WPFModernVerticalMenu.Pages
                 //portname
                 string portname = GetPrinterPort.GetPortName(ComboBox.Text);
                 // when CX select
-                if (ComboBox.Text.Contains("CX") && !ComboBox.Text.Contains("W"))
+                if (ComboBox.Text.Contains("CX"))
                 {
                     ComboBox_HighDensity.Items.Clear();
                     ComboBox_HighDensity.Items.Add(new ComboItem("Disable", 0));
