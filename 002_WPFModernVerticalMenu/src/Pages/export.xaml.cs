@@ -134,7 +134,7 @@ namespace WPFModernVerticalMenu.Pages
                     createdFilePaths.Enqueue(file);
                 }
 
-                Decision();
+                await Decision();
                 await ProcessFiles();
 
                 if (scanTimer == null)
@@ -843,7 +843,7 @@ namespace WPFModernVerticalMenu.Pages
         /// them to the archive under "Deleted", and 2 asks. Any other value leaves the queue as it
         /// is. isProcessing blocks re-entry while the question box is open.
         /// </summary>
-        private void Decision()
+        private async Task Decision()
         {
             if (createdFilePaths.Count != 0 && !isProcessing)
             {
@@ -856,7 +856,7 @@ namespace WPFModernVerticalMenu.Pages
                         MessageBoxResult result = MessageBox.Show("You have photos in the folder. Press yes if you want to reprint.", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Question);
                         if (result == MessageBoxResult.Yes)
                         {
-                            PerformPrintOperation();
+                            await PerformPrintOperation();
                         }
                         else if (result == MessageBoxResult.No)
                         {
@@ -865,7 +865,7 @@ namespace WPFModernVerticalMenu.Pages
                     }
                     else if (Properties.Settings.Default.IndexExiting == 0)
                     {
-                        PerformPrintOperation();
+                        await PerformPrintOperation();
                     }
                     else if (Properties.Settings.Default.IndexExiting == 1)
                     {
