@@ -216,6 +216,8 @@ namespace WPFModernVerticalMenu.Pages
                 int i = 0;
                 if (item.IsSelected)
                 {
+                    SelectedColumn1Values.Add(item.Column1);
+                    SelectedColumn4Values.Add(item.Column2);
                     if (item.Column1.Contains("CX") && !item.Column1.Contains("W"))
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
