@@ -530,7 +530,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00161": result = "4.5x8"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
@@ -567,7 +567,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00400": result = "6x9"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
@@ -596,7 +596,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00600": result = "A4"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
