@@ -215,6 +215,8 @@ namespace WPFModernVerticalMenu.Pages
                 int i = 0;
                 if (item.IsSelected)
                 {
+                    SelectedColumn1Values.Add(item.Column1);
+                    SelectedColumn4Values.Add(item.Column2);
                     if (item.Column1.Contains("CX") && !item.Column1.Contains("W"))
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
@@ -527,7 +529,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00161": result = "4.5x8"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
@@ -564,7 +566,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00400": result = "6x9"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
@@ -593,7 +595,7 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00600": result = "A4"; break;
                                 case "00000": result = "Empty"; break;
                             }
-                            if ((result != "") && (state != "ERROR" || state != ""))
+                            if ((result != "") && (state != "ERROR" && state != ""))
                             {
                                 DataItems.Add(new DataItem
                                 {
