@@ -8,7 +8,8 @@
  * variable, read again on every call. One printer a line, fields separated by '|', each
  * key=value: name, port, attributes, status, counter, media (prints left), serial, firmware,
  * mediacode, buffer (free buffer), panorama (panorama printable code), sensor, extra (bytes of
- * driver-private DEVMODE), and paper=NAME:NUMBER once per paper size. A status DLL port number
+ * driver-private DEVMODE), listfails (1: the driver counts its papers but fails to list them), and
+ * paper=NAME:NUMBER once per paper size. A status DLL port number
  * is the printer's line index. Commands sent to a printer are appended to PRINTER_SIM.sent as
  * "PORT COMMAND" lines.
  */
@@ -33,7 +34,7 @@
 
 typedef struct {
     char name[TEXT], port[TEXT], serial[TEXT], firmware[TEXT], mediacode[TEXT], sensor[TEXT];
-    long attributes, status, counter, media, buffer, panorama, extra;
+    long attributes, status, counter, media, buffer, panorama, extra, listfails;
     int papers;
     char paper_name[MAX_PAPERS][PAPER_SLOT];
     short paper_number[MAX_PAPERS];
@@ -62,6 +63,7 @@ static void set_field(printer *p, const char *key, const char *value)
     else if (!strcmp(key, "buffer")) p->buffer = strtol(value, NULL, 0);
     else if (!strcmp(key, "panorama")) p->panorama = strtol(value, NULL, 0);
     else if (!strcmp(key, "extra")) p->extra = strtol(value, NULL, 0);
+    else if (!strcmp(key, "listfails")) p->listfails = strtol(value, NULL, 0);
     else if (!strcmp(key, "paper") && p->papers < MAX_PAPERS) {
         const char *colon = strrchr(value, ':');
         if (!colon) return;
@@ -181,7 +183,7 @@ int GetPrinterW(void *handle, int level, unsigned char *buf, int size, int *need
 static int capabilities(const char *device, int capability, unsigned char *out, int char_size)
 {
     printer *p = by_name(device);
-    if (!p || (capability != DC_PAPERS && capability != DC_PAPERNAMES)) return -1;
+    if (!p || (capability != DC_PAPERS && capability != DC_PAPERNAMES) || (out && p->listfails)) return -1;
     for (int i = 0; out && i < p->papers; i++) {
         if (capability == DC_PAPERS) {
             memcpy(out + 2 * i, &p->paper_number[i], 2);
