@@ -901,9 +901,9 @@ namespace WPFModernVerticalMenu.Pages
             List<DataItem> selectedPrinters = GetSelectedPrinters();
             if (selectedPrinters.Count > 0)
             {
-                // ToList copies without dequeuing, so these paths stay queued. The keys added
-                // below are what let the later queue pass skip them.
+                // Copy the queue and empty it, so the ProcessFiles call that follows does not print these again.
                 List<string> filesToPrint = createdFilePaths.ToList();
+                createdFilePaths = new ConcurrentQueue<string>();
                 await DistributePrintJob(selectedPrinters, filesToPrint);
 
                 // Add processed files to the collection of processed files
@@ -1035,6 +1035,8 @@ namespace WPFModernVerticalMenu.Pages
                                 case "00500": x = "8x10"; break;
                                 case "00510": x = "8x12"; break;
                                 case "00600": x = "A4"; break;
+                                case "00150": x = "4x6"; break;
+                                case "00161": x = "4.5x8"; break;
                                 case "00000": x = "Empty"; break;
 
                             }

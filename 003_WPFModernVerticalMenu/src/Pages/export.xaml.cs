@@ -346,6 +346,8 @@ namespace WPFModernVerticalMenu.Pages
 
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
+            // The timer runs on a pool thread; the grid and the Auto box belong to the UI thread.
+            if (!Dispatcher.CheckAccess()) { Dispatcher.Invoke(() => OnTimerElapsed(sender, e)); return; }
             //Snapshot of file paths
 
             if (createdFilePaths == null || createdFilePaths.Count == 0) return;
@@ -777,10 +779,11 @@ namespace WPFModernVerticalMenu.Pages
             if (PrinterSupportsPaperSize(currentPrinterName, filePath, out string directoryPath, media))
             {
                 // Handling potential double print scenario
-                if (DoublePrint(currentPrinterName, media, directoryPath) && fileIndex + 1 < filePaths.Count)
+                if (DoublePrint(currentPrinterName, media, directoryPath) && fileIndex + 1 < filePaths.Count
+                    && Path.GetDirectoryName(filePaths[fileIndex + 1]) == Path.GetDirectoryName(filePath))
                 {
-                    // The file is paired with whatever comes next in the list, whichever folder it
-                    // is in. Both files are rotated to landscape and overwritten before printing.
+                    // The file is paired with the next one in the list when both are in the same
+                    // folder. Both files are rotated to landscape and overwritten before printing.
                     DetermineOrientation(filePath);
                     string nextFile = filePaths[fileIndex + 1];
                     DetermineOrientation(nextFile);
