@@ -310,8 +310,8 @@ namespace WPFModernVerticalMenu
         // Handle close button click
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
-            // Only an explicit true prompts. Unchecked or null closes immediately.
-            if (toggleMessageOnClose.IsChecked == true)
+            // The saved setting is read, so a change made on the Settings page applies at once.
+            if (Properties.Settings.Default.ShowMessageOnClose)
             {
                 // Use MessageBox to confirm close
                 var result = MessageBox.Show(
@@ -329,7 +329,7 @@ namespace WPFModernVerticalMenu
                 }
             }
 
-            // Close the window if the user clicks "Yes" or if the toggle is unchecked
+            // Close the window if the user clicks "Yes" or if the setting is off
             this.Close();
         }
 

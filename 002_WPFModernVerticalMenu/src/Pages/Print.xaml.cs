@@ -321,7 +321,7 @@ namespace WPFModernVerticalMenu.Pages
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            path = new List<string>();
+            if (path == null) path = new List<string>();
 
             Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
             openFileDialog.Multiselect = true;
@@ -330,7 +330,6 @@ namespace WPFModernVerticalMenu.Pages
             Nullable<bool> dialogOK = openFileDialog.ShowDialog();
             if (dialogOK == true)
             {
-                path = new List<string>();
                 files = openFileDialog.FileNames;
 
                 for (int i = 0; i < files.Length; i++)
@@ -527,6 +526,8 @@ namespace WPFModernVerticalMenu.Pages
                 printdocument.PrintPage += new PrintPageEventHandler(PrintPage);
 
                 printdocument.PrinterSettings.PrinterName = ComboBox.Text;
+                // The cut counts are read for the chosen printer, in the order its paper combo lists.
+                PaperCY02.GetPaperSizeInfo(ComboBox.Text);
 
                 // StandardPrintController prints without the progress dialog that PrintDocument
                 // shows by default. With the PrintDialog setting on, the default controller and

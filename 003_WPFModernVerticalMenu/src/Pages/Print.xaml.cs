@@ -272,7 +272,7 @@ namespace WPFModernVerticalMenu.Pages
         private void Button_Click(object sender, RoutedEventArgs e)
         {
              
-            path = new List<string>();
+            if (path == null) path = new List<string>();
             Microsoft.Win32.OpenFileDialog Dialog = new Microsoft.Win32.OpenFileDialog();
              
             Dialog.Multiselect = true;
@@ -286,9 +286,7 @@ namespace WPFModernVerticalMenu.Pages
 
             if (result == true)
             {
-                // path is replaced on every browse, so Print uses only the files from the latest
-                // dialog, while the list box keeps earlier entries until Clear.
-                path = new List<string>();
+                // The files are added to path, as the list box keeps them, until Clear.
                 files = Dialog.FileNames;
                 for (int i = 0; i < files.Length; i++)
                 {
@@ -466,6 +464,7 @@ namespace WPFModernVerticalMenu.Pages
         private void Clear_Click(object sender, RoutedEventArgs e)
         {
             UploadingFileList.Items.Clear();
+            imgDisplay.Source = null;
             Hide.Visibility = Visibility.Hidden;
             path = new List<string>();
         }
@@ -497,6 +496,8 @@ namespace WPFModernVerticalMenu.Pages
                 // and copy. Attaching it inside the loops would add a second draw per page.
                 pd.PrintPage += new PrintPageEventHandler(PrintPage);
                 pd.PrinterSettings.PrinterName = ComboBox.Text;
+                // The cut counts are read for the chosen printer, in the order its paper combo lists.
+                PaperCY02.GetPaperSizeInfo(ComboBox.Text);
 
                 // Copies repeat the whole file set, so two copies of files A and B print in the
                 // order A, B, A, B.
