@@ -12,8 +12,9 @@ public class ClassPanoramaModule_x86
 
     /// <summary>
     /// Lays the source over numOfDiv * dstWidth - (numOfDiv - 1) * overlapWidth columns by
-    /// dstHeight rows (nearest pixel) and copies part k from column k * (dstWidth - overlapWidth)
-    /// into the k-th buffer (r, g, b). Buffers of parts past numOfDiv are left untouched.
+    /// dstHeight rows (nearest pixel) and copies the part k-th from the left, from column
+    /// k * (dstWidth - overlapWidth), into buffer numOfDiv - 1 - k of (r, g, b), as the pages
+    /// print the highest buffer first. Buffers past numOfDiv are left untouched.
     /// Returns 0, or -1 when the parameters or buffers do not fit.
     /// </summary>
     public int PP_Divide(ref byte[] r, ref byte[] g, ref byte[] b, byte[] src, StructDivideParam p)
@@ -41,7 +42,7 @@ public class ClassPanoramaModule_x86
                 for (long x = 0; x < dw; x++)
                 {
                     long sx = (k * (dw - ov) + x) * p.srcWidth / totalWidth;
-                    System.Array.Copy(src, (sy * p.srcWidth + sx) * BYTES_PER_PIXEL, dst[k], (y * dw + x) * BYTES_PER_PIXEL, BYTES_PER_PIXEL);
+                    System.Array.Copy(src, (sy * p.srcWidth + sx) * BYTES_PER_PIXEL, dst[n - 1 - k], (y * dw + x) * BYTES_PER_PIXEL, BYTES_PER_PIXEL);
                 }
             }
         }

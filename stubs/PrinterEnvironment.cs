@@ -15,7 +15,7 @@ public class PrinterEnvironment : IDisposable
     public int GetCounterL(int portNo) => Native.GetCounterL(portNo);
     public int GetMediaCounter(int portNo) => Native.GetMediaCounter(portNo);
     public int GetPanoramaPrintable(int portNo) => Native.GetPanoramaPrintable(portNo);
-    public bool SetCommand(int portNo, string command) => Native.CvSetCommand(portNo, command, (uint)command.Length);
+    public bool SetContPanorama(int portNo, uint continuous, uint overlap) => Native.SetContPanorama(portNo, continuous, overlap);
     public int GetRfidMediaClass(int portNo, out string s) => ReadText(Native.GetRfidMediaClass, portNo, out s);
     public int GetSensorInfo(int portNo, out string s) => ReadText(Native.GetSensorInfo, portNo, out s);
     public int GetFirmwVersion(int portNo, out string s) => ReadText(Native.GetFirmwVersion, portNo, out s);
@@ -49,8 +49,8 @@ public class PrinterEnvironment : IDisposable
         public static extern int GetMediaCounter(int lPortNum);
         [DllImport(DLL, ExactSpelling = true)]
         public static extern int GetPanoramaPrintable(int lPortNum);
-        [DllImport(DLL, CharSet = CharSet.Ansi, ExactSpelling = true)]
-        public static extern bool CvSetCommand(int lPortNum, string cmd, uint dwCmdLen);
+        [DllImport(DLL, ExactSpelling = true)]
+        public static extern bool SetContPanorama(int lPortNum, uint dwContinuous, uint dwOverlap);
         [DllImport(DLL, CharSet = CharSet.Ansi, ExactSpelling = true)]
         public static extern int GetRfidMediaClass(int lPortNum, StringBuilder s);
         [DllImport(DLL, CharSet = CharSet.Ansi, ExactSpelling = true)]

@@ -10,8 +10,8 @@
  * mediacode, buffer (free buffer), panorama (panorama printable code), sensor, extra (bytes of
  * driver-private DEVMODE), listfails (1: the driver counts its papers but fails to list them), and
  * paper=NAME:NUMBER once per paper size. A status DLL port number
- * is the printer's line index. Commands sent to a printer are appended to PRINTER_SIM.sent as
- * "PORT COMMAND" lines.
+ * is the printer's line index. Each SetContPanorama call is appended to PRINTER_SIM.sent as a
+ * "PORT CONTINUOUS OVERLAP" line.
  */
 #include <errno.h>
 #include <stdint.h>
@@ -269,14 +269,14 @@ TEXT_EXPORT(GetMedia, mediacode)
 TEXT_EXPORT(GetRfidMediaClass, mediacode)
 TEXT_EXPORT(GetSensorInfo, sensor)
 
-int CvSetCommand(int port, const char *command, unsigned int length)
+int SetContPanorama(int port, unsigned int continuous, unsigned int overlap)
 {
     char path[4096];
     if (!by_port_no(port) || !getenv("PRINTER_SIM")) return 0;
     snprintf(path, sizeof path, "%s.sent", getenv("PRINTER_SIM"));
     FILE *f = fopen(path, "a");
     if (!f) return 0;
-    fprintf(f, "%d %.*s\n", port, (int)length, command);
+    fprintf(f, "%d %u %u\n", port, continuous, overlap);
     fclose(f);
     return 1;
 }

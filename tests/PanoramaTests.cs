@@ -10,7 +10,7 @@ public class PanoramaTests
     [Theory]
     [InlineData(2)]
     [InlineData(3)]
-    public void DivImage_GivesEachStripItsColumnsAndNeighboursShareTheOverlap(int numOfDiv)
+    public void DivImage_PutsTheLeftmostColumnsInTheLastStripAndNeighboursShareTheOverlap(int numOfDiv)
     {
         const int dstWidth = 40, dstHeight = 6, overlap = 8;
         int srcWidth = numOfDiv * dstWidth - (numOfDiv - 1) * overlap;
@@ -28,9 +28,9 @@ public class PanoramaTests
         for (int k = 0; k < numOfDiv; k++)
             for (int x = 0; x < dstWidth; x++)
                 for (int y = 0; y < dstHeight; y++)
-                    Assert.Equal(src.GetPixel(k * (dstWidth - overlap) + x, y).ToArgb(), strips[k].GetPixel(x, y).ToArgb());
+                    Assert.Equal(src.GetPixel(k * (dstWidth - overlap) + x, y).ToArgb(), strips[numOfDiv - 1 - k].GetPixel(x, y).ToArgb());
         for (int k = 1; k < numOfDiv; k++)
             for (int x = 0; x < overlap; x++)
-                Assert.Equal(strips[k - 1].GetPixel(dstWidth - overlap + x, 3).ToArgb(), strips[k].GetPixel(x, 3).ToArgb());
+                Assert.Equal(strips[numOfDiv - k].GetPixel(dstWidth - overlap + x, 3).ToArgb(), strips[numOfDiv - 1 - k].GetPixel(x, 3).ToArgb());
     }
 }

@@ -32,7 +32,7 @@ public class PrinterControlerTests
 
         Assert.True(controler.SetPanoramaSetting(false, 0.5f));
         Assert.True(controler.SetPanoramaSetting(true, 0.25f));
-        Assert.Equal(new[] { "0 PANORAMA 1 50", "0 PANORAMA 0 25" }, File.ReadAllLines(sim + ".sent"));
+        Assert.Equal(new[] { "0 1 50", "0 0 25" }, File.ReadAllLines(sim + ".sent"));
         Assert.True(controler.CheckEnablePanorama());
         controler.OpenPort("CX-02W Hot", "USB002");
         Assert.False(controler.CheckEnablePanorama());

@@ -32,7 +32,7 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static bool PRINTER_CTRL_ContPanorama(int continuous, int overlapHundredthsInch)
         {
-            return PrgEnv.SetCommand(PrinterGlobal.sPortNo, "PANORAMA " + continuous + " " + overlapHundredthsInch);
+            return PrgEnv.SetContPanorama(PrinterGlobal.sPortNo, (uint)continuous, (uint)overlapHundredthsInch);
         }
 
         public static string PRINTER_INFO_Sensor()
