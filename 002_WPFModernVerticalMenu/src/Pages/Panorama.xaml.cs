@@ -543,7 +543,8 @@ namespace WPFModernVerticalMenu.Pages
                         return;
                     }
 
-                    foreach (var imageFile in path)
+                    // Each image is divided, made and printed once per copy.
+                    foreach (var imageFile in path.SelectMany(file => Enumerable.Repeat(file, currentValue)))
                     {
                             // Each image waits up to about 5 minutes for free buffer. A timeout
                             // stops the whole batch.

@@ -138,10 +138,15 @@ namespace WPFModernVerticalMenu.Pages
         private void AddPaperSize()
         {
             ComboBox1.Items.Clear();
-            ComboBox1.Items.Add("6x8");
-            ComboBox1.Items.Add("8x10");
-            ComboBox1.Items.Add("8x12");
-            ComboBox1.Items.Add("A4");
+            // 6x8 for CX-02, and 8x10, 8x12 and A4 for CX-02W
+            if (ComboBox.Text.Contains("CX") && !ComboBox.Text.Contains("W"))
+                ComboBox1.Items.Add("6x8");
+            else if (ComboBox.Text.Contains("CX-02W"))
+            {
+                ComboBox1.Items.Add("8x10");
+                ComboBox1.Items.Add("8x12");
+                ComboBox1.Items.Add("A4");
+            }
         }
         private void AddNumeric_NumOfDiv()
         {
@@ -369,6 +374,7 @@ namespace WPFModernVerticalMenu.Pages
         private void Clear_Click(object sender, RoutedEventArgs e)
         {
             UploadingFileList.Items.Clear();
+            picture.Source = null;
             Hide.Visibility = Visibility.Hidden;
             path?.Clear();
         }
@@ -475,7 +481,8 @@ namespace WPFModernVerticalMenu.Pages
                 sPrintCtrl.OpenPort(m_printerName, m_portName);
                 if (!SetPaperSizeInformation())
                     return;
-                foreach (string filePath in path)
+                // Each image is divided, made and printed once per copy.
+                foreach (string filePath in path.SelectMany(file => Enumerable.Repeat(file, currentValue)))
                 {
                     LoadSourceFile(filePath);
 
@@ -716,6 +723,7 @@ namespace WPFModernVerticalMenu.Pages
             if (ComboBox.Text != "Please Select Printer")
             {
                 InitializeAPI();
+                AddPaperSize();
                 ComboBox_HighDensity.Visibility = Visibility.Visible;
                 ComboBox1.Visibility = Visibility.Visible;
                 Numeric_NumOfDiv.Visibility = Visibility.Visible;
