@@ -41,8 +41,6 @@ public static class Devmode1
 
     public static void PrintSetting(PRINT_SETTING setting, ref PrintDocument doc)
     {
-        // The private part is found for the document's own printer before it is written.
-        DevmodePano.ExDevModeTopSearch(doc.PrinterSettings.PrinterName);
         DevmodePano.SetDevMode(setting, doc);
     }
 }

@@ -52,9 +52,6 @@ namespace WPFModernVerticalMenu
         // Byte offset of ICMMethod in the settings structs; the private part starts after it.
         private const int PRIVATE_FROM = 12;
 
-        // Byte offset of the driver's private part in the printer's DEVMODE; -1 when it has none.
-        private static int sExDevModeTop = -1;
-
         [DllImport("winspool.drv", EntryPoint = "DocumentPropertiesW", CharSet = CharSet.Unicode, ExactSpelling = true, SetLastError = true)]
         private static extern int DocumentProperties(IntPtr hWnd, IntPtr hPrinter, string pDeviceName, IntPtr pDevModeOutput, IntPtr pDevModeInput, int fMode);
 
@@ -68,16 +65,16 @@ namespace WPFModernVerticalMenu
         private static extern IntPtr GlobalFree(IntPtr hMem);
 
         /// <summary>
-        /// Reads the printer's default DEVMODE and keeps where its private part starts (dmSize),
-        /// or -1 when the printer cannot be opened or its driver keeps no private part.
+        /// Reads the printer's default DEVMODE and gives the byte offset where its private part
+        /// starts (dmSize), or -1 when the printer cannot be opened or its driver keeps no private part.
         /// </summary>
         public static int ExDevModeTopSearch(string printerName)
         {
             IntPtr hPrinter = IntPtr.Zero;
-            sExDevModeTop = -1;
+            int top = -1;
             if (!PrinterGlobal.OpenPrinter(printerName, ref hPrinter, IntPtr.Zero))
             {
-                return sExDevModeTop;
+                return top;
             }
             IntPtr devMode = IntPtr.Zero;
             try
@@ -86,13 +83,13 @@ namespace WPFModernVerticalMenu
                 int size = DocumentProperties(IntPtr.Zero, hPrinter, printerName, IntPtr.Zero, IntPtr.Zero, 0);
                 if (size <= 0)
                 {
-                    return sExDevModeTop;
+                    return top;
                 }
                 devMode = Marshal.AllocHGlobal(size);
                 if (DocumentProperties(IntPtr.Zero, hPrinter, printerName, devMode, IntPtr.Zero, DM_OUT_BUFFER) >= 0
                     && Marshal.ReadInt16(devMode, DM_DRIVEREXTRA) > 0)
                 {
-                    sExDevModeTop = Marshal.ReadInt16(devMode, DM_SIZE);
+                    top = Marshal.ReadInt16(devMode, DM_SIZE);
                 }
             }
             finally
@@ -100,7 +97,7 @@ namespace WPFModernVerticalMenu
                 Marshal.FreeHGlobal(devMode);
                 PrinterGlobal.ClosePrinter(hPrinter);
             }
-            return sExDevModeTop;
+            return top;
         }
 
         public static void PrintSetting(ref StructPrintSetting setting, ref PrintDocument doc, string printerName)
@@ -110,10 +107,12 @@ namespace WPFModernVerticalMenu
 
         /// <summary>
         /// Writes a settings struct laid out as StructPrintSetting (without or with its last
-        /// fields) into the document's DEVMODE.
+        /// fields) into the document's DEVMODE; the private part is found for the document's own
+        /// printer.
         /// </summary>
         internal static void SetDevMode<T>(T setting, PrintDocument doc) where T : struct
         {
+            int top = ExDevModeTopSearch(doc.PrinterSettings.PrinterName);
             int size = Marshal.SizeOf(typeof(T));
             IntPtr src = Marshal.AllocHGlobal(size);
             IntPtr hDevMode = doc.PrinterSettings.GetHdevmode(doc.DefaultPageSettings);
@@ -127,12 +126,12 @@ namespace WPFModernVerticalMenu
                 Marshal.WriteInt16(devMode, DM_YRESOLUTION, Marshal.ReadInt16(src, 6));
                 Marshal.WriteInt32(devMode, DM_ICMMETHOD, Marshal.ReadInt32(src, 8));
                 Marshal.WriteInt32(devMode, DM_FIELDS, Marshal.ReadInt32(devMode, DM_FIELDS) | DM_FIELDS_SET);
-                if (sExDevModeTop > 0)
+                if (top > 0)
                 {
                     // Never past the private part the driver declares.
                     byte[] priv = new byte[Math.Min(size - PRIVATE_FROM, (int)Marshal.ReadInt16(devMode, DM_DRIVEREXTRA))];
                     Marshal.Copy(src + PRIVATE_FROM, priv, 0, priv.Length);
-                    Marshal.Copy(priv, 0, devMode + sExDevModeTop, priv.Length);
+                    Marshal.Copy(priv, 0, devMode + top, priv.Length);
                 }
             }
             finally
