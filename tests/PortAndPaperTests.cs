@@ -33,6 +33,10 @@ public class PortAndPaperTests
         foreach (var table in tables)
             Assert.Equal(new[] { ("(6x4)", 1), ("(6x8)", 2), ("(8x10)", 3), ("A4 Format", 9), ("(6x4) x 2", 12) }, table().Take(5));
         Assert.Equal(new[] { 1, 1, 1, 1, 2 }, PaperCY02.PaperSize.Take(5).Select(p => p.MultiCut));
+
+        PrinterSimulation.Use("name=CY|port=USB001|attributes=0x800|paper=(5x7):4|paper=(5x7) x 2:5");
+        PaperCY02.GetPaperSizeInfo("CY");
+        Assert.Null(PaperCY02.PaperSize[2].Name);
     }
 
     [Fact]
@@ -47,7 +51,7 @@ public class PortAndPaperTests
     }
 
     [Fact]
-    public void Paper_FindsTheIndexOfEachKnownSizeAndKeepsItsTableWhenTheDriverFails()
+    public void Paper_FindsTheIndexOfEachKnownSizeAndStartsEmptyWhenTheDriverFails()
     {
         PrinterSimulation.Use("name=Printer|port=USB001|attributes=0x800|" + Papers, "name=Failing|port=USB002|attributes=0x800|listfails=1|paper=(5x7):4");
         PrinterGlobal.sPrinterName = "Printer";
@@ -59,7 +63,7 @@ public class PortAndPaperTests
         PrinterGlobal.sPrinterName = "Failing";
         Paper.GetPaperSizeInfo();
 
-        Assert.Equal(("(6x4)", 1), (Paper.PaperSize[0].Name, Paper.PaperSize[0].Number));
-        Assert.Equal((0, -1), (Paper.PAPER_PC, Paper.PAPER_2L));
+        Assert.Equal((null, 0), (Paper.PaperSize[0].Name, Paper.PaperSize[0].Number));
+        Assert.Equal((-1, -1), (Paper.PAPER_PC, Paper.PAPER_2L));
     }
 }

@@ -46,6 +46,7 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static void GetPaperSizeInfo()
         {
+            Array.Clear(PaperSize, 0, PaperSize.Length);
             GetPaperSizeName();
             GetPaperSizeNumber();
             MultiCutNum();

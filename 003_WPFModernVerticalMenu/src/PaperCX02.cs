@@ -51,8 +51,8 @@ namespace WPFModernVerticalMenu
         //-----------------------------------------------------------------
         public static bool GetPaperSizeInfo(string sPrinterName)
         {
-            // Names are read first, and a failure there skips the codes. If the codes then fail,
-            // the new names sit beside codes left by an earlier call.
+            // The table starts empty. Names are read first, and a failure there skips the codes.
+            Array.Clear(PaperSize, 0, PaperSize.Length);
             bool rc = false;
 
 

@@ -36,7 +36,8 @@ namespace WPFModernVerticalMenu
 
         public static bool GetPaperSizeInfo(string sPrinterName)
         {
-            // Names first, then codes. A code failure leaves new names beside older codes.
+            // The table starts empty. Names first, then codes.
+            Array.Clear(PaperSize, 0, PaperSize.Length);
             bool rc = false;
 
 

@@ -41,8 +41,8 @@ namespace WPFModernVerticalMenu
         //-----------------------------------------------------------------
         public static bool GetPaperSizeInfo(string sPrinterName)
         {
-            // Codes are read only after names succeed. If the codes then fail, the table holds new
-            // names with older codes.
+            // The table starts empty. Codes are read only after names succeed.
+            Array.Clear(PaperSize, 0, PaperSize.Length);
             bool rc = false;
 
 
