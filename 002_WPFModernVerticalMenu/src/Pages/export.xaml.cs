@@ -136,6 +136,9 @@ namespace WPFModernVerticalMenu.Pages
 
                 await Decision();
                 await ProcessFiles();
+                // Stop pressed during that batch ends the watch here.
+                if (!isWatching)
+                    return;
 
                 if (scanTimer == null)
                 {
@@ -162,9 +165,8 @@ namespace WPFModernVerticalMenu.Pages
                     scanTimer = null;         // Reset the timer object
                 }
 
-                // Change the button states
+                // Change the button states; Start is enabled once a running batch has finished.
                 Stop.IsEnabled = false;
-                Start.IsEnabled = true;
                 isWatching = false;
 
                 // Clear the file queue
@@ -186,6 +188,7 @@ namespace WPFModernVerticalMenu.Pages
                         processingSemaphore.Release();
                     }
                 }
+                Start.IsEnabled = true;
 
                 await Task.CompletedTask; // Ensure the method returns a Task
             }
@@ -202,6 +205,8 @@ namespace WPFModernVerticalMenu.Pages
             {
                 // Add a delay to allow files to be copied
                 await Task.Delay(WPFModernVerticalMenu.Properties.Settings.Default.FileDropDelay);
+                if (!isWatching)
+                    return;
                 // Listing again after the wait picks up files that appeared during it.
                 files = Directory.GetFiles(folderPath, "*.*", SearchOption.AllDirectories); // Refresh the list of files after the delay
 
@@ -1381,8 +1386,10 @@ namespace WPFModernVerticalMenu.Pages
         /// <summary>
         /// Maps a file's parent folder to a driver paper size for one printer. The folder name is
         /// wrapped in parentheses, so ...\6x4\a.jpg gives "(6x4)", and that must equal a PaperSize
-        /// entry's Name exactly. InitializeWatcher strips the same parentheses when it creates the
-        /// folders. On a match the entry's Number is stored in PAPER_SIZE as a side effect, and
+        /// entry's Name exactly. Where the media or the folder has fewer than two numbers, a Name
+        /// with its parentheses removed must equal the folder name, the rule by which
+        /// InitializeWatcher made the folders (so "A4 Format" matches its folder). On a match the
+        /// entry's Number is stored in PAPER_SIZE as a side effect, and
         /// PrintToPrinter reads that field later, so this must be the last call made for the file
         /// about to print.
         /// </summary>
@@ -1482,7 +1489,7 @@ namespace WPFModernVerticalMenu.Pages
                     i = 0;
                     for (; i <= PaperCX02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02.PaperSize[i].Name == directoryPath)
+                        if (PaperCX02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCX02.PaperSize[i].Number;
                             return true;
@@ -1497,7 +1504,7 @@ namespace WPFModernVerticalMenu.Pages
                     i = 0;
                     for (; i <= PaperCZ.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCZ.PaperSize[i].Name == directoryPath)
+                        if (PaperCZ.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCZ.PaperSize[i].Number;
                             return true;
@@ -1511,7 +1518,7 @@ namespace WPFModernVerticalMenu.Pages
                     i = 0;
                     for (; i <= PaperCY02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCY02.PaperSize[i].Name == directoryPath)
+                        if (PaperCY02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCY02.PaperSize[i].Number;
                             return true;
@@ -1525,7 +1532,7 @@ namespace WPFModernVerticalMenu.Pages
                     i = 0;
                     for (; i <= PaperCX02W.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02W.PaperSize[i].Name == directoryPath)
+                        if (PaperCX02W.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCX02W.PaperSize[i].Number;
                             return true;

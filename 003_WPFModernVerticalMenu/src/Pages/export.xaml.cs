@@ -353,11 +353,13 @@ namespace WPFModernVerticalMenu.Pages
             if (createdFilePaths == null || createdFilePaths.Count == 0) return;
 
             // Copied so that later Created events can refill createdFilePaths while this batch
-            // runs.
-            filePaths = new List<string>(createdFilePaths);
+            // runs. A listing taken while the last batch printed still names its files, which
+            // are in the archive now, so only the paths that still exist are kept.
+            filePaths = createdFilePaths.Where(File.Exists).ToList();
 
             // Clear the existing file paths to avoid processing them again
             createdFilePaths.Clear();
+            if (filePaths.Count == 0) return;
 
             // Printers and media are read from the grid for each batch, so selection changes apply
             // to the next batch.
@@ -1017,8 +1019,9 @@ namespace WPFModernVerticalMenu.Pages
 
             // Each label needs two numbers. Media "6x9" gives 6 and 9, folder "(6x4)" gives 6 and
             // 4, and the file fits because 9 >= 4. Media such as "Empty" or "A4", with fewer than
-            // two numbers, fall to the branch below, which only needs the folder name to appear in
-            // the printer's paper table.
+            // two numbers, fall to the branch below, which only needs a paper in the printer's
+            // table whose name, with its parentheses removed as InitializeWatcher removed them, is
+            // the folder name.
             if (mediaMatches.Count > 1 && directoryMatches.Count > 1)
             {
                 double mediaX = double.Parse(mediaMatches[1].Value);
@@ -1096,7 +1099,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCX02.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCX02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02.PaperSize[i].Name == directoryPath)
+                        if (PaperCX02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCX02.PaperSize[i].Number;
                             return true;
@@ -1111,7 +1114,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCZ.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCZ.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCZ.PaperSize[i].Name == directoryPath)
+                        if (PaperCZ.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCZ.PaperSize[i].Number;
                             return true;
@@ -1125,7 +1128,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCY02.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCY02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCY02.PaperSize[i].Name == directoryPath)
+                        if (PaperCY02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCY02.PaperSize[i].Number;
                             return true;
@@ -1138,7 +1141,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCX02W.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCX02W.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02W.PaperSize[i].Name == directoryPath)
+                        if (PaperCX02W.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
                             PAPER_SIZE = PaperCX02W.PaperSize[i].Number;
                             return true;
