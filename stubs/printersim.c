@@ -20,7 +20,7 @@
 #include <string.h>
 
 #define MAX_PRINTERS 16
-#define MAX_PAPERS 64
+#define MAX_PAPERS 128
 #define TEXT 256
 #define PAPER_SLOT 64
 #define DC_PAPERS 2

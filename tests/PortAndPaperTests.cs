@@ -37,6 +37,11 @@ public class PortAndPaperTests
         PrinterSimulation.Use("name=CY|port=USB001|attributes=0x800|paper=(5x7):4|paper=(5x7) x 2:5");
         PaperCY02.GetPaperSizeInfo("CY");
         Assert.Null(PaperCY02.PaperSize[2].Name);
+
+        // A driver with more papers than the 64 slots fills the slots and is still read.
+        PrinterSimulation.Use("name=Printer|port=USB001|attributes=0x800|" + string.Join("|", Enumerable.Range(1, 65).Select(n => $"paper=P{n}:{n}")));
+        foreach (var table in tables)
+            Assert.Equal(("P64", 64), table()[63]);
     }
 
     [Fact]

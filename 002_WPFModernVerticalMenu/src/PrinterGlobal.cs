@@ -47,11 +47,11 @@ namespace WPFModernVerticalMenu
         [DllImport("winspool.Drv", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall, ExactSpelling = true, SetLastError = true, EntryPoint = "EnumJobsA")]
         public static extern int EnumJobs
         (
-            int hPrinter,
+            IntPtr hPrinter,
             int FirstJob,
             int NoJobs,
             int Level,
-            ref IntPtr pJob,
+            IntPtr pJob,
             int cdBuf,
             ref Int32 pcbNeeded,
             ref Int32 pcReturned

@@ -26,9 +26,10 @@ namespace WPFModernVerticalMenu
             gx.DrawString(str, ft, br2, x + 2, y + 2);
             gx.DrawString(str, ft, br, x, y);
 
-            // Only the font is created here, so only the font is disposed. Brushes from
+            // The font and the Graphics are created here, so they are disposed. Brushes from
             // System.Drawing.Brushes are shared and must not be disposed.
             ft.Dispose();
+            gx.Dispose();
         }
 
         //Graphicsバージョン。GxはリファラメインでDispose済み！
@@ -64,6 +65,7 @@ namespace WPFModernVerticalMenu
             // = 100. On a 1200 px high bitmap, rows 100 to 1199 get the colour.
             gr.FillRectangle(br, 0, 100, bmp.Width, bmp.Height - 100);
 
+            br.Dispose();
             gr.Dispose();
         }
 
@@ -79,6 +81,7 @@ namespace WPFModernVerticalMenu
             // pixels.
             gr.FillRectangle(br, rect);
 
+            br.Dispose();
             gr.Dispose();
         }
 

@@ -368,9 +368,10 @@ namespace WPFModernVerticalMenu
         }
 
         /// <summary>
-        /// Runs a command through CvGetCommandEX with a reply block of MAX_DATA_BUF bytes.
+        /// Runs a command through CvGetCommandEX with a reply block of MAX_DATA_BUF bytes. The
+        /// block comes back in rb, and the caller frees it with Marshal.FreeHGlobal.
         /// </summary>
-        public static int CvGetCommandEX(int lPortNum, string Cmd, uint dwCmdLen, IntPtr rb, uint dwRetBuffSize)
+        public static int CvGetCommandEX(int lPortNum, string Cmd, uint dwCmdLen, ref IntPtr rb, uint dwRetBuffSize)
         {
             int nRtn = 0;
             IntPtr cmdPtr = IntPtr.Zero;
@@ -398,9 +399,9 @@ namespace WPFModernVerticalMenu
              return CvSetCommand(lPortNum, Cmd, dwCmdLen);
         }
 
-        public static int GetCommandEX(int lPortNum, string Cmd, uint dwCmdLen, IntPtr rb, uint dwRetBuffSize)
+        public static int GetCommandEX(int lPortNum, string Cmd, uint dwCmdLen, ref IntPtr rb, uint dwRetBuffSize)
         {
-            return CvGetCommandEX(lPortNum, Cmd, dwCmdLen, rb, dwRetBuffSize);
+            return CvGetCommandEX(lPortNum, Cmd, dwCmdLen, ref rb, dwRetBuffSize);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace WPFModernVerticalMenu
             try
             {
                 // Zero-size first call only reports the required byte count in dwNeeded.
-                PrinterGlobal.GetPrinter(pinfPtr, pinfCode, Marshal.StringToHGlobalAnsi("\0"), 0, ref dwNeeded);  // get the buffer size 
+                PrinterGlobal.GetPrinter(pinfPtr, pinfCode, IntPtr.Zero, 0, ref dwNeeded);  // get the buffer size 
                 if (dwNeeded <= 0)
                 {
                     throw new Exception("error!");

@@ -144,7 +144,7 @@ namespace WPFModernVerticalMenu
             Bitmap bmpWork = new Bitmap(bmpSrc.Width, bmpSrc.Height);
 
             // Zero offset leaves bmpSrc untouched.
-            if (offset == 0) return;
+            if (offset == 0) { bmpWork.Dispose(); return; }
 
             BmpDrawUtil.FillBitmap(ref bmpWork, Color.White);
 
@@ -183,6 +183,7 @@ namespace WPFModernVerticalMenu
                 bmpSrc.Dispose();
             }
             bmpSrc = (Bitmap)bmpWork.Clone();
+            bmpWork.Dispose();
         }
     }
 }

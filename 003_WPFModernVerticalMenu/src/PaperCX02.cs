@@ -128,7 +128,7 @@ namespace WPFModernVerticalMenu
                 buff = new byte[tmp * BufSize + 1];
                 Marshal.Copy(ret, buff, 0, tmp * BufSize);
 
-                for (i = 0; i <= tmp - 1; i++)
+                for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
                     // Copying one slot into ptr makes PtrToStringUni start at that slot, so each
                     // index gets its own name.
@@ -196,7 +196,7 @@ namespace WPFModernVerticalMenu
                 return false;
             }
 
-            for (i = 0; i <= tmp - 1; i++)
+            for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
             {
                 // The code at byte offset 2 * i pairs with the name stored at the same index.
                 PaperSize[i].Number = Marshal.ReadInt16(ptr, 2 * i);
@@ -216,8 +216,8 @@ namespace WPFModernVerticalMenu
         }
 
         /// <summary>
-        /// Shared by all callers and every printer. Each call overwrites from slot 0, and slots
-        /// past the current count keep earlier values.
+        /// Shared by all callers and every printer. Each call empties it and fills it from slot 0,
+        /// up to 64 papers.
         /// </summary>
         public static StructPaperSize[] PaperSize = new StructPaperSize[MediaNumMax];
 

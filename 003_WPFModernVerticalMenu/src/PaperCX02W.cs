@@ -103,7 +103,7 @@ namespace WPFModernVerticalMenu
                 buff = new byte[tmp * BufSize + 1];
                 Marshal.Copy(ret, buff, 0, tmp * BufSize);
 
-                for (i = 0; i <= tmp - 1; i++)
+                for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
                     // One slot is moved into ptr so that PtrToStringUni starts at that name.
                     Marshal.Copy(buff, i * BufSize, ptr, BufSize);
@@ -161,7 +161,7 @@ namespace WPFModernVerticalMenu
                 return false;
             }
 
-            for (i = 0; i <= tmp - 1; i++)
+            for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
             {
                 // The code at offset 2 * i belongs to the name at index i.
                 PaperSize[i].Number = Marshal.ReadInt16(ptr, 2 * i);
@@ -178,8 +178,7 @@ namespace WPFModernVerticalMenu
         }
 
         /// <summary>
-        /// Static and shared. Slots beyond the current driver's count keep values from earlier
-        /// calls.
+        /// Static and shared. Each call empties it and fills it from slot 0, up to 64 papers.
         /// </summary>
         public static StructPaperSize[] PaperSize = new StructPaperSize[MediaNumMax];
 

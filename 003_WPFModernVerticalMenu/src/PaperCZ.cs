@@ -118,7 +118,7 @@ namespace WPFModernVerticalMenu
                 buff = new byte[tmp * BufSize + 1];
                 Marshal.Copy(ret, buff, 0, tmp * BufSize);
 
-                for (i = 0; i <= tmp - 1; i++)
+                for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
                     // Each slot is copied alone into ptr, so PtrToStringUni begins exactly at that
                     // name.
@@ -187,7 +187,7 @@ namespace WPFModernVerticalMenu
                 return false;
             }
 
-            for (i = 0; i <= tmp - 1; i++)
+            for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
             {
                 // Offset 2 * i holds the code for the name stored at the same index i.
                 PaperSize[i].Number = Marshal.ReadInt16(ptr, 2 * i);
@@ -215,8 +215,8 @@ namespace WPFModernVerticalMenu
         }
 
         /// <summary>
-        /// Shared by every caller and printer. Each call overwrites from slot 0, and slots past the
-        /// current count keep earlier values.
+        /// Shared by every caller and printer. Each call empties it and fills it from slot 0, up
+        /// to 64 papers.
         /// </summary>
         public static StructPaperSize[] PaperSize = new StructPaperSize[MediaNumMax];
 

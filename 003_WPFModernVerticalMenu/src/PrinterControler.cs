@@ -29,6 +29,8 @@ namespace WPFModernVerticalMenu
 		}
 		public void SetPprSize(int size)
 		{
+			// SetPrintConfig reads the cut count of this paper.
+			sPaperSize = size;
 			sPrnSet.PaperSize = (short)Paper.PaperSize[size].Number;
 		}
 
@@ -210,7 +212,7 @@ namespace WPFModernVerticalMenu
 		private bool PrintImage(bool bBlockingCall)
 		{
 			bool bRet = true;
-			int iStatus = 0;
+			uint iStatus = 0;
 			sbAbort = false;
 
 			if (sPrintImageArray.Count == 0)
@@ -261,6 +263,7 @@ namespace WPFModernVerticalMenu
 				{
 					MessageBox.Show("Printing error. Abort printing.", "", MessageBoxButtons.OK);
 					sbAbort = true;
+					bRet = false;
 					break;
 				}
 				Cx2APIWrapper.Sleep(1000);
@@ -275,6 +278,7 @@ namespace WPFModernVerticalMenu
 			if (sPrintImageArray.Count > 0)
 			{
 				e.Graphics.DrawImage(((Image)sPrintImageArray[0]), 0, 0, e.PageBounds.Width, e.PageBounds.Height);
+				((Image)sPrintImageArray[0]).Dispose();
 				sPrintImageArray.Remove(sPrintImageArray[0]);
 			}
 			// sHasMorePage is set from MultiCut and the job keeps going while it stays above zero.

@@ -54,11 +54,11 @@ namespace WPFModernVerticalMenu
         ExactSpelling = true,
         CallingConvention = CallingConvention.StdCall)]
         public static extern int EnumJobs(
-        int hPrinter,                // handle to printer object
+        IntPtr hPrinter,             // handle to printer object
         int FirstJob,                    // index of first job
         int NoJobs,                      // number of jobs to enumerate
         int Level,                       // information level
-        ref IntPtr pJob,      // job data buffer
+        IntPtr pJob,          // job data buffer
         int cdBuf,                 // size of job data buffer
         ref int pcbNeeded,         // bytes received or required
         ref int pcReturned);       // number of jobs received

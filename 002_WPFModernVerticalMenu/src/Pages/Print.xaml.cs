@@ -1081,10 +1081,10 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    // Reads at most 65 paper entries and stops at the first empty name.
+                    // Reads at most 64 paper entries and stops at the first empty name.
                     // Parentheses are removed from the display text, and the driver number travels
                     // in ComboItem.Number.
-                    while (i <= 64)
+                    while (i < 64)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                         {
@@ -1155,7 +1155,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i <= 64)
+                    while (i < 64)
                     {
                         if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                         {
@@ -1241,7 +1241,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i <= 64)
+                    while (i < 64)
                     {
                         if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                         {
@@ -1315,7 +1315,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i <= 64)
+                    while (i < 64)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                         {

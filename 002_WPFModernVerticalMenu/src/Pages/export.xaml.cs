@@ -479,7 +479,7 @@ namespace WPFModernVerticalMenu.Pages
             SelectedColumnValues = new string[3, 0];
             // For each selected printer, one subfolder is created per paper size, named like the
             // size without parentheses: "(6x4)" becomes "6x4". The table is read from index 0 up
-            // to 64 and stops at the first empty name. Entries containing "PR" are always skipped,
+            // to 63 and stops at the first empty name. Entries containing "PR" are always skipped,
             // and entries containing "2" are skipped too except for "CX-02W" names.
             foreach (DataItem item in dataGrid.ItemsSource)
             {
@@ -491,7 +491,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
                         i = 0;
-                        for (; i <= 64; i++)
+                        for (; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                             {
@@ -519,7 +519,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         PaperCZ.GetPaperSizeInfo(item.Column1);
                         i = 0;
-                        for (; i <= 64; i++)
+                        for (; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                             {
@@ -547,7 +547,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         PaperCY02.GetPaperSizeInfo(item.Column1);
                         i = 0;
-                        for (; i <= 64; i++)
+                        for (; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                             {
@@ -575,7 +575,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         PaperCX02W.GetPaperSizeInfo(item.Column1);
                         i = 0;
-                        for (; i <= 64; i++)
+                        for (; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                             {

@@ -915,9 +915,9 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCX02.GetPaperSizeInfo(ComboBox.Text);
-                    // Indexes 0 to 64 are read, stopping at the first entry with an empty name, so
+                    // Indexes 0 to 63 are read, stopping at the first entry with an empty name, so
                     // the list ends at the first blank slot.
-                    for (i = 0; i <= 64; i++)
+                    for (i = 0; i < 64; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                         {
@@ -980,7 +980,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCZ.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i <= 64; i++)
+                    for (i = 0; i < 64; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                         {
@@ -1046,7 +1046,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCY02.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i <= 64; i++)
+                    for (i = 0; i < 64; i++)
                     {
                         
                         if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
@@ -1109,7 +1109,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCX02W.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i <= 64; i++)
+                    for (i = 0; i < 64; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                         {

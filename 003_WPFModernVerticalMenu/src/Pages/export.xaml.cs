@@ -221,10 +221,10 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
 
-                        // Reads up to 65 table entries and stops at the first blank name. Each
+                        // Reads up to 64 table entries and stops at the first blank name. Each
                         // paper name gets one folder with its parentheses removed, e.g. "(6x4)"
                         // becomes "6x4". Names containing "PR" or "2" get no folder.
-                        for (i = 0; i <= 64; i++)
+                        for (i = 0; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                             {
@@ -248,7 +248,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CZ"))
                     {
                         PaperCZ.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i <= 64; i++)
+                        for (i = 0; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                             {
@@ -270,7 +270,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CY"))
                     {
                         PaperCY02.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i <= 64; i++)
+                        for (i = 0; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                             {
@@ -292,7 +292,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CX-02W"))
                     {
                         PaperCX02W.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i <= 64; i++)
+                        for (i = 0; i < 64; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                             {
