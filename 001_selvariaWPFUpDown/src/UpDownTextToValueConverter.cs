@@ -18,7 +18,7 @@ namespace selvaria.WPF.UpDown
             decimal intValue = decimal.Truncate(value);
             // Abs keeps the fraction digits unsigned because the sign is already on the whole
             // part; 1.239 with two places gives 23, shown as "23".
-            decimal decValue = Math.Abs(decimal.Truncate((value - intValue) * (int)Math.Pow(10, precisionCoef)));
+            decimal decValue = Math.Abs(decimal.Truncate((value - intValue) * (decimal)Math.Pow(10, precisionCoef)));
 
             string intFormat = useSeparator ? "#,##0" : "##0";
             string decFormat = new string('0', (int)precisionCoef);

@@ -41,6 +41,10 @@ namespace WPFModernVerticalMenu.Pages
 
             // tell the timer to start
             dispatcherTimer.Start();
+            // The timer runs only while the page is shown, so a page navigated away from stops
+            // polling and can be released.
+            Loaded += (s, e) => dispatcherTimer.Start();
+            Unloaded += (s, e) => dispatcherTimer.Stop();
             // Fills the page once right away, so the list does not stay empty until the first tick
             // one second later.
             MakePortList();
@@ -157,9 +161,10 @@ namespace WPFModernVerticalMenu.Pages
                             case "00000": sPaper = " Empty"; break;
                         }
 
-                        // A printer is only listed when the media reply is non-empty. Otherwise
-                        // xresult stays empty and nothing is added for this name.
-                        if (sPaper != "" && (sState != "ERROR" || sState != ""))
+                        // A printer is only listed when the media reply is non-empty and its state
+                        // is neither ERROR nor empty. Otherwise xresult stays empty and nothing is
+                        // added for this name.
+                        if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
                             xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
                         }
@@ -203,7 +208,7 @@ namespace WPFModernVerticalMenu.Pages
                         case "00000": sPaper = " Empty"; break;
                     }
 
-                    if (sPaper != "" && (sState != "ERROR" || sState != ""))
+                    if (sPaper != "" && (sState != "ERROR" && sState != ""))
                     {
                         xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
 
@@ -252,7 +257,7 @@ namespace WPFModernVerticalMenu.Pages
                             case "00000": sPaper = " Empty"; break;
                         }
 
-                        if (sPaper != "" && (sState != "ERROR" || sState != ""))
+                        if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
                             xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
                         }
@@ -288,7 +293,7 @@ namespace WPFModernVerticalMenu.Pages
                             case "00000": sPaper = " Empty"; break;
                         }
 
-                        if (sPaper != "" && (sState != "ERROR" || sState != ""))
+                        if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
                             xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
                         }

@@ -286,7 +286,7 @@ namespace WPFModernVerticalMenu.Pages
 
         private bool IsSpoolerRunning()
         {
-            ServiceController sc = new ServiceController("Spooler");
+            using ServiceController sc = new ServiceController("Spooler");
             return sc.Status == ServiceControllerStatus.Running;
         }
 
@@ -341,19 +341,19 @@ namespace WPFModernVerticalMenu.Pages
                 Rectangle r = new Rectangle();
                 r.X = 0;
                 r.Y = 0;
-                Bitmap tSrc = new Bitmap(path);
-                // Width is trimmed down to a multiple of 4, dropping up to 3 rightmost columns:
-                // 1001 px becomes 1000. Height is kept, and the clone is converted to 32bpp RGB.
-                r.Width = tSrc.Width - tSrc.Width % 4;
-                r.Height = tSrc.Height;
-
-                // The old bitmap is released only after the new file has decoded, so a file that
-                // fails to open leaves the previous sBmpSrc in place.
+                // The old bitmap is released before the new file is decoded, so a file that fails
+                // to open leaves no source and is not divided.
                 if (sBmpSrc != null)
                 {
                     sBmpSrc.Dispose();
                     sBmpSrc = null;
                 }
+                using Bitmap tSrc = new Bitmap(path);
+                // Width is trimmed down to a multiple of 4, dropping up to 3 rightmost columns:
+                // 1001 px becomes 1000. Height is kept, and the clone is converted to 32bpp RGB.
+                r.Width = tSrc.Width - tSrc.Width % 4;
+                r.Height = tSrc.Height;
+
                 Logger.Debug("Successfully loaded and processed source file.");
                 sBmpSrc = tSrc.Clone(r, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                 // The preview is decoded again from the file by WPF and is not trimmed.

@@ -313,7 +313,7 @@ namespace WPFModernVerticalMenu.Pages
         private bool IsSpoolerRunning()
         {
             // The spooler service is looked up by its service name "Spooler".
-            ServiceController sc = new ServiceController("Spooler");
+            using ServiceController sc = new ServiceController("Spooler");
             return sc.Status == ServiceControllerStatus.Running;
         }
 
@@ -380,6 +380,7 @@ namespace WPFModernVerticalMenu.Pages
                         newImage.EndInit();
 
                         imgDisplay.Source = newImage;
+                        imgDisplay.Width = Panel1.ActualWidth;
 
 
                         // For example, a 400x300 panel and a 2000x1000 photo give a scale of 0.2,
@@ -1028,9 +1029,9 @@ namespace WPFModernVerticalMenu.Pages
 
                     CsjCx2Status.GetMedia(portStatus, mediaBuffer);
                     string str1 = mediaBuffer.ToString();
-                    // Only carriage returns are removed here. If no case matches, media keeps the
-                    // value from an earlier selection.
-                    str1 = str1.Replace("\r", "");
+                    // Line breaks are removed here. If no case matches, media keeps the value from
+                    // an earlier selection.
+                    str1 = str1.Replace("\r", "").Replace("\n", "");
 
                     switch (str1)
                     {
@@ -1121,7 +1122,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     CZ01Stat.GetMedia(portStatus, mediaBuffer);
                     string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "");
+                    str1 = str1.Replace("\r", "").Replace("\n", "");
 
                     switch (str1)
                     {
@@ -1192,7 +1193,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     CyStat.GetMedia(portStatus, mediaBuffer);
                     string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "");
+                    str1 = str1.Replace("\r", "").Replace("\n", "");
 
                     switch (str1)
                     {
@@ -1274,7 +1275,7 @@ namespace WPFModernVerticalMenu.Pages
                     int portStatus = CX2WStat.PortInitialize(portName);
                     CX2WStat.GetMedia(portStatus, mediaBuffer);
                     string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "");
+                    str1 = str1.Replace("\r", "").Replace("\n", "");
 
                     switch (str1)
                     {

@@ -98,8 +98,14 @@ namespace WPFModernVerticalMenu.Pages
                 // The timer fires on a thread-pool thread. Dispatcher.Invoke runs the scan on the
                 // UI thread because it reads dataGrid and can show message boxes, and the returned
                 // Task is awaited. With AutoReset a tick can arrive while an earlier scan is still
-                // awaiting. The semaphore in ProcessFiles keeps their batches from overlapping.
-                scanTimer.Elapsed += async (sender, e) => await Dispatcher.Invoke(() => ScanDirectoryAsync());
+                // awaiting. The semaphore in ProcessFiles keeps their batches from overlapping. A
+                // scan that fails, say because the hot folder is gone, is logged and the next tick
+                // tries again.
+                scanTimer.Elapsed += async (sender, e) =>
+                {
+                    try { await Dispatcher.Invoke(() => ScanDirectoryAsync()); }
+                    catch (Exception ex) { Logger.Error(ex, "Error scanning the hot folder."); }
+                };
             }
             catch (Exception ex)
             {
@@ -118,8 +124,8 @@ namespace WPFModernVerticalMenu.Pages
             {
                 GetSelectedPrinters();
                 SavePathText(); // Save the current path.
-                // InitializeWatcher creates the semaphore and a fresh queue. It must run before
-                // files are enqueued or ProcessFiles is called.
+                // InitializeWatcher creates the semaphore on the first start, and a fresh queue. It
+                // must run before files are enqueued or ProcessFiles is called.
                 InitializeWatcher();
 
                 Start.IsEnabled = false;
@@ -281,8 +287,8 @@ namespace WPFModernVerticalMenu.Pages
                 dataModel.IsSelected = !dataModel.IsSelected;
             }
 
-            await StopWatchingAsync(); // Stop the watcher if it is currently running
             e.Handled = true;          // We prohibit further processing of the click to avoid repetitions
+            await StopWatchingAsync(); // Stop the watcher if it is currently running
         }
         // Method to clear text
         private void TextBox_GotFocus(object sender, RoutedEventArgs e)
@@ -339,6 +345,12 @@ namespace WPFModernVerticalMenu.Pages
             else
             {
                 folderPath = path.Text;
+                // A hot folder typed in has its archive beside it, where the branches above make it.
+                if (Path.GetFileName(path.Text.TrimEnd('\\')) == "CitizenHotFolder")
+                {
+                    picturesDone = Path.Combine(Path.GetDirectoryName(path.Text.TrimEnd('\\')), "PhotoArchive");
+                    Directory.CreateDirectory(picturesDone);
+                }
             }
         }
 
@@ -433,7 +445,15 @@ namespace WPFModernVerticalMenu.Pages
 
         private string GetConfigFilePath()
         {
-            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
+            try
+            {
+                return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
+            }
+            catch (ConfigurationErrorsException ex)
+            {
+                // A file that cannot be parsed is named by the error, so it can still be replaced.
+                return ex.Filename;
+            }
         }
 
         private string GetBackupFilePath()
@@ -602,7 +622,9 @@ namespace WPFModernVerticalMenu.Pages
                 }
             }
 
-            processingSemaphore = new SemaphoreSlim(1, 1);
+            // One semaphore for every start, so a batch still running from an earlier start and
+            // the batches of this one wait for each other and release the same slot.
+            processingSemaphore ??= new SemaphoreSlim(1, 1);
             createdFilePaths = new ConcurrentQueue<string>();
         }
 
@@ -682,6 +704,11 @@ namespace WPFModernVerticalMenu.Pages
             catch (Exception ex)
             {
                 Debug.WriteLine("Exception in ProcessFiles: " + ex.Message);
+                // The batch's files are already marked processed, so the failure is shown. Files
+                // printed before it are still moved, so a later start does not print them again.
+                Logger.Error(ex, "Error in ProcessFiles.");
+                MoveFilesAfterPrintJob();
+                MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -731,6 +758,9 @@ namespace WPFModernVerticalMenu.Pages
             {
                 var file = filesToPrint[fileIndex];
                 bool jobPrinted = false;
+                // Whether some printer takes this file's size, and how many printers were asked.
+                bool fileSupported = false;
+                int printersAsked = 0;
                 while (!jobPrinted)
                 {
                     var printer = printersSupportingPaperSize[currentPrinterIndex];
@@ -739,6 +769,7 @@ namespace WPFModernVerticalMenu.Pages
                     // last.
                     if (PrinterSupportsPaperSize(printer.Column1, file, out string directoryPath, printer.Column2))
                     {
+                        fileSupported = true;
                         Debug.WriteLine("Printer " + printer.Column1 + " supports file: " + file);
                         UpdatePrinterStatus(printer);
                         if (IsPrinterReady(printer))
@@ -756,19 +787,21 @@ namespace WPFModernVerticalMenu.Pages
                                 var nextFilePath = filesToPrint[fileIndex + 1];
                                 DetermineOrientation(nextFilePath);
 
-                                PrintToPrinter(new List<string> { file, nextFilePath }, printer.Column1);
-
-                                filesToMove.Add((file, directoryPath));
-                                filesToMove.Add((nextFilePath, directoryPath));
+                                if (PrintToPrinter(new List<string> { file, nextFilePath }, printer.Column1))
+                                {
+                                    filesToMove.Add((file, directoryPath));
+                                    filesToMove.Add((nextFilePath, directoryPath));
+                                }
 
                                 fileIndex++;
                             }
                             else
                             {
                                 DetermineAndDisplayOrientation(file, printer.Column2);
-                                PrintToPrinter(new List<string> { file }, printer.Column1);
-
-                                filesToMove.Add((file, directoryPath));
+                                if (PrintToPrinter(new List<string> { file }, printer.Column1))
+                                {
+                                    filesToMove.Add((file, directoryPath));
+                                }
                             }
 
                             UpdatePrinterStatus(printer);
@@ -782,6 +815,13 @@ namespace WPFModernVerticalMenu.Pages
 
                     if (!jobPrinted)
                     {
+                        // A file whose size no printer takes is left unprinted and not moved, as
+                        // above, and the next file goes on.
+                        if (!fileSupported && ++printersAsked >= printersSupportingPaperSize.Count)
+                        {
+                            Logger.Warn("No printer supports the paper size of " + file);
+                            break;
+                        }
                         currentPrinterIndex = (currentPrinterIndex + 1) % printersSupportingPaperSize.Count;
                         if (currentPrinterIndex == 0)
                         {
@@ -943,7 +983,7 @@ namespace WPFModernVerticalMenu.Pages
         }
         private bool IsSpoolerRunning()
         {
-            ServiceController sc = new ServiceController("Spooler");
+            using ServiceController sc = new ServiceController("Spooler");
             return sc.Status == ServiceControllerStatus.Running;
         }
 
@@ -1573,10 +1613,10 @@ namespace WPFModernVerticalMenu.Pages
         /// <summary>
         /// The photo list is kept in fields that PrintPage reads, so only one job can be built at a
         /// time. Orientation must already be in PrnSet from DetermineOrientation* before this runs,
-        /// and PAPER_SIZE must come from PrinterSupportsPaperSize. Print errors are shown but not
-        /// rethrown, so callers still queue the files for moving.
+        /// and PAPER_SIZE must come from PrinterSupportsPaperSize. Print errors are shown and give
+        /// false, so callers queue only printed files for moving.
         /// </summary>
-        public void PrintToPrinter(List<string> photoPaths, string printerName)
+        public bool PrintToPrinter(List<string> photoPaths, string printerName)
         {
             if (photoPaths == null || photoPaths.Count == 0)
             {
@@ -1611,10 +1651,12 @@ namespace WPFModernVerticalMenu.Pages
             try
             {
                 docPrint.Print();
+                return true;
             }
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show(ex.Message);
+                return false;
             }
         }
 

@@ -31,6 +31,10 @@ namespace WPFModernVerticalMenu.Pages
             dispatcherTimer.Tick += dispatcherTimer_Tick;
             dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
             dispatcherTimer.Start();
+            // The timer runs only while the page is shown, so a page navigated away from stops
+            // polling and can be released.
+            Loaded += (s, e) => dispatcherTimer.Start();
+            Unloaded += (s, e) => dispatcherTimer.Stop();
 
             // Fill the list once right away so the page is not blank until the first tick.
             MakePortList();
@@ -160,7 +164,7 @@ namespace WPFModernVerticalMenu.Pages
                             break;
                     }
 
-                    if (materialType != "" && (state != "ERROR" || state != ""))
+                    if (materialType != "" && (state != "ERROR" && state != ""))
                     {
                         selectedPrinter = new List<Printer>
                     {
@@ -173,8 +177,8 @@ namespace WPFModernVerticalMenu.Pages
                     int port = CZ01Stat.PortInitialize(PortName);
 
                     state = Module3.GetStateStr(port);
-                    // Unlike the other families, a CZ printer that reports "ERROR" is left out of
-                    // the list entirely.
+                    // A CZ printer that reports "ERROR" is left out of the list before its other
+                    // readings are taken.
                     if (state == "ERROR")
                     {
                         continue;
@@ -211,7 +215,7 @@ namespace WPFModernVerticalMenu.Pages
                             break;
                     }
 
-                    if (materialType != "" && (state != "ERROR" || state != ""))
+                    if (materialType != "" && (state != "ERROR" && state != ""))
                     {
                         selectedPrinter = new List<Printer>
                     {
@@ -270,7 +274,7 @@ namespace WPFModernVerticalMenu.Pages
                             break;
                     }
 
-                    if (materialType != "" && (state != "ERROR" || state != ""))
+                    if (materialType != "" && (state != "ERROR" && state != ""))
                     {
                         selectedPrinter = new List<Printer>
                     {
@@ -321,7 +325,7 @@ namespace WPFModernVerticalMenu.Pages
                             break;
                     }
 
-                    if (materialType != "" && (state != "ERROR" || state != ""))
+                    if (materialType != "" && (state != "ERROR" && state != ""))
                     {
                         selectedPrinter = new List<Printer>
                     {

@@ -306,15 +306,20 @@ namespace WPFModernVerticalMenu.Pages
 
         private void LoadSourceFile(string path)
         {
-            // Any load or clone failure is swallowed here, so a bad file leaves the preview
-            // unchanged and shows no message.
+            // A file that fails to load leaves no source bitmap, since the old one is released
+            // first, so DevidePanoramaImage fails for the file and the print loop says so.
             try
             {
                 System.Drawing.Rectangle srcRect;
                 srcRect = new System.Drawing.Rectangle();
 
-                System.Drawing.Bitmap bmp;
-                bmp = new Bitmap(path);
+                if (sBmpSrc != null)
+                {
+                    sBmpSrc.Dispose();
+                    sBmpSrc = null;
+                }
+
+                using System.Drawing.Bitmap bmp = new Bitmap(path);
 
                 //crop part
                 srcRect.X = 0;
@@ -323,12 +328,6 @@ namespace WPFModernVerticalMenu.Pages
                 // 1003x800 becomes 1000x800, dropping up to 3 columns on the right.
                 srcRect.Width = bmp.Width - (bmp.Width % 4);
                 srcRect.Height = bmp.Height;
-
-                if (sBmpSrc != null)
-                {
-                    sBmpSrc.Dispose();
-                    sBmpSrc = null;
-                }
 
                 // The clone always has a 32bpp RGB layout, whatever format the file was in, and
                 // this copy is what gets divided.
@@ -540,6 +539,9 @@ namespace WPFModernVerticalMenu.Pages
             ClassPanoramaCommon.StructDivideParam sDivParam = new ClassPanoramaCommon.StructDivideParam();
 
             ClearPanoramaImage();
+            // No source bitmap: the file could not be loaded.
+            if (sBmpSrc == null)
+                return -1;
 
             // Allocates one paper-sized bitmap for each division.
             PanoramaModule.Pano_AllocBitmap(ref sBmpPanoramaTbl, PAPER_SIZE_WIDTH, PAPER_SIZE_HEIGHT, int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()));

@@ -337,6 +337,7 @@ namespace WPFModernVerticalMenu.Pages
                         bitmapImage.EndInit();
 
                         imgDisplay.Source = bitmapImage;
+                        imgDisplay.Width = Panel1.ActualWidth;
 
                         // Fit to the panel width first, and if that is taller than the panel, fit
                         // to the height instead. Example: panel 400x300, photo 3000x4000: the
@@ -875,7 +876,7 @@ namespace WPFModernVerticalMenu.Pages
                     int stat = CsjCx2Status.PortInitialize(strName);
                     CsjCx2Status.GetMedia(stat, Media);
                     string MediaName = Media.ToString();
-                    MediaName = MediaName.Replace("\r", "");
+                    MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
                         case "00200" :
@@ -954,7 +955,7 @@ namespace WPFModernVerticalMenu.Pages
                     int stat = CZ01Stat.PortInitialize(strName);
                     CZ01Stat.GetMedia(stat, Media);
                     string MediaName = Media.ToString();
-                    MediaName = MediaName.Replace("\r", "");
+                    MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
                         case "00150":
@@ -1011,7 +1012,7 @@ namespace WPFModernVerticalMenu.Pages
                     int stat = CyStat.PortInitialize(strName);
                     CyStat.GetMedia(stat, Media);
                     string MediaName = Media.ToString();
-                    MediaName = MediaName.Replace("\r", "");
+                    MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
                         case "00200":
@@ -1078,7 +1079,7 @@ namespace WPFModernVerticalMenu.Pages
                     int stat = CX2WStat.PortInitialize(strName);
                     CX2WStat.GetMedia(stat, Media);
                     string MediaName = Media.ToString();
-                    MediaName = MediaName.Replace("\r", "");
+                    MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
                         case "00500":

@@ -173,8 +173,14 @@ namespace WPFModernVerticalMenu.Pages
             else
             {
                 // The text already names the hot folder, or does not exist, so it is used as
-                // typed. picturesDone is only set in the branches above.
+                // typed. A hot folder typed in has its archive beside it, where the branches above
+                // make it.
                 folderPath = path.Text;
+                if (Path.GetFileName(path.Text.TrimEnd('\\')) == "CitizenHotFolder")
+                {
+                    picturesDone = System.IO.Path.Combine(Path.GetDirectoryName(path.Text.TrimEnd('\\')), "PhotoArchive");
+                    Directory.CreateDirectory(picturesDone);
+                }
             }
         }
         private void SavePathText()
@@ -314,6 +320,9 @@ namespace WPFModernVerticalMenu.Pages
                     }
                 }
             }
+            // The watcher and timer of an earlier start are released before new ones are made.
+            watcher?.Dispose();
+            delayTimer?.Dispose();
             watcher = new FileSystemWatcher();
             watcher.Path = folderPath;
             // Photos are dropped into the per-size subfolders, so subfolders must be watched.
@@ -355,10 +364,12 @@ namespace WPFModernVerticalMenu.Pages
             // Copied so that later Created events can refill createdFilePaths while this batch
             // runs. A listing taken while the last batch printed still names its files, which
             // are in the archive now, so only the paths that still exist are kept.
-            filePaths = createdFilePaths.Where(File.Exists).ToList();
+            List<string> listed = createdFilePaths;
+            filePaths = listed.Where(File.Exists).ToList();
 
-            // Clear the existing file paths to avoid processing them again
-            createdFilePaths.Clear();
+            // Clear the existing file paths to avoid processing them again. A newer listing that
+            // the watcher put in meanwhile is a different list and stays for its own timer.
+            listed.Clear();
             if (filePaths.Count == 0) return;
 
             // Printers and media are read from the grid for each batch, so selection changes apply
@@ -1189,11 +1200,11 @@ namespace WPFModernVerticalMenu.Pages
                 // Send print job
                 printDocument.Print();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // A failed Print() is reported here and not rethrown, so callers go on to archive
-                // the file.
-                MessageBox.Show(ex.Message);
+                // A failed Print() is rethrown, so the file is not archived: DistributePrintJob
+                // shows the error and stops the batch, and the files stay in the hot folder.
+                throw;
             }
         }
 
