@@ -1195,17 +1195,10 @@ namespace WPFModernVerticalMenu.Pages
 
             PrintSetting(PrnSet, ref printDocument);
 
-            try
-            {
-                // Send print job
-                printDocument.Print();
-            }
-            catch (Exception)
-            {
-                // A failed Print() is rethrown, so the file is not archived: DistributePrintJob
-                // shows the error and stops the batch, and the files stay in the hot folder.
-                throw;
-            }
+            // Send print job. A failed Print() reaches the caller, so the file is not archived:
+            // DistributePrintJob shows the error and stops the batch, and the files stay in the
+            // hot folder.
+            printDocument.Print();
         }
 
         private void PrintPage(object sender, PrintPageEventArgs e)
