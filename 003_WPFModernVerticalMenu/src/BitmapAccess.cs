@@ -26,8 +26,8 @@ namespace WPFModernVerticalMenu
 
             rect.X = 0;
             rect.Y = 0;
-            rect.Width = (int)bmpTarget.Width;
-            rect.Height = (int)bmpTarget.Height;
+            rect.Width = bmpTarget.Width;
+            rect.Height = bmpTarget.Height;
 
             // The lock is held on purpose. StoreRawData writes back through this same BitmapData
             // and releases it, so the bitmap must not be locked or drawn on in between.

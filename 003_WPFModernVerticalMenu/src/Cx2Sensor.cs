@@ -10,7 +10,6 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static bool CX2_GetTempSensorInfo(ref float headTemp, ref float mediaTemp, ref float headVolt, ref float humidity)
         {
-            short i;
             string sInfo = null;
 
             sInfo = Cx2APIWrapper.PRINTER_INFO_Sensor();
@@ -20,14 +19,11 @@ namespace WPFModernVerticalMenu
                 return false;
             }
 
-            i = 1;
-            headTemp = ExtractionTMP(sInfo, i);
+            headTemp = ExtractionTMP(sInfo, 1);
 
-            i = 2;
-            mediaTemp = ExtractionTMP(sInfo, i);
+            mediaTemp = ExtractionTMP(sInfo, 2);
 
-            i = 12;
-            headVolt = ExtractionHVD(sInfo, i);
+            headVolt = ExtractionHVD(sInfo, 12);
 
             // humidity
             humidity = CalcHumid(sInfo);

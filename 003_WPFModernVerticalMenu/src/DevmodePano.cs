@@ -129,7 +129,7 @@ namespace WPFModernVerticalMenu
                 if (top > 0)
                 {
                     // Never past the private part the driver declares.
-                    byte[] priv = new byte[Math.Min(size - PRIVATE_FROM, (int)Marshal.ReadInt16(devMode, DM_DRIVEREXTRA))];
+                    byte[] priv = new byte[Math.Min(size - PRIVATE_FROM, Marshal.ReadInt16(devMode, DM_DRIVEREXTRA))];
                     Marshal.Copy(src + PRIVATE_FROM, priv, 0, priv.Length);
                     Marshal.Copy(priv, 0, devMode + top, priv.Length);
                 }

@@ -53,8 +53,8 @@ namespace WPFModernVerticalMenu
             Rectangle rectSrc = new Rectangle();
             Rectangle rectTgt = new Rectangle();
 
-            fw = (float)(Convert.ToDouble(bmpDst.Width) / Convert.ToDouble(bmpSrc.Width));
-            fh = (float)(Convert.ToDouble(bmpDst.Height) / Convert.ToDouble(bmpSrc.Height));
+            fw = (float)((double)bmpDst.Width / bmpSrc.Width);
+            fh = (float)((double)bmpDst.Height / bmpSrc.Height);
 
             //一時バッファ作成
             if (fw > fh)

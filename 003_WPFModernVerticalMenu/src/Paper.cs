@@ -22,7 +22,7 @@ namespace WPFModernVerticalMenu
         /// <summary>
         /// Sized by MediaNumMax; sizes past the 32nd are dropped by the loops below.
         /// </summary>
-        public static StructPaperSize[] PaperSize = new StructPaperSize[32];
+        public static StructPaperSize[] PaperSize = new StructPaperSize[MediaNumMax];
         /// <summary>
         /// Each PAPER_ field holds the PaperSize index of one format, or -1 when the printer does
         /// not report it.
@@ -65,9 +65,8 @@ namespace WPFModernVerticalMenu
             byte ch = 0;
             DeviceName = PrinterGlobal.sPrinterName;
             PortName = GetPrinterPortPano.GetPortName(ref DeviceName);
-            // Capability 16 is DC_PAPERNAMES; with a null output buffer the call returns how many
-            // names there are.
-            ret1 = DeviceCapabilities(DeviceName, PortName, 16, IntPtr.Zero, IntPtr.Zero);
+            // With a null output buffer the call returns how many names there are.
+            ret1 = DeviceCapabilities(DeviceName, PortName, DC_PAPERNAMES, IntPtr.Zero, IntPtr.Zero);
             if (ret1 <= 0)
                 return;
             // Each name fills a fixed 64-byte slot; 3 names need 192 bytes, plus one spare.
@@ -76,7 +75,7 @@ namespace WPFModernVerticalMenu
             GCHandle PaperListGCH = GCHandle.Alloc(PaperList, GCHandleType.Pinned);
             IntPtr PaperListPtr = PaperListGCH.AddrOfPinnedObject();
             DeviceName = PrinterGlobal.sPrinterName;
-            ret2 = DeviceCapabilities(DeviceName, PortName, 16, PaperListPtr, IntPtr.Zero);
+            ret2 = DeviceCapabilities(DeviceName, PortName, DC_PAPERNAMES, PaperListPtr, IntPtr.Zero);
             if (ret2 <= 0)
                 return;
             PaperListGCH.Free();
@@ -91,7 +90,7 @@ namespace WPFModernVerticalMenu
                     if (ch == 0)
                         break;
                     // Each byte becomes the char with the same code, with no code-page decoding.
-                    PaperListStr = checked(PaperListStr + Convert.ToChar(Convert.ToChar(ch)).ToString());
+                    PaperListStr = PaperListStr + Convert.ToChar(ch);
                 }
 
                 PaperSize[i].Name = PaperListStr;
@@ -108,22 +107,20 @@ namespace WPFModernVerticalMenu
             int i = 0;
             DeviceName = PrinterGlobal.sPrinterName;
             PortName = GetPrinterPortPano.GetPortName(ref DeviceName);
-            // Capability 2 is DC_PAPERS: one 16-bit paper number per size, in the same order as
-            // the names.
-            ret1 = DeviceCapabilities(DeviceName, PortName, 2, IntPtr.Zero, IntPtr.Zero);
+            // DC_PAPERS gives one 16-bit paper number per size, in the same order as the names.
+            ret1 = DeviceCapabilities(DeviceName, PortName, DC_PAPERS, IntPtr.Zero, IntPtr.Zero);
             if (ret1 <= 0)
                 return;
             PaperList = new short[ret1];
             GCHandle PaperListGCH = GCHandle.Alloc(PaperList, GCHandleType.Pinned);
             IntPtr PaperListPtr = PaperListGCH.AddrOfPinnedObject();
             DeviceName = PrinterGlobal.sPrinterName;
-            ret2 = DeviceCapabilities(DeviceName, PortName, 2, PaperListPtr, IntPtr.Zero);
+            ret2 = DeviceCapabilities(DeviceName, PortName, DC_PAPERS, PaperListPtr, IntPtr.Zero);
             if (ret2 <= 0)
                 return;
             PaperListGCH.Free();
 
-            var loopTo = checked(ret1 - 1);
-            for (i = 0; i <= loopTo && i < MediaNumMax; i++)
+            for (i = 0; i <= ret1 - 1 && i < MediaNumMax; i++)
                 PaperSize[i].Number = PaperList[i];
         }
 
@@ -144,18 +141,16 @@ namespace WPFModernVerticalMenu
             PAPER_8x10 = -1;
             PAPER_8x12 = -1;
             PAPER_A4 = -1;
-            var loopTo = checked(32 - 1);
             // Runs over all 32 slots, not just the reported count; a slot with no name matches no
             // case and falls to the default.
-            for (i = 0; i <= loopTo; i++)
+            for (i = 0; i < MediaNumMax; i++)
             {
                 PaperSize[i].MultiCut = 1;
-                if (PaperSize[i].Name is object)
+                if (PaperSize[i].Name != null)
                 {
                     // A name containing " x 2" marks a size printed as two cuts; every other size
                     // gets 1.
-                    var loopTo1 = checked(PaperSize[i].Name.IndexOf(" x 2"));
-                    if (loopTo1 >= 0)
+                    if (PaperSize[i].Name.IndexOf(" x 2") >= 0)
                         PaperSize[i].MultiCut = 2;
                 }
 

@@ -13,18 +13,17 @@ namespace WPFModernVerticalMenu
         public string Url1 { get; set; }
 
         /// <summary>
-        /// Arguments are positional: C, sn, F, S, R and size fill PrintCount, SerialNum,
-        /// Firmversion, Status, ReminingPrint and MediaSize in that order. All values stay strings.
+        /// All values stay strings.
         /// </summary>
-        public Printer(string printerName, string C, string sn, string F, string S, string R, string size , string url, string url1)
+        public Printer(string printerName, string printCount, string serialNum, string firmversion, string status, string reminingPrint, string mediaSize, string url, string url1)
         {
             PrinterName = printerName;
-            PrintCount = C;
-            SerialNum = sn;
-            Firmversion = F;
-            Status = S;
-            ReminingPrint = R;
-            MediaSize = size;
+            PrintCount = printCount;
+            SerialNum = serialNum;
+            Firmversion = firmversion;
+            Status = status;
+            ReminingPrint = reminingPrint;
+            MediaSize = mediaSize;
             Url = url;
             Url1 = url1;
         }

@@ -111,9 +111,9 @@ namespace WPFModernVerticalMenu
 		{
 			// Only media temperature and humidity are returned; the other two readings are
 			// discarded.
-			float unusedTempA = 0f;
-			float unusedTempB = 0f;
-			return Convert.ToInt32(Cx2Sensor.CX2_GetTempSensorInfo(ref unusedTempA, ref mediaTemp, ref unusedTempB, ref humid));
+			float headTemp = 0f;
+			float headVolt = 0f;
+			return Convert.ToInt32(Cx2Sensor.CX2_GetTempSensorInfo(ref headTemp, ref mediaTemp, ref headVolt, ref humid));
 		}
 		public int CheckFreeBuffer()
 		{
@@ -198,11 +198,11 @@ namespace WPFModernVerticalMenu
 			uiStatus = PrinterGlobal.sCx2APIInstance.GetStatus(Cx2APIWrapper.PrgEnv, PrinterGlobal.sPortNo);
 			// Printing starts only for these five status codes; any other status returns false
 			// without sending anything.
-			if ((uiStatus == 0x00010001) ||
-				(uiStatus == 0x00010020) ||
-				(uiStatus == 0x00010040) ||
-				(uiStatus == 0x00018000) ||
-				(uiStatus == 0x00010002))
+			if ((uiStatus == CommonDef.STATUS_USUALLY_IDLE) ||
+				(uiStatus == CommonDef.STATUS_USUALLY_COOLING) ||
+				(uiStatus == CommonDef.STATUS_USUALLY_MOTCOOLING) ||
+				(uiStatus == CommonDef.STATUS_USUALLY_STANDBY_MODE) ||
+				(uiStatus == CommonDef.STATUS_USUALLY_PRINTING))
 			{
 				Application.DoEvents();
 				bRet = PrintImage(bBlockingCall);
@@ -255,11 +255,11 @@ namespace WPFModernVerticalMenu
 				iStatus = PrinterGlobal.sCx2APIInstance.GetStatus(Cx2APIWrapper.PrgEnv, PrinterGlobal.sPortNo);
 				// Any status outside the five accepted in DoPrint counts as an error and ends the
 				// wait.
-				if ((iStatus != 0x00010001) &&
-					(iStatus != 0x00010020) &&
-					(iStatus != 0x00010040) &&
-					(iStatus != 0x00018000) &&
-					(iStatus != 0x00010002))
+				if ((iStatus != CommonDef.STATUS_USUALLY_IDLE) &&
+					(iStatus != CommonDef.STATUS_USUALLY_COOLING) &&
+					(iStatus != CommonDef.STATUS_USUALLY_MOTCOOLING) &&
+					(iStatus != CommonDef.STATUS_USUALLY_STANDBY_MODE) &&
+					(iStatus != CommonDef.STATUS_USUALLY_PRINTING))
 				{
 					MessageBox.Show("Printing error. Abort printing.", "", MessageBoxButtons.OK);
 					sbAbort = true;
