@@ -130,7 +130,7 @@ namespace WPFModernVerticalMenu.Pages
                         {
                             count++;
 
-                            StringBuilder media = new StringBuilder(256);
+                            StringBuilder mediaBuffer = new StringBuilder(256);
                             string state;
 
                             // Branch order matters: "CX" names containing "W" skip this branch and
@@ -141,11 +141,11 @@ namespace WPFModernVerticalMenu.Pages
                                 int portStatus = CsjCx2Status.PortInitialize(portName);
                                 state = Module2.GetStateStr(portStatus);
 
-                                CsjCx2Status.GetMedia(portStatus, media);
+                                CsjCx2Status.GetMedia(portStatus, mediaBuffer);
 
                                 // Line breaks are stripped so the reply compares equal to the bare
                                 // codes.
-                                string mediaString = media.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
+                                string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
                                 {
                                     case "00200":
@@ -184,9 +184,9 @@ namespace WPFModernVerticalMenu.Pages
                                 // The CZ family skips media reading on error. count has already
                                 // been incremented for it.
                                 if (state == "ERROR") continue; // 상태가 에러면 무시
-                                CZ01Stat.GetMedia(portStatus, media);
+                                CZ01Stat.GetMedia(portStatus, mediaBuffer);
 
-                                string mediaString = media.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
+                                string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
                                 {
                                     case "00150":
@@ -210,9 +210,9 @@ namespace WPFModernVerticalMenu.Pages
                                 int portStatus = CyStat.PortInitialize(portName);
                                 state = Module1.GetStateStr(portStatus);
 
-                                CyStat.GetMedia(portStatus, media);
+                                CyStat.GetMedia(portStatus, mediaBuffer);
 
-                                string mediaString = media.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
+                                string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
                                 {
                                     case "00200":
@@ -245,9 +245,9 @@ namespace WPFModernVerticalMenu.Pages
                                 int portStatus = CX2WStat.PortInitialize(portName);
                                 state = Module4.GetStateStr(portStatus);
 
-                                CX2WStat.GetMedia(portStatus, media);
+                                CX2WStat.GetMedia(portStatus, mediaBuffer);
 
-                                string mediaString = media.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
+                                string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
                                 {
                                     case "00500":
@@ -385,14 +385,14 @@ namespace WPFModernVerticalMenu.Pages
 
                         // For example, a 400x300 panel and a 2000x1000 photo give a scale of 0.2,
                         // or 400x200. The top margin is (300-200)/2 = 50.
-                        float scale = (float)Panel1.ActualWidth / (float)newImage.PixelWidth;
-                        imgDisplay.Height = (int)((float)newImage.PixelHeight * scale);
+                        float scale = (float)Panel1.ActualWidth / newImage.PixelWidth;
+                        imgDisplay.Height = (int)(newImage.PixelHeight * scale);
 
                         if (imgDisplay.Height > Panel1.ActualHeight)
                         {
                             imgDisplay.Height = Panel1.ActualHeight;
-                            scale = (float)Panel1.ActualHeight / (float)newImage.PixelHeight;
-                            imgDisplay.Width = (int)((float)newImage.PixelWidth * scale);
+                            scale = (float)Panel1.ActualHeight / newImage.PixelHeight;
+                            imgDisplay.Width = (int)(newImage.PixelWidth * scale);
                         }
 
                         float boxHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
@@ -434,14 +434,14 @@ namespace WPFModernVerticalMenu.Pages
                         // Width is reset to the full panel first, so the horizontal margin is zero
                         // unless the height cap below narrows the image.
                         imgDisplay.Width = Panel1.ActualWidth;
-                        float scale = (float)Panel1.ActualWidth / (float)newImage.PixelWidth;
-                        imgDisplay.Height = (int)((float)newImage.PixelHeight * scale);
+                        float scale = (float)Panel1.ActualWidth / newImage.PixelWidth;
+                        imgDisplay.Height = (int)(newImage.PixelHeight * scale);
 
                         if (imgDisplay.Height > Panel1.ActualHeight)
                         {
                             imgDisplay.Height = Panel1.ActualHeight;
-                            scale = (float)Panel1.ActualHeight / (float)newImage.PixelHeight;
-                            imgDisplay.Width = (int)((float)newImage.PixelWidth * scale);
+                            scale = (float)Panel1.ActualHeight / newImage.PixelHeight;
+                            imgDisplay.Width = (int)(newImage.PixelWidth * scale);
                         }
 
                         float boxHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
@@ -535,8 +535,7 @@ namespace WPFModernVerticalMenu.Pages
                 // its dialog are kept.
                 if (!WPFModernVerticalMenu.Properties.Settings.Default.PrintDialog)
                 {
-                    PrintController printCtrl = new StandardPrintController();
-                    printdocument.PrintController = printCtrl;
+                    printdocument.PrintController = new StandardPrintController();
                 }
 
                 foreach (string filePath in path)
@@ -679,23 +678,23 @@ namespace WPFModernVerticalMenu.Pages
 
                         // Pulls the two dimensions out of each size string: "5x3.5" gives 5 and
                         // 3.5, and "4.5x8" gives 4.5 and 8.
-                        MatchCollection matches1 = Regex.Matches(media, pattern);
-                        MatchCollection matches2 = Regex.Matches(PaperSize.Text, pattern);
+                        MatchCollection mediaMatches = Regex.Matches(media, pattern);
+                        MatchCollection paperMatches = Regex.Matches(PaperSize.Text, pattern);
 
-                        if (matches1.Count >= 2 && matches2.Count >= 2)
+                        if (mediaMatches.Count >= 2 && paperMatches.Count >= 2)
                         {
 
-                            double value1 = Double.Parse(matches1[0].Value);
-                            double value2 = Double.Parse(matches1[1].Value);
-                            double value3 = Double.Parse(matches2[0].Value);
-                            double value4 = Double.Parse(matches2[1].Value);
+                            double mediaWidth = Double.Parse(mediaMatches[0].Value);
+                            double mediaHeight = Double.Parse(mediaMatches[1].Value);
+                            double paperWidth = Double.Parse(paperMatches[0].Value);
+                            double paperHeight = Double.Parse(paperMatches[1].Value);
 
                             // If the media's first number is smaller, the paper's own order
                             // decides the mapping below. Otherwise the outcome for media like
                             // "6x4" matches the media-null case for wide photos only.
-                            if (value1 < value2)
+                            if (mediaWidth < mediaHeight)
                             {
-                                if (value3 > value4)
+                                if (paperWidth > paperHeight)
                                 {
                                     // The file at route is overwritten by the Write calls below
                                     // whenever the image is rotated, so the caller's photo on disk
@@ -930,7 +929,7 @@ namespace WPFModernVerticalMenu.Pages
             using (System.Drawing.Image image = System.Drawing.Image.FromFile(photo))
             {
                 // 이미지를 페이지의 높이에 맞추기 위한 스케일 비율 계산
-                float ratio = (float)e.PageBounds.Height / (float)image.Height;
+                float ratio = (float)e.PageBounds.Height / image.Height;
                 float imageWidth = image.Width * ratio;
                 float imageHeight = image.Height * ratio;
 
@@ -940,7 +939,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     // Reached only when height-fitting leaves the photo narrower than the page.
                     // Fitting the width instead makes the photo at least as tall as the page.
-                    ratio = (float)e.PageBounds.Width / (float)image.Width;
+                    ratio = (float)e.PageBounds.Width / image.Width;
                     imageWidth = image.Width * ratio;
                     imageHeight = image.Height * ratio;
                 }
@@ -1028,12 +1027,12 @@ namespace WPFModernVerticalMenu.Pages
                     int portStatus = CsjCx2Status.PortInitialize(portName);
 
                     CsjCx2Status.GetMedia(portStatus, mediaBuffer);
-                    string str1 = mediaBuffer.ToString();
+                    string mediaCode = mediaBuffer.ToString();
                     // Line breaks are removed here. If no case matches, media keeps the value from
                     // an earlier selection.
-                    str1 = str1.Replace("\r", "").Replace("\n", "");
+                    mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
-                    switch (str1)
+                    switch (mediaCode)
                     {
                         case "00200":
                             {
@@ -1085,14 +1084,14 @@ namespace WPFModernVerticalMenu.Pages
                     // Reads at most 64 paper entries and stops at the first empty name.
                     // Parentheses are removed from the display text, and the driver number travels
                     // in ComboItem.Number.
-                    while (i < 64)
+                    while (i < PaperCX02.MediaNumMax)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                         {
                             string name = PaperCX02.PaperSize[i].Name.Replace("(", "");
                             name = name.Replace(")", "");
 
-                            PaperSize.Items.Add(new ComboItem(name, (int)PaperCX02.PaperSize[i].Number));
+                            PaperSize.Items.Add(new ComboItem(name, PaperCX02.PaperSize[i].Number));
                         }
                         else
                         {
@@ -1121,10 +1120,10 @@ namespace WPFModernVerticalMenu.Pages
                     int portStatus = CZ01Stat.PortInitialize(portName);
 
                     CZ01Stat.GetMedia(portStatus, mediaBuffer);
-                    string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "").Replace("\n", "");
+                    string mediaCode = mediaBuffer.ToString();
+                    mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
-                    switch (str1)
+                    switch (mediaCode)
                     {
                         case "00150":
                             {
@@ -1156,14 +1155,14 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i < 64)
+                    while (i < PaperCZ.MediaNumMax)
                     {
                         if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                         {
                             string name = PaperCZ.PaperSize[i].Name.Replace("(", "");
                             name = name.Replace(")", "");
 
-                            PaperSize.Items.Add(new ComboItem(name, (int)PaperCZ.PaperSize[i].Number));
+                            PaperSize.Items.Add(new ComboItem(name, PaperCZ.PaperSize[i].Number));
                         }
                         else
                         {
@@ -1192,10 +1191,10 @@ namespace WPFModernVerticalMenu.Pages
                     int portStatus = CyStat.PortInitialize(portName);
 
                     CyStat.GetMedia(portStatus, mediaBuffer);
-                    string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "").Replace("\n", "");
+                    string mediaCode = mediaBuffer.ToString();
+                    mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
-                    switch (str1)
+                    switch (mediaCode)
                     {
                         case "00200":
                             {
@@ -1242,7 +1241,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i < 64)
+                    while (i < PaperCY02.MediaNumMax)
                     {
                         if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                         {
@@ -1274,10 +1273,10 @@ namespace WPFModernVerticalMenu.Pages
                     StringBuilder mediaBuffer = new StringBuilder(256);
                     int portStatus = CX2WStat.PortInitialize(portName);
                     CX2WStat.GetMedia(portStatus, mediaBuffer);
-                    string str1 = mediaBuffer.ToString();
-                    str1 = str1.Replace("\r", "").Replace("\n", "");
+                    string mediaCode = mediaBuffer.ToString();
+                    mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
-                    switch (str1)
+                    switch (mediaCode)
                     {
                         case "00500":
                             {
@@ -1316,14 +1315,14 @@ namespace WPFModernVerticalMenu.Pages
 
                     i = 0;
 
-                    while (i < 64)
+                    while (i < PaperCX02W.MediaNumMax)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                         {
                             string name = PaperCX02W.PaperSize[i].Name.Replace("(", "");
                             name = name.Replace(")", "");
 
-                            PaperSize.Items.Add(new ComboItem(name, (int)PaperCX02W.PaperSize[i].Number));
+                            PaperSize.Items.Add(new ComboItem(name, PaperCX02W.PaperSize[i].Number));
                         }
                         else
                         {

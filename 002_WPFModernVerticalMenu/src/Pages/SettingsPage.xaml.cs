@@ -11,9 +11,9 @@ namespace WPFModernVerticalMenu.Pages
         /// <summary>
         /// These are integer copies of the slider positions, refreshed by UpdateSliderValueText.
         /// </summary>
-        private int valueG;
-        private int valueB;
-        private int valueC;
+        private int valueGamma;
+        private int valueBrightness;
+        private int valueContrast;
         private int valueChroma;
         private int valueSharpness;
         public SettingsPage()
@@ -119,15 +119,15 @@ namespace WPFModernVerticalMenu.Pages
 
         private void UpdateSliderValueText()
         {
-            valueG = (int)GammaSlider.Value;
-            valueB = (int)BrightnessSlider.Value;
-            valueC = (int)contrastSlider.Value;
+            valueGamma = (int)GammaSlider.Value;
+            valueBrightness = (int)BrightnessSlider.Value;
+            valueContrast = (int)contrastSlider.Value;
             valueChroma = (int)ChromaSlider.Value;
             valueSharpness = (int)SharpnessSlider.Value;
             SharpnessValueText.Text = valueSharpness.ToString();
-            GammaValueText.Text = valueG.ToString();
-            BrightnessValueText.Text = valueB.ToString();
-            ContrastValueText.Text = valueC.ToString();
+            GammaValueText.Text = valueGamma.ToString();
+            BrightnessValueText.Text = valueBrightness.ToString();
+            ContrastValueText.Text = valueContrast.ToString();
             ChromaValueText.Text = valueChroma.ToString();
         }
 

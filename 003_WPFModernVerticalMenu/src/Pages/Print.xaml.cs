@@ -18,9 +18,9 @@ namespace WPFModernVerticalMenu.Pages
     public partial class Print : Page
     {
         private int currentValue = 1; // 초기값 설정
-        private int valueG;
-        private int valueB;
-        private int valueC;
+        private int valueGamma;
+        private int valueBrightness;
+        private int valueContrast;
         private int valueChroma;
         private Bitmap sBmpSrc = null;
 
@@ -62,13 +62,13 @@ namespace WPFModernVerticalMenu.Pages
 
         private void UpdateSliderValueText()
         {
-            valueG = (int)GammaSlider.Value;
-            valueB = (int)BrightnessSlider.Value;
-            valueC = (int)contrastSlider.Value;
+            valueGamma = (int)GammaSlider.Value;
+            valueBrightness = (int)BrightnessSlider.Value;
+            valueContrast = (int)contrastSlider.Value;
             valueChroma = (int)ChromaSlider.Value;
-            GammaValueText.Text = valueG.ToString();
-            BrightnessValueText.Text = valueB.ToString();
-            ContrastValueText.Text = valueC.ToString();
+            GammaValueText.Text = valueGamma.ToString();
+            BrightnessValueText.Text = valueBrightness.ToString();
+            ContrastValueText.Text = valueContrast.ToString();
             ChromaValueText.Text = valueChroma.ToString();
         }
         private void UpdateTextBox()
@@ -95,23 +95,23 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         private int MakePortList()
         {
-            string strName = null;
+            string portName = null;
             string printerName = null;
             int iSetPrinterCnt = 0;
             foreach (string printer in PrinterSettings.InstalledPrinters)
             {
                 printerName = printer;
 
-                strName = GetPrinterPort.GetPortName(printerName);
+                portName = GetPrinterPort.GetPortName(printerName);
                 // This buffer is filled by GetMedia, and its capacity of 256 is the room given to
                 // the call.
-                StringBuilder Media = new StringBuilder(256);
+                StringBuilder mediaBuffer = new StringBuilder(256);
 
-                if (!String.IsNullOrEmpty(strName))
+                if (!String.IsNullOrEmpty(portName))
                 {
 
 
-                    if (strName.IndexOf("USB") >= 0)
+                    if (portName.IndexOf("USB") >= 0)
                     {
                         // This counts every printer on a USB port, including those left out of the
                         // combo for status or media, and including families not matched below.
@@ -120,12 +120,12 @@ namespace WPFModernVerticalMenu.Pages
                         // last branch instead of this one.
                         if (printerName.Contains("CX") && !printerName.Contains("W"))
                         {
-                            int stat = CsjCx2Status.PortInitialize(strName);
+                            int stat = CsjCx2Status.PortInitialize(portName);
                             string Sts = Module2.GetStateStr(stat);
 
-                            CsjCx2Status.GetMedia(stat, Media);
+                            CsjCx2Status.GetMedia(stat, mediaBuffer);
 
-                            string MediaName = Media.ToString();
+                            string MediaName = mediaBuffer.ToString();
                             // Line breaks are stripped so the driver's media text can match the
                             // case labels exactly.
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -165,7 +165,7 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CZ"))
                         {
-                            int stat = CZ01Stat.PortInitialize(strName);
+                            int stat = CZ01Stat.PortInitialize(portName);
                             string Sts = Module3.GetStateStr(stat);
                             // For this family an ERROR status skips the media query as well.
                             if(Sts == "ERROR")
@@ -173,9 +173,9 @@ namespace WPFModernVerticalMenu.Pages
                                 continue;
                             }
 
-                            CZ01Stat.GetMedia(stat, Media);
+                            CZ01Stat.GetMedia(stat, mediaBuffer);
 
-                            string MediaName = Media.ToString();
+                            string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (MediaName)
                             {
@@ -196,12 +196,12 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CY"))
                         {
-                            int stat = CyStat.PortInitialize(strName);
+                            int stat = CyStat.PortInitialize(portName);
                             string Sts = Module1.GetStateStr(stat);
 
-                            CyStat.GetMedia(stat, Media);
+                            CyStat.GetMedia(stat, mediaBuffer);
 
-                            string MediaName = Media.ToString();
+                            string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (MediaName)
                             {
@@ -231,12 +231,12 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CX-02W"))
                         {
-                            int stat = CX2WStat.PortInitialize(strName);
+                            int stat = CX2WStat.PortInitialize(portName);
                             string Sts = Module4.GetStateStr(stat);
 
-                            CX2WStat.GetMedia(stat, Media);
+                            CX2WStat.GetMedia(stat, mediaBuffer);
 
-                            string MediaName = Media.ToString();
+                            string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (MediaName)
                             {
@@ -291,13 +291,13 @@ namespace WPFModernVerticalMenu.Pages
                 for (int i = 0; i < files.Length; i++)
                 {
                     string name = System.IO.Path.GetFileName(files[i]);
-                    string path2 = System.IO.Path.GetFullPath(files[i]);
+                    string fullPath = System.IO.Path.GetFullPath(files[i]);
                     
                     var info = new System.IO.FileInfo(files[i]);
 
-                    UploadingFileList.Items.Add(path2);
+                    UploadingFileList.Items.Add(fullPath);
                     
-                    path.Add(path2); // 원래 사진들 경로 저장
+                    path.Add(fullPath); // 원래 사진들 경로 저장
 
                     
                     Hide.Visibility = Visibility.Visible;
@@ -311,9 +311,9 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         private void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ListBox listbox3 = sender as ListBox;
-            string photo = listbox3.SelectedItem?.ToString(); // 옵셔널 체이닝을 사용하여 NullReferenceException 방지
-            if (!String.IsNullOrEmpty(photo))
+            ListBox listBox = sender as ListBox;
+            string filePath = listBox.SelectedItem?.ToString(); // 옵셔널 체이닝을 사용하여 NullReferenceException 방지
+            if (!String.IsNullOrEmpty(filePath))
             {
                 if (PaperSize.Text == "4x6")
                 {
@@ -329,7 +329,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         BitmapImage bitmapImage = new BitmapImage();
                         bitmapImage.BeginInit();
-                        bitmapImage.UriSource = new Uri(photo, UriKind.Absolute);
+                        bitmapImage.UriSource = new Uri(filePath, UriKind.Absolute);
                         // OnLoad decodes the whole file during EndInit and releases it, so the
                         // preview does not hold the file open. DetermineAndDisplayOrientation
                         // later overwrites the same path when it rotates a photo.
@@ -343,14 +343,14 @@ namespace WPFModernVerticalMenu.Pages
                         // to the height instead. Example: panel 400x300, photo 3000x4000: the
                         // width fit gives height 533, which is over 300, so the height becomes 300
                         // and the width 3000 × 0.075 = 225.
-                        float WHRatio1 = (float)Panel1.ActualWidth / bitmapImage.PixelWidth;
-                        imgDisplay.Height = (int)(bitmapImage.PixelHeight * WHRatio1);
+                        float scale = (float)Panel1.ActualWidth / bitmapImage.PixelWidth;
+                        imgDisplay.Height = (int)(bitmapImage.PixelHeight * scale);
 
                         if (imgDisplay.Height > Panel1.ActualHeight)
                         {
                             imgDisplay.Height = Panel1.ActualHeight;
-                            WHRatio1 = (float)Panel1.ActualHeight / bitmapImage.PixelHeight;
-                            imgDisplay.Width = (int)(bitmapImage.PixelWidth * WHRatio1);
+                            scale = (float)Panel1.ActualHeight / bitmapImage.PixelHeight;
+                            imgDisplay.Width = (int)(bitmapImage.PixelWidth * scale);
                         }
 
                         float blankHeight;
@@ -387,7 +387,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         BitmapImage bitmapImage = new BitmapImage();
                         bitmapImage.BeginInit();
-                        bitmapImage.UriSource = new Uri(photo, UriKind.Absolute);
+                        bitmapImage.UriSource = new Uri(filePath, UriKind.Absolute);
                         bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                         bitmapImage.EndInit();
 
@@ -395,14 +395,14 @@ namespace WPFModernVerticalMenu.Pages
                         imgDisplay.Width = Panel1.ActualWidth;
                         // Same width-then-height fit as the 4x6 branch, starting from the full
                         // panel width.
-                        float WHRatio1 = (float)Panel1.ActualWidth / bitmapImage.PixelWidth;
-                        imgDisplay.Height = (int)(bitmapImage.PixelHeight * WHRatio1);
+                        float scale = (float)Panel1.ActualWidth / bitmapImage.PixelWidth;
+                        imgDisplay.Height = (int)(bitmapImage.PixelHeight * scale);
 
                         if (imgDisplay.Height > Panel1.ActualHeight)
                         {
                             imgDisplay.Height = Panel1.ActualHeight;
-                            WHRatio1 = (float)Panel1.ActualHeight / bitmapImage.PixelHeight;
-                            imgDisplay.Width = (int)(bitmapImage.PixelWidth * WHRatio1);
+                            scale = (float)Panel1.ActualHeight / bitmapImage.PixelHeight;
+                            imgDisplay.Width = (int)(bitmapImage.PixelWidth * scale);
                         }
 
                         float blankHeight;
@@ -449,12 +449,12 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         string name = System.IO.Path.GetFileName(filepath);
                         string fileName = System.IO.Path.GetFileName(filepath);
-                        string path2 = System.IO.Path.GetFullPath(filepath);
+                        string fullPath = System.IO.Path.GetFullPath(filepath);
                         var info = new System.IO.FileInfo(filepath);
 
-                        UploadingFileList.Items.Add(path2);
+                        UploadingFileList.Items.Add(fullPath);
                         
-                        path.Add(path2); // 원래 사진들 경로 저장
+                        path.Add(fullPath); // 원래 사진들 경로 저장
                         
                         Hide.Visibility = Visibility.Visible;
                     }
@@ -504,9 +504,9 @@ namespace WPFModernVerticalMenu.Pages
                 // order A, B, A, B.
                 for (int i=0;i < currentValue; i++)
                 {
-                    foreach (string photo1 in path)
+                    foreach (string filePath in path)
                     {
-                        photo = photo1;
+                        photo = filePath;
 
                         // The settings are rebuilt for every file because AUTO orientation can
                         // differ from photo to photo. PrnSet is a shared field, so every value the
@@ -599,9 +599,9 @@ namespace WPFModernVerticalMenu.Pages
             PrnSet.AdjBrightnessR = int.Parse(BrightnessValueText.Text);
             PrnSet.AdjBrightnessG = int.Parse(BrightnessValueText.Text);
             PrnSet.AdjBrightnessB = int.Parse(BrightnessValueText.Text);
-            PrnSet.AdjContrastR = int.Parse(ContrastValueText.Text); ;
-            PrnSet.AdjContrastG = int.Parse(ContrastValueText.Text); ;
-            PrnSet.AdjContrastB = int.Parse(ContrastValueText.Text); ;
+            PrnSet.AdjContrastR = int.Parse(ContrastValueText.Text);
+            PrnSet.AdjContrastG = int.Parse(ContrastValueText.Text);
+            PrnSet.AdjContrastB = int.Parse(ContrastValueText.Text);
             PrnSet.AdjChroma = int.Parse(ChromaValueText.Text);
         }
         string media;
@@ -623,25 +623,25 @@ namespace WPFModernVerticalMenu.Pages
 
                     // "MatchCollection" 객체는 문자열 내에서 정규 표현식과 일치하는 모든 부분을 나타냅니다.
                     // "Regex.Matches" 메서드를 사용하여 "-?\d+(\.\d+)?" 정규 표현식 패턴과 일치하는 모든 부분을 찾습니다.
-                    MatchCollection matches1 = Regex.Matches(media, pattern);
+                    MatchCollection mediaMatches = Regex.Matches(media, pattern);
                     // The pattern pulls the numbers out of names such as "5x3.5" (5 and 3.5) or
                     // "4.5x8" (4.5 and 8). Surrounding spaces are ignored, so " 6x8" still yields
                     // 6 and 8.
-                    MatchCollection matches2 = Regex.Matches(PaperSize.Text, pattern);
+                    MatchCollection paperMatches = Regex.Matches(PaperSize.Text, pattern);
 
                     // When either text gives fewer than two numbers, as "Empty" does, nothing is
                     // rotated and PrnSet.Orientation keeps the value it came in with (3 for AUTO).
-                    if (matches1.Count >= 2 && matches2.Count >= 2)
+                    if (mediaMatches.Count >= 2 && paperMatches.Count >= 2)
                     {
                         // 첫 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "width" 변수에 저장합니다.
-                        double width = double.Parse(matches1[0].Value);
+                        double width = double.Parse(mediaMatches[0].Value);
                         // 첫 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "height" 변수에 저장합니다.
-                        double height = double.Parse(matches1[1].Value);
+                        double height = double.Parse(mediaMatches[1].Value);
 
                         // 두 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "widthMatches" 변수에 저장합니다.
-                        double widthMatches = double.Parse(matches2[0].Value);
+                        double widthMatches = double.Parse(paperMatches[0].Value);
                         // 두 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "heightMatches" 변수에 저장합니다.
-                        double heightMatches = double.Parse(matches2[1].Value);
+                        double heightMatches = double.Parse(paperMatches[1].Value);
 
                         // 첫 번째 "matches" 객체에서 추출한 너비가 높이보다 작고, 두 번째 "matches" 객체에서 추출한 '너비'가 '높이'보다 크다면
                         if (width < height)
@@ -804,28 +804,28 @@ namespace WPFModernVerticalMenu.Pages
                 // portrait photo 2000x3000 gives ratio 0.133, which is only 267 wide, so the width
                 // is matched with ratio 0.3 instead, giving 600x900 and a top margin of -250.
                 WHRatio = (float)e.PageBounds.Height / img.Height;
-                actualImgWidth = (float)img.Width * WHRatio;
-                actualImgHeight = (float)img.Height * WHRatio;
+                actualImgWidth = img.Width * WHRatio;
+                actualImgHeight = img.Height * WHRatio;
                 if (actualImgWidth < e.PageBounds.Width)
                 {
                     WHRatio = (float)e.PageBounds.Width / img.Width;
-                    actualImgWidth = (float)img.Width * WHRatio;
-                    actualImgHeight = (float)img.Height * WHRatio;
+                    actualImgWidth = img.Width * WHRatio;
+                    actualImgHeight = img.Height * WHRatio;
                 }
 
                 float sideMargin;
-                float bottomMargin;
+                float topMargin;
 
 
                 float blankWidth;
                 float blankHeight;
 
-                blankWidth = (float)e.PageBounds.Width - actualImgWidth;
-                blankHeight = (float)e.PageBounds.Height - actualImgHeight;
-                sideMargin = (float)blankWidth / 2;
-                bottomMargin = (float)blankHeight / 2;
+                blankWidth = e.PageBounds.Width - actualImgWidth;
+                blankHeight = e.PageBounds.Height - actualImgHeight;
+                sideMargin = blankWidth / 2;
+                topMargin = blankHeight / 2;
 
-                e.Graphics.DrawImage(img, sideMargin, bottomMargin, actualImgWidth, actualImgHeight);
+                e.Graphics.DrawImage(img, sideMargin, topMargin, actualImgWidth, actualImgHeight);
 
                 
                   
@@ -867,15 +867,15 @@ namespace WPFModernVerticalMenu.Pages
                 PaperSize.IsEnabled = true;
                 cut.IsEnabled = true;
                 int i = 0;
-                string strName = GetPrinterPort.GetPortName(ComboBox.Text);
+                string portName = GetPrinterPort.GetPortName(ComboBox.Text);
 
                 if (ComboBox.Text.Contains("CX") && !ComboBox.Text.Contains("W"))
                 {
                  
-                    StringBuilder Media = new StringBuilder(256);
-                    int stat = CsjCx2Status.PortInitialize(strName);
-                    CsjCx2Status.GetMedia(stat, Media);
-                    string MediaName = Media.ToString();
+                    StringBuilder mediaBuffer = new StringBuilder(256);
+                    int stat = CsjCx2Status.PortInitialize(portName);
+                    CsjCx2Status.GetMedia(stat, mediaBuffer);
+                    string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
@@ -918,7 +918,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCX02.GetPaperSizeInfo(ComboBox.Text);
                     // Indexes 0 to 63 are read, stopping at the first entry with an empty name, so
                     // the list ends at the first blank slot.
-                    for (i = 0; i < 64; i++)
+                    for (i = 0; i < PaperCX02.MediaNumMax; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                         {
@@ -951,10 +951,10 @@ namespace WPFModernVerticalMenu.Pages
                 }
                 else if (ComboBox.Text.Contains("CZ"))
                 {
-                    StringBuilder Media = new StringBuilder(256);
-                    int stat = CZ01Stat.PortInitialize(strName);
-                    CZ01Stat.GetMedia(stat, Media);
-                    string MediaName = Media.ToString();
+                    StringBuilder mediaBuffer = new StringBuilder(256);
+                    int stat = CZ01Stat.PortInitialize(portName);
+                    CZ01Stat.GetMedia(stat, mediaBuffer);
+                    string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
@@ -981,7 +981,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCZ.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i < 64; i++)
+                    for (i = 0; i < PaperCZ.MediaNumMax; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                         {
@@ -1008,10 +1008,10 @@ namespace WPFModernVerticalMenu.Pages
                     Resolution.SelectedIndex = 0;
                 } else if (ComboBox.Text.Contains("CY"))
                 {
-                    StringBuilder Media = new StringBuilder(256);
-                    int stat = CyStat.PortInitialize(strName);
-                    CyStat.GetMedia(stat, Media);
-                    string MediaName = Media.ToString();
+                    StringBuilder mediaBuffer = new StringBuilder(256);
+                    int stat = CyStat.PortInitialize(portName);
+                    CyStat.GetMedia(stat, mediaBuffer);
+                    string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
@@ -1047,7 +1047,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCY02.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i < 64; i++)
+                    for (i = 0; i < PaperCY02.MediaNumMax; i++)
                     {
                         
                         if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
@@ -1075,10 +1075,10 @@ namespace WPFModernVerticalMenu.Pages
                     Resolution.SelectedIndex = 0;
                 } else if (ComboBox.Text.Contains("CX-02W"))
                 {
-                    StringBuilder Media = new StringBuilder(256);
-                    int stat = CX2WStat.PortInitialize(strName);
-                    CX2WStat.GetMedia(stat, Media);
-                    string MediaName = Media.ToString();
+                    StringBuilder mediaBuffer = new StringBuilder(256);
+                    int stat = CX2WStat.PortInitialize(portName);
+                    CX2WStat.GetMedia(stat, mediaBuffer);
+                    string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
                     {
@@ -1110,7 +1110,7 @@ namespace WPFModernVerticalMenu.Pages
                     //PaperSize Control
 
                     PaperCX02W.GetPaperSizeInfo(ComboBox.Text);
-                    for (i = 0; i < 64; i++)
+                    for (i = 0; i < PaperCX02W.MediaNumMax; i++)
                     {
                         if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                         {
@@ -1173,15 +1173,15 @@ namespace WPFModernVerticalMenu.Pages
             // All four stored values are read before any slider is touched. Each assignment raises
             // Slider_ValueChanged, which calls Save with the current slider values and would
             // overwrite the values not yet restored.
-            int a = Properties.Settings.Default.AdjGammaR;
-            int b = Properties.Settings.Default.AdjBrightnessR;
-            int c = Properties.Settings.Default.AdjContrastR;
-            int d = Properties.Settings.Default.AdjChroma;
+            int gamma = Properties.Settings.Default.AdjGammaR;
+            int brightness = Properties.Settings.Default.AdjBrightnessR;
+            int contrast = Properties.Settings.Default.AdjContrastR;
+            int chroma = Properties.Settings.Default.AdjChroma;
 
-            GammaSlider.Value = a;
-            BrightnessSlider.Value = b;
-            contrastSlider.Value = c;
-            ChromaSlider.Value = d;
+            GammaSlider.Value = gamma;
+            BrightnessSlider.Value = brightness;
+            contrastSlider.Value = contrast;
+            ChromaSlider.Value = chroma;
             UpdateSliderValueText();
         }
 
