@@ -510,8 +510,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CX") && !item.Column1.Contains("W"))
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
-                        i = 0;
-                        for (; i < 64; i++)
+                        for (i = 0; i < PaperCX02.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                             {
@@ -538,8 +537,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CZ"))
                     {
                         PaperCZ.GetPaperSizeInfo(item.Column1);
-                        i = 0;
-                        for (; i < 64; i++)
+                        for (i = 0; i < PaperCZ.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                             {
@@ -566,8 +564,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CY"))
                     {
                         PaperCY02.GetPaperSizeInfo(item.Column1);
-                        i = 0;
-                        for (; i < 64; i++)
+                        for (i = 0; i < PaperCY02.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                             {
@@ -594,8 +591,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CX-02W"))
                     {
                         PaperCX02W.GetPaperSizeInfo(item.Column1);
-                        i = 0;
-                        for (; i < 64; i++)
+                        for (i = 0; i < PaperCX02W.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                             {
@@ -692,7 +688,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         retryCount++;
 
-                        Debug.WriteLine($"Error moving files. Attempt {retryCount} of {3}. Exception: {ex.Message}");
+                        Debug.WriteLine($"Error moving files. Attempt {retryCount} of 3. Exception: {ex.Message}");
 
                         if (retryCount >= 3)
                         {
@@ -990,7 +986,7 @@ namespace WPFModernVerticalMenu.Pages
         //Build the list of connected printers
         private int MakePortList()
         {
-            string x, stat, mediCount;
+            string mediaString, stat, mediCount;
             string portName = null;
             string printerName = null;
             int count = 0;
@@ -1027,15 +1023,15 @@ namespace WPFModernVerticalMenu.Pages
                             // only the last branch.
                             if (printerName.Contains("CX") && !printerName.Contains("W"))
                             {
-                                int j = CsjCx2Status.PortInitialize(portName);
-                                mediCount = CsjCx2Status.GetMediaCounter(j).ToString();
-                                stat = Module2.GetStateStr(j); // STATUS
-                                CsjCx2Status.GetMedia(j, paperTitle);
+                                int hnd = CsjCx2Status.PortInitialize(portName);
+                                mediCount = CsjCx2Status.GetMediaCounter(hnd).ToString();
+                                stat = Module2.GetStateStr(hnd); // STATUS
+                                CsjCx2Status.GetMedia(hnd, paperTitle);
                             }
                             else if (printerName.Contains("CZ"))
                             {
-                                int j = CZ01Stat.PortInitialize(portName);
-                                stat = Module3.GetStateStr(j); // STATUS
+                                int hnd = CZ01Stat.PortInitialize(portName);
+                                stat = Module3.GetStateStr(hnd); // STATUS
                                 // For this family the status is read before the media, and a
                                 // printer in "ERROR" is skipped without a media query.
                                 if (stat == "ERROR")
@@ -1044,23 +1040,23 @@ namespace WPFModernVerticalMenu.Pages
                                 }
                                 else
                                 {
-                                    mediCount = CZ01Stat.GetMediaCounter(j).ToString();
-                                    CZ01Stat.GetMedia(j, paperTitle);
+                                    mediCount = CZ01Stat.GetMediaCounter(hnd).ToString();
+                                    CZ01Stat.GetMedia(hnd, paperTitle);
                                 }
                             }
                             else if (printerName.Contains("CY"))
                             {
-                                int j = CyStat.PortInitialize(portName);
-                                mediCount = CyStat.GetMediaCounter(j).ToString();
-                                stat = Module1.GetStateStr(j); // STATUS
-                                CyStat.GetMedia(j, paperTitle);
+                                int hnd = CyStat.PortInitialize(portName);
+                                mediCount = CyStat.GetMediaCounter(hnd).ToString();
+                                stat = Module1.GetStateStr(hnd); // STATUS
+                                CyStat.GetMedia(hnd, paperTitle);
                             }
                             else if (printerName.Contains("CX-02W"))
                             {
-                                int j = CX2WStat.PortInitialize(portName);
-                                mediCount = CX2WStat.GetMediaCounter(j).ToString();
-                                stat = Module4.GetStateStr(j); // STATUS
-                                CX2WStat.GetMedia(j, paperTitle);
+                                int hnd = CX2WStat.PortInitialize(portName);
+                                mediCount = CX2WStat.GetMediaCounter(hnd).ToString();
+                                stat = Module4.GetStateStr(hnd); // STATUS
+                                CX2WStat.GetMedia(hnd, paperTitle);
                             }
                             else
                             {
@@ -1068,30 +1064,30 @@ namespace WPFModernVerticalMenu.Pages
                             }
                             // Line breaks are stripped so the code can match the switch. Codes not
                             // listed pass through unchanged as the media label.
-                            x = paperTitle.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
+                            mediaString = paperTitle.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
 
-                            switch (x)
+                            switch (mediaString)
                             {
-                                case "00200": x = "5x3.5"; break;
-                                case "00301": x = "6x4"; break;
-                                case "00210": x = "5x7"; break;
-                                case "00310": x = "6x8"; break;
-                                case "00400": x = "6x9"; break;
-                                case "00500": x = "8x10"; break;
-                                case "00510": x = "8x12"; break;
-                                case "00600": x = "A4"; break;
-                                case "00150": x = "4x6"; break;
-                                case "00161": x = "4.5x8"; break;
-                                case "00000": x = "Empty"; break;
+                                case "00200": mediaString = "5x3.5"; break;
+                                case "00301": mediaString = "6x4"; break;
+                                case "00210": mediaString = "5x7"; break;
+                                case "00310": mediaString = "6x8"; break;
+                                case "00400": mediaString = "6x9"; break;
+                                case "00500": mediaString = "8x10"; break;
+                                case "00510": mediaString = "8x12"; break;
+                                case "00600": mediaString = "A4"; break;
+                                case "00150": mediaString = "4x6"; break;
+                                case "00161": mediaString = "4.5x8"; break;
+                                case "00000": mediaString = "Empty"; break;
 
                             }
                             // Rows with an empty label or status, status "ERROR", or counter "-1"
                             // are dropped.
-                            if (!string.IsNullOrEmpty(x) &&
+                            if (!string.IsNullOrEmpty(mediaString) &&
                                 !string.IsNullOrEmpty(stat) &&
                                 stat != "ERROR" && mediCount != "-1")
                             {
-                                DataItems.Add(new DataItem { Column1 = printerName, Column2 = x, Column3 = stat, Column4 = mediCount });
+                                DataItems.Add(new DataItem { Column1 = printerName, Column2 = mediaString, Column3 = stat, Column4 = mediCount });
 
                             }
                         }
@@ -1276,9 +1272,7 @@ namespace WPFModernVerticalMenu.Pages
             var fileName = Path.GetFileName(file);
 
             var date = DateTime.Now.ToString("dd.MM.yyyy");
-            var dimension = media;
-
-            var filesDoneFolder = Path.Combine(picturesDone, date, dimension);
+            var filesDoneFolder = Path.Combine(picturesDone, date, media);
 
             if (!Directory.Exists(filesDoneFolder))
             {
@@ -1383,8 +1377,8 @@ namespace WPFModernVerticalMenu.Pages
                     // MagickException is rethrown as a plain Exception.
                     if (retryCount == 2)
                     {
-                        Logger.Error(ex, $"Failed to open image after {3} attempts.");
-                        throw new Exception($"Failed to open image after {3} attempts: {ex.Message}"); // We throw an exception that says the file could not be opened after repeated attempts.
+                        Logger.Error(ex, "Failed to open image after 3 attempts.");
+                        throw new Exception($"Failed to open image after 3 attempts: {ex.Message}"); // We throw an exception that says the file could not be opened after repeated attempts.
                     }
 
                     int delayMilliseconds = 1000 * (int)Math.Pow(2, retryCount); // Increase the waiting time exponentially with the number of attempts.
@@ -1461,8 +1455,7 @@ namespace WPFModernVerticalMenu.Pages
                 if (printerName.Contains("CX") && !printerName.Contains("W"))
                 {
                     PaperCX02.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCX02.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCX02.PaperSize.Length - 1; i++)
                     {
                         if (PaperCX02.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
@@ -1476,8 +1469,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CZ"))
                 {
                     PaperCZ.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCZ.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCZ.PaperSize.Length - 1; i++)
                     {
                         if (PaperCZ.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
@@ -1490,8 +1482,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CY"))
                 {
                     PaperCY02.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCY02.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCY02.PaperSize.Length - 1; i++)
                     {
                         if (PaperCY02.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
@@ -1504,8 +1495,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CX-02W"))
                 {
                     PaperCX02W.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCX02W.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCX02W.PaperSize.Length - 1; i++)
                     {
                         if (PaperCX02W.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
@@ -1526,8 +1516,7 @@ namespace WPFModernVerticalMenu.Pages
                 if (printerName.Contains("CX") && !printerName.Contains("W"))
                 {
                     PaperCX02.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCX02.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCX02.PaperSize.Length - 1; i++)
                     {
                         if (PaperCX02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
@@ -1541,8 +1530,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CZ"))
                 {
                     PaperCZ.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCZ.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCZ.PaperSize.Length - 1; i++)
                     {
                         if (PaperCZ.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
@@ -1555,8 +1543,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CY"))
                 {
                     PaperCY02.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCY02.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCY02.PaperSize.Length - 1; i++)
                     {
                         if (PaperCY02.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
@@ -1569,8 +1556,7 @@ namespace WPFModernVerticalMenu.Pages
                 else if (printerName.Contains("CX-02W"))
                 {
                     PaperCX02W.GetPaperSizeInfo(printerName);
-                    i = 0;
-                    for (; i <= PaperCX02W.PaperSize.Length - 1; i++)
+                    for (i = 0; i <= PaperCX02W.PaperSize.Length - 1; i++)
                     {
                         if (PaperCX02W.PaperSize[i].Name?.Replace("(", "").Replace(")", "") == directoryPath.Trim('(', ')'))
                         {
@@ -1639,8 +1625,7 @@ namespace WPFModernVerticalMenu.Pages
             {
                 // StandardPrintController prints without the progress window the default
                 // controller shows.
-                PrintController printController = new StandardPrintController();
-                docPrint.PrintController = printController;
+                docPrint.PrintController = new StandardPrintController();
             }
             // PrnSet is completed here: after the device mode search and before it is applied to
             // docPrint.
@@ -1710,12 +1695,12 @@ namespace WPFModernVerticalMenu.Pages
         public class ProcessedFileKey : IEquatable<ProcessedFileKey>
         {
             public string FilePath { get; }
-            public DateTime LastWriteTime { get; }
+            public DateTime CreationTime { get; }
 
-            public ProcessedFileKey(string filePath, DateTime lastWriteTime)
+            public ProcessedFileKey(string filePath, DateTime creationTime)
             {
                 FilePath = filePath;
-                LastWriteTime = lastWriteTime;
+                CreationTime = creationTime;
             }
 
             public override bool Equals(object obj)
@@ -1725,13 +1710,13 @@ namespace WPFModernVerticalMenu.Pages
 
             public bool Equals(ProcessedFileKey other)
             {
-                return other != null && FilePath == other.FilePath && LastWriteTime == other.LastWriteTime;
+                return other != null && FilePath == other.FilePath && CreationTime == other.CreationTime;
             }
 
             public override int GetHashCode()
             {
                 // Uses the same two fields as Equals so equal keys hash alike.
-                return HashCode.Combine(FilePath, LastWriteTime);
+                return HashCode.Combine(FilePath, CreationTime);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace WPFModernVerticalMenu.Pages
 
         string folderPath;
         public List<string> SelectedColumn1Values;
-        public List<string> SelectedColumn4Values;
+        public List<string> SelectedColumn2Values;
         FileSystemWatcher watcher;
         public ObservableCollection<DataItem> DataItems { get; set; }
         private bool isWatching = false;
@@ -214,7 +214,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             PathTextBox();
             SelectedColumn1Values = new List<string>();
-            SelectedColumn4Values = new List<string>();
+            SelectedColumn2Values = new List<string>();
 
             foreach (DataItem item in dataGrid.ItemsSource)
             {
@@ -222,7 +222,7 @@ namespace WPFModernVerticalMenu.Pages
                 if (item.IsSelected)
                 {
                     SelectedColumn1Values.Add(item.Column1);
-                    SelectedColumn4Values.Add(item.Column2);
+                    SelectedColumn2Values.Add(item.Column2);
                     if (item.Column1.Contains("CX") && !item.Column1.Contains("W"))
                     {
                         PaperCX02.GetPaperSizeInfo(item.Column1);
@@ -230,18 +230,18 @@ namespace WPFModernVerticalMenu.Pages
                         // Reads up to 64 table entries and stops at the first blank name. Each
                         // paper name gets one folder with its parentheses removed, e.g. "(6x4)"
                         // becomes "6x4". Names containing "PR" or "2" get no folder.
-                        for (i = 0; i < 64; i++)
+                        for (i = 0; i < PaperCX02.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02.PaperSize[i].Name))
                             {
                                 string directory = PaperCX02.PaperSize[i].Name.Replace("(", "").Replace(")", "");
                                 if (directory.Contains("PR") || directory.Contains("2"))
                                     continue;
-                                string directoryPath1 = Path.Combine(folderPath, directory);
+                                string mediaPath = Path.Combine(folderPath, directory);
                                 {
-                                    if (!Directory.Exists(directoryPath1))
+                                    if (!Directory.Exists(mediaPath))
                                     {
-                                        Directory.CreateDirectory(directoryPath1);
+                                        Directory.CreateDirectory(mediaPath);
                                     }
                                 }
                             }
@@ -254,17 +254,17 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CZ"))
                     {
                         PaperCZ.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i < 64; i++)
+                        for (i = 0; i < PaperCZ.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCZ.PaperSize[i].Name))
                             {
                                 string directory = PaperCZ.PaperSize[i].Name.Replace("(", "").Replace(")", "");
                                 if (directory.Contains("PR") || directory.Contains("2"))
                                     continue;
-                                string directoryPath2 = Path.Combine(folderPath, directory);
-                                if (!Directory.Exists(directoryPath2))
+                                string mediaPath = Path.Combine(folderPath, directory);
+                                if (!Directory.Exists(mediaPath))
                                 {
-                                    Directory.CreateDirectory(directoryPath2);
+                                    Directory.CreateDirectory(mediaPath);
                                 }
                             }
                             else
@@ -276,17 +276,17 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CY"))
                     {
                         PaperCY02.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i < 64; i++)
+                        for (i = 0; i < PaperCY02.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCY02.PaperSize[i].Name))
                             {
                                 string directory = PaperCY02.PaperSize[i].Name.Replace("(", "").Replace(")", "");
                                 if (directory.Contains("PR") || directory.Contains("2"))
                                     continue;
-                                string directoryPath3 = Path.Combine(folderPath, directory);
-                                if (!Directory.Exists(directoryPath3))
+                                string mediaPath = Path.Combine(folderPath, directory);
+                                if (!Directory.Exists(mediaPath))
                                 {
-                                    Directory.CreateDirectory(directoryPath3);
+                                    Directory.CreateDirectory(mediaPath);
                                 }
                             }
                             else
@@ -298,7 +298,7 @@ namespace WPFModernVerticalMenu.Pages
                     if (item.Column1.Contains("CX-02W"))
                     {
                         PaperCX02W.GetPaperSizeInfo(item.Column1);
-                        for (i = 0; i < 64; i++)
+                        for (i = 0; i < PaperCX02W.MediaNumMax; i++)
                         {
                             if (!string.IsNullOrEmpty(PaperCX02W.PaperSize[i].Name))
                             {
@@ -306,10 +306,10 @@ namespace WPFModernVerticalMenu.Pages
                                 // For CX-02W only names containing "PR" are skipped.
                                 if (directory.Contains("PR"))
                                     continue;
-                                string directoryPath4 = Path.Combine(folderPath, directory);
-                                if (!Directory.Exists(directoryPath4))
+                                string mediaPath = Path.Combine(folderPath, directory);
+                                if (!Directory.Exists(mediaPath))
                                 {
-                                    Directory.CreateDirectory(directoryPath4);
+                                    Directory.CreateDirectory(mediaPath);
                                 }
                             }
                             else
@@ -375,18 +375,18 @@ namespace WPFModernVerticalMenu.Pages
             // Printers and media are read from the grid for each batch, so selection changes apply
             // to the next batch.
             List<string> selectedColumn1Values = new List<string>();
-            List<string> selectedColumn4Values = new List<string>();
+            List<string> selectedColumn2Values = new List<string>();
 
             foreach (DataItem item in dataGrid.ItemsSource)
             {
                 if (item.IsSelected)
                 {
                     selectedColumn1Values.Add(item.Column1);
-                    selectedColumn4Values.Add(item.Column2);
+                    selectedColumn2Values.Add(item.Column2);
                 }
             }
 
-            DistributePrintJob(filePaths, selectedColumn1Values, selectedColumn4Values);
+            DistributePrintJob(filePaths, selectedColumn1Values, selectedColumn2Values);
         }
         private void StartWatching()
         {
@@ -406,7 +406,7 @@ namespace WPFModernVerticalMenu.Pages
             if (Auto.IsChecked == true)
             {
                 // Directly process files if autoprint is enabled
-                DistributePrintJob(createdFilePaths, SelectedColumn1Values, SelectedColumn4Values);
+                DistributePrintJob(createdFilePaths, SelectedColumn1Values, SelectedColumn2Values);
                 createdFilePaths.Clear();
             }
             else
@@ -419,14 +419,14 @@ namespace WPFModernVerticalMenu.Pages
                     if (mes == MessageBoxResult.Yes)
                     {
                         SelectedColumn1Values = new List<string>();
-                        SelectedColumn4Values = new List<string>();
+                        SelectedColumn2Values = new List<string>();
 
                         foreach (DataItem item in dataGrid.ItemsSource)
                         {
                             if (item.IsSelected)
                             {
                                 SelectedColumn1Values.Add(item.Column1);
-                                SelectedColumn4Values.Add(item.Column2);
+                                SelectedColumn2Values.Add(item.Column2);
                             }
                         }
 
@@ -435,7 +435,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         // Clear the existing file paths to avoid processing them again
                         createdFilePaths.Clear();
-                        DistributePrintJob(filePaths, SelectedColumn1Values, SelectedColumn4Values);
+                        DistributePrintJob(filePaths, SelectedColumn1Values, SelectedColumn2Values);
                     }
                     else if (mes == MessageBoxResult.No)
                     {
@@ -473,7 +473,7 @@ namespace WPFModernVerticalMenu.Pages
 
             // A new collection is built on every call, once a second from the timer. Row selection
             // is therefore lost unless RefreshData carries it over by printer name.
-            DataItems = new ObservableCollection<DataItem>(); ;
+            DataItems = new ObservableCollection<DataItem>();
 
             StringBuilder MediaBuffer = new StringBuilder(256);
 
@@ -562,11 +562,11 @@ namespace WPFModernVerticalMenu.Pages
                         {
                             hnd = CyStat.PortInitialize(PortName);
                             remaining = CyStat.GetMediaCounter(hnd).ToString();
-                            int tra = int.Parse(remaining);
+                            int remainingCount = int.Parse(remaining);
                             // The displayed count is 50 less than the counter, e.g. 250 becomes
                             // 200.
-                            tra = tra - 50;
-                            remaining = tra.ToString();
+                            remainingCount = remainingCount - 50;
+                            remaining = remainingCount.ToString();
                             state = Module1.GetStateStr(hnd);
                             iRet = CyStat.GetMedia(hnd, MediaBuffer);
                             string result = MediaBuffer.ToString();
@@ -705,7 +705,7 @@ namespace WPFModernVerticalMenu.Pages
         /// Hands the files out round robin over the selected printers, starting from the first
         /// printer for every batch. Both printer lists are changed in place.
         /// </summary>
-        private void DistributePrintJob(List<string> filePaths, List<string> selectedColumn1Values, List<string> selectedColumn4Values)
+        private void DistributePrintJob(List<string> filePaths, List<string> selectedColumn1Values, List<string> selectedColumn2Values)
         {
             if (filePaths.Count == 0 || selectedColumn1Values.Count == 0)
             {
@@ -723,15 +723,15 @@ namespace WPFModernVerticalMenu.Pages
             for (int fileIndex = 0; fileIndex < filePaths.Count; fileIndex++)
             {
                 string filePath = filePaths[fileIndex];
-                // selectedColumn4Values holds each printer's media label (the grid's Column2), in
-                // the same order as the printer names.
-                string media = selectedColumn4Values[(lastUsedPrinterIndex % selectedColumn4Values.Count)];
+                // selectedColumn2Values holds each printer's media label, in the same order as the
+                // printer names.
+                string media = selectedColumn2Values[(lastUsedPrinterIndex % selectedColumn2Values.Count)];
 
                 try
                 {
                     // fileIndex goes by ref because a double print uses up the next file too and
                     // advances the index, so the loop skips that file.
-                    ProcessPrintJob(filePaths, selectedColumn1Values, selectedColumn4Values, ref fileIndex, filePath, media, ref lastUsedPrinterIndex);
+                    ProcessPrintJob(filePaths, selectedColumn1Values, selectedColumn2Values, ref fileIndex, filePath, media, ref lastUsedPrinterIndex);
                 }
                 catch (Exception ex)
                 {
@@ -746,7 +746,7 @@ namespace WPFModernVerticalMenu.Pages
         }
 
 
-        private void ProcessPrintJob(List<string> filePaths, List<string> selectedColumn1Values, List<string> selectedColumn4Values, ref int fileIndex, string filePath, string media, ref int lastUsedPrinterIndex)
+        private void ProcessPrintJob(List<string> filePaths, List<string> selectedColumn1Values, List<string> selectedColumn2Values, ref int fileIndex, string filePath, string media, ref int lastUsedPrinterIndex)
         {
             // Attempts are bounded by the printer count at entry, so each printer gets at most one
             // try per file, even though printers that fail are removed from the lists along the
@@ -756,10 +756,10 @@ namespace WPFModernVerticalMenu.Pages
 
             while (attempts < totalPrinters)
             {
-                if (TryPrintJob(selectedColumn1Values, selectedColumn4Values, filePath, media, filePaths, ref fileIndex, ref lastUsedPrinterIndex))
+                if (TryPrintJob(selectedColumn1Values, selectedColumn2Values, filePath, media, filePaths, ref fileIndex, ref lastUsedPrinterIndex))
                 {
                     lastUsedPrinterIndex = (lastUsedPrinterIndex + 1) % selectedColumn1Values.Count;
-                    media = selectedColumn4Values[lastUsedPrinterIndex % selectedColumn4Values.Count];
+                    media = selectedColumn2Values[lastUsedPrinterIndex % selectedColumn2Values.Count];
                     return; // Exit the method if a print job was successfully processed
                 }
                 else
@@ -768,9 +768,9 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         lastUsedPrinterIndex = (lastUsedPrinterIndex + 1) % selectedColumn1Values.Count;
                     }
-                    if (selectedColumn4Values.Count > 0)
+                    if (selectedColumn2Values.Count > 0)
                     {
-                        media = selectedColumn4Values[lastUsedPrinterIndex % selectedColumn4Values.Count];
+                        media = selectedColumn2Values[lastUsedPrinterIndex % selectedColumn2Values.Count];
                     }
                 }
                 attempts++;
@@ -781,7 +781,7 @@ namespace WPFModernVerticalMenu.Pages
             throw new Exception("No suitable printer found to handle the print job.");
         }
 
-        private bool TryPrintJob(List<string> selectedColumn1Values, List<string> selectedColumn4Values, string filePath, string media, List<string> filePaths, ref int fileIndex, ref int lastUsedPrinterIndex)
+        private bool TryPrintJob(List<string> selectedColumn1Values, List<string> selectedColumn2Values, string filePath, string media, List<string> filePaths, ref int fileIndex, ref int lastUsedPrinterIndex)
         {
             if (selectedColumn1Values.Count == 0) return false;
 
@@ -821,7 +821,7 @@ namespace WPFModernVerticalMenu.Pages
                 // the batch. The lists belong to the caller, so both must lose the same index to
                 // keep names and media aligned.
                 selectedColumn1Values.RemoveAt(lastUsedPrinterIndex);
-                selectedColumn4Values.RemoveAt(lastUsedPrinterIndex);
+                selectedColumn2Values.RemoveAt(lastUsedPrinterIndex);
 
                 // Adjust the lastUsedPrinterIndex if it exceeds the new collection size
                 if (lastUsedPrinterIndex >= selectedColumn1Values.Count)
@@ -1035,8 +1035,8 @@ namespace WPFModernVerticalMenu.Pages
             // the folder name.
             if (mediaMatches.Count > 1 && directoryMatches.Count > 1)
             {
-                double mediaX = double.Parse(mediaMatches[1].Value);
-                double directoryX = double.Parse(directoryMatches[1].Value);
+                double mediaWidth = double.Parse(mediaMatches[1].Value);
+                double directoryWidth = double.Parse(directoryMatches[1].Value);
 
                 // "CX" without "W" is tested first so that "CX-02W" printers reach their own
                 // branch below.
@@ -1045,7 +1045,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCX02.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCX02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02.PaperSize[i].Name == directoryPath && mediaX >= directoryX)
+                        if (PaperCX02.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
                             // PAPER_SIZE is a field that PrintToPrinter reads later, so this check
                             // has to run right before each print.
@@ -1062,7 +1062,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCZ.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCZ.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCZ.PaperSize[i].Name == directoryPath && mediaX >= directoryX)
+                        if (PaperCZ.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
                             PAPER_SIZE = PaperCZ.PaperSize[i].Number;
                             return true;
@@ -1076,7 +1076,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCY02.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCY02.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCY02.PaperSize[i].Name == directoryPath && mediaX >= directoryX)
+                        if (PaperCY02.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
                             PAPER_SIZE = PaperCY02.PaperSize[i].Number;
                             return true;
@@ -1089,7 +1089,7 @@ namespace WPFModernVerticalMenu.Pages
                     PaperCX02W.GetPaperSizeInfo(printerName);
                     for (i = 0; i <= PaperCX02W.PaperSize.Length - 1; i++)
                     {
-                        if (PaperCX02W.PaperSize[i].Name == directoryPath && mediaX >= directoryX)
+                        if (PaperCX02W.PaperSize[i].Name == directoryPath && mediaWidth >= directoryWidth)
                         {
                             PAPER_SIZE = PaperCX02W.PaperSize[i].Number;
                             return true;
@@ -1214,9 +1214,9 @@ namespace WPFModernVerticalMenu.Pages
                 using (System.Drawing.Image image = System.Drawing.Image.FromFile(photoPath))
                 {
                     // Scale to fit the page height
-                    float scaleX = (float)e.PageBounds.Height / image.Height;
-                    float scaledWidth = image.Width * scaleX;
-                    float scaledHeight = image.Height * scaleX;
+                    float scale = (float)e.PageBounds.Height / image.Height;
+                    float scaledWidth = image.Width * scale;
+                    float scaledHeight = image.Height * scale;
 
                     // If the scaled width does not cover the page width, scale to fit the page width instead
                     if (scaledWidth < e.PageBounds.Width)
@@ -1226,9 +1226,9 @@ namespace WPFModernVerticalMenu.Pages
                         // image scales by 0.2 to exactly 600x400. A 1000x2000 image first gives
                         // 200x400, which is too narrow, so it scales by 0.6 to 600x1200 and is
                         // drawn at y = -400.
-                        scaleX = (float)e.PageBounds.Width / image.Width;
-                        scaledWidth = image.Width * scaleX;
-                        scaledHeight = image.Height * scaleX;
+                        scale = (float)e.PageBounds.Width / image.Width;
+                        scaledWidth = image.Width * scale;
+                        scaledHeight = image.Height * scale;
                     }
 
                     // Calculate the starting point to center the image
