@@ -431,8 +431,8 @@ namespace WPFModernVerticalMenu.Pages
             imgDst.Width = picture.Width;
             imgDst.Height = picture.Height;
 
-            rx = (double)imgDst.Width / imgSrc.PixelWidth;
-            ry = (double)imgDst.Height / imgSrc.PixelHeight;
+            rx = imgDst.Width / imgSrc.PixelWidth;
+            ry = imgDst.Height / imgSrc.PixelHeight;
 
             // Taking the larger ratio makes the scaled image cover the whole box, and the overflow
             // is cropped around the centre. For 1200x600 into 400x300: rx 0.333, ry 0.5, r 0.5,
@@ -440,8 +440,8 @@ namespace WPFModernVerticalMenu.Pages
             r = Math.Max(rx, ry);
             // Rounding up keeps the canvas at least as large as the box, so the crop rectangle
             // stays inside it.
-            w = Math.Ceiling((r * (double)imgSrc.PixelWidth));
-            h = Math.Ceiling(r * (double)imgSrc.PixelHeight);
+            w = Math.Ceiling(r * imgSrc.PixelWidth);
+            h = Math.Ceiling(r * imgSrc.PixelHeight);
 
             /* Expand the canvas */
             RenderTargetBitmap Canvas = new RenderTargetBitmap((int)w, (int)h, 96, 96, PixelFormats.Default);
@@ -449,12 +449,12 @@ namespace WPFModernVerticalMenu.Pages
 
                 // The canvas is made at 96 DPI, so drawing units equal pixels and w, h and the
                 // crop offsets are all in pixels.
-                DrawingVisual Header = new DrawingVisual();
-                using (DrawingContext Ctx = Header.RenderOpen())
+                DrawingVisual drawingVisual = new DrawingVisual();
+                using (DrawingContext Ctx = drawingVisual.RenderOpen())
                 {
                     Ctx.DrawImage(imgSrc, new System.Windows.Rect(0, 0, (int)w, (int)h));
                 }
-                Canvas.Render(Header);
+                Canvas.Render(drawingVisual);
             }
 
             /* Crop the canvas to the output size */
@@ -645,7 +645,7 @@ namespace WPFModernVerticalMenu.Pages
             if (wait)
             {
                 int maxTime = 30 * 1000;        // about 30sec
-                int num = 0;
+                int waitedTime = 0;
 
                 // The budget counts 1000 per pass whatever the two sleeps take, so there are up to
                 // 31 polls and 30 waits before giving up. Cancellation is checked on every pass.
@@ -656,7 +656,7 @@ namespace WPFModernVerticalMenu.Pages
                         return false;
                     }
 
-                    if (num >= maxTime)
+                    if (waitedTime >= maxTime)
                     {
                         return false;
                     }                 
@@ -664,7 +664,7 @@ namespace WPFModernVerticalMenu.Pages
                     Cx2APIWrapper.Sleep(1000);
                     System.Threading.Thread.Sleep(1000);
 
-                    num += 1000;
+                    waitedTime += 1000;
                 }
             }
             else
@@ -758,7 +758,7 @@ namespace WPFModernVerticalMenu.Pages
                 // first-block path, 1 the intermediate path and 0 the last-block path; with 2
                 // divisions no intermediate strip is made. bLast turns true only at index 0, so
                 // only the final strip is sent as last.
-                for (i = (int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1); i >= 0; i += -1)
+                for (i = int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1; i >= 0; i--)
                 {
                     Logger.Debug($"Processing image segment {i + 1} of {Numeric_NumOfDiv.SelectedItem}.");
                     string iccLutTblFilename;
@@ -807,7 +807,7 @@ namespace WPFModernVerticalMenu.Pages
                     }
 
                     Logger.Debug($"Sending print settings for segment {i + 1}. IsLastSegment: {bLast}");
-                    bRes = this.sPrintCtrl.SetPanoramaSetting(bLast, Convert.ToSingle(Numeric_OverlapWidth));
+                    bRes = this.sPrintCtrl.SetPanoramaSetting(bLast, Numeric_OverlapWidth);
                     if (bRes)
                     {
                         this.sPrintCtrl.DoPrint(ref sBmpPanoramaTbl[i], false);

@@ -520,9 +520,9 @@ namespace WPFModernVerticalMenu.Pages
         {
             if (sBmpPanoramaTbl != null)
             {
-                for (int i = 0; i <= (sBmpPanoramaTbl.Length - 1); i += 1)
+                for (int i = 0; i <= sBmpPanoramaTbl.Length - 1; i++)
                 {
-                    if (sBmpPanoramaTbl[i] != (System.Drawing.Bitmap)null)
+                    if (sBmpPanoramaTbl[i] != null)
                         sBmpPanoramaTbl[i].Dispose();
                 }
                 sBmpPanoramaTbl = null;
@@ -568,7 +568,6 @@ namespace WPFModernVerticalMenu.Pages
             int nRet = 0;
             int i;
 
-            int res = 0;
             bool isLast = false;
             bool isContPrint = false;  // set in WIN if there is a following job
             ClassPanoramaCommon.StructPanoramaImageParam sPanoImageParam = new ClassPanoramaCommon.StructPanoramaImageParam();
@@ -594,12 +593,11 @@ namespace WPFModernVerticalMenu.Pages
             //Define print parameters and send it to Printer
             PrintSetting();
 
-            res = int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1;
             // Panels are processed from the highest index down to 0. With 3 divisions the order is
             // i=2 (first), i=1 (middle), i=0 (last); with 2 divisions there is no middle call.
             // Each panel is printed right after it is processed, so a failure breaks out after
             // earlier panels have already been sent.
-            for (i = res; i >= 0; i--)
+            for (i = int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1; i >= 0; i--)
             {
                 string sLutPath;
                 //Get the commands from API
