@@ -81,7 +81,7 @@ namespace WPFModernVerticalMenu
         /// </summary>
         private void LoadLastSelectedIndex()
         {
-            // 3. Store & Recall: Retrieve the index from settings and apply it before frame load
+            // Retrieve the index from settings and apply it before frame load
             if (!Properties.Settings.Default.IsAutoChecked)
             {
                 int lastIndex = Properties.Settings.Default.LastSelectedIndex;

@@ -108,7 +108,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             List<Printer> result = new List<Printer>();
 
-            string PrintName, State, SerialNo, Url, Image, Version;
+            string PrintCount, RemainingPrint, SerialNo, Url, Image, Version;
             int porthandle = 0;
             foreach (string printerName in PrinterList)
             {
@@ -126,8 +126,8 @@ namespace WPFModernVerticalMenu.Pages
                     // A port is initialized for every printer on every one-second tick.
                     porthandle = CsjCx2Status.PortInitialize(strport);
 
-                        PrintName = CsjCx2Status.GetCounterL(porthandle).ToString();
-                        State = CsjCx2Status.GetMediaCounter(porthandle).ToString();
+                        PrintCount = CsjCx2Status.GetCounterL(porthandle).ToString();
+                        RemainingPrint = CsjCx2Status.GetMediaCounter(porthandle).ToString();
 
                         CsjCx2Status.GetSerialNo(porthandle, Serialnr);
                         SerialNo = Serialnr.ToString().TrimEnd();
@@ -166,7 +166,7 @@ namespace WPFModernVerticalMenu.Pages
                         // added for this name.
                         if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
-                            xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
+                            xresult = new List<Printer> { new Printer(printerName, PrintCount, SerialNo, Version, sState, RemainingPrint, sPaper, Url, Image) };
                         }
                 }
                 else if (printerName.Contains("CZ"))    // CZ-01
@@ -182,8 +182,8 @@ namespace WPFModernVerticalMenu.Pages
                         continue;
                     }
 
-                    PrintName = CZ01Stat.GetCounterL(porthandle).ToString();
-                    State = CZ01Stat.GetMediaCounter(porthandle).ToString();
+                    PrintCount = CZ01Stat.GetCounterL(porthandle).ToString();
+                    RemainingPrint = CZ01Stat.GetMediaCounter(porthandle).ToString();
 
                     CZ01Stat.GetSerialNo(porthandle, Serialnr);
                     SerialNo = Serialnr.ToString().TrimEnd();
@@ -210,7 +210,7 @@ namespace WPFModernVerticalMenu.Pages
 
                     if (sPaper != "" && (sState != "ERROR" && sState != ""))
                     {
-                        xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
+                        xresult = new List<Printer> { new Printer(printerName, PrintCount, SerialNo, Version, sState, RemainingPrint, sPaper, Url, Image) };
 
                     }
                 }
@@ -218,15 +218,14 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     porthandle = CyStat.PortInitialize(strport);
 
-                        PrintName = CyStat.GetCounterL(porthandle).ToString();
-                        State = CyStat.GetMediaCounter(porthandle).ToString();
-                    // ✅ remove 50 from State
-                    int staten = int.Parse(State);
+                        PrintCount = CyStat.GetCounterL(porthandle).ToString();
+                        RemainingPrint = CyStat.GetMediaCounter(porthandle).ToString();
+                    int remainingCount = int.Parse(RemainingPrint);
                     // The reported media counter is shifted down by 50 for this model, so 120
                     // becomes 70. A reading under 50 shows as negative. int.Parse throws if the
                     // text is not an integer.
-                    staten -= 50;
-                    State = staten.ToString();
+                    remainingCount -= 50;
+                    RemainingPrint = remainingCount.ToString();
 
                     CyStat.GetSerialNo(porthandle, Serialnr);
                         SerialNo = Serialnr.ToString().TrimEnd();
@@ -259,15 +258,15 @@ namespace WPFModernVerticalMenu.Pages
 
                         if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
-                            xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
+                            xresult = new List<Printer> { new Printer(printerName, PrintCount, SerialNo, Version, sState, RemainingPrint, sPaper, Url, Image) };
                         }
                 }
                 else if (printerName.Contains("CX-02W"))    // CX-02W
                 {
                     porthandle = CX2WStat.PortInitialize(strport);
                     
-                        PrintName = CX2WStat.GetCounterL(porthandle).ToString();
-                        State = CX2WStat.GetMediaCounter(porthandle).ToString();
+                        PrintCount = CX2WStat.GetCounterL(porthandle).ToString();
+                        RemainingPrint = CX2WStat.GetMediaCounter(porthandle).ToString();
 
                         CX2WStat.GetSerialNo(porthandle, Serialnr);
                         SerialNo = Serialnr.ToString().TrimEnd();
@@ -295,7 +294,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         if (sPaper != "" && (sState != "ERROR" && sState != ""))
                         {
-                            xresult = new List<Printer> { new Printer(printerName, PrintName, SerialNo, Version, sState, State, sPaper, Url, Image) };
+                            xresult = new List<Printer> { new Printer(printerName, PrintCount, SerialNo, Version, sState, RemainingPrint, sPaper, Url, Image) };
                         }
                 }
                 // Adds at most one entry per printer name.

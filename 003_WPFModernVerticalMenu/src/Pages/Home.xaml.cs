@@ -116,7 +116,7 @@ namespace WPFModernVerticalMenu.Pages
                 if (printerName.Contains("CX") && !printerName.Contains("W"))
                 {
                     int port = CsjCx2Status.PortInitialize(PortName);
-                    string printSize = CsjCx2Status.GetCounterL(port).ToString();
+                    string printCount = CsjCx2Status.GetCounterL(port).ToString();
                     string media = CsjCx2Status.GetMediaCounter(port).ToString();
                     CsjCx2Status.GetSerialNo(port, serialNo);
                     string sir = (serialNo.ToString()).TrimEnd();
@@ -168,7 +168,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printSize, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
@@ -183,7 +183,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         continue;
                     }
-                    string printSize = CZ01Stat.GetCounterL(port).ToString();
+                    string printCount = CZ01Stat.GetCounterL(port).ToString();
                     string media = CZ01Stat.GetMediaCounter(port).ToString();
                     CZ01Stat.GetSerialNo(port, serialNo);
                     string sir = (serialNo.ToString()).TrimEnd();
@@ -219,14 +219,14 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printSize, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
                 else if (printerName.Contains("CY"))
                 {
                     int port = CyStat.PortInitialize(PortName);
-                    string printSize = CyStat.GetCounterL(port).ToString();
+                    string printCount = CyStat.GetCounterL(port).ToString();
                     string media = CyStat.GetMediaCounter(port).ToString();
                     // Parsing cannot fail here, since the text came from an int. For example, a
                     // counter of 350 is shown as 300.
@@ -278,7 +278,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printSize, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
@@ -288,7 +288,7 @@ namespace WPFModernVerticalMenu.Pages
                     // This branch is reached by CX-02W names because the first branch rejects
                     // names that contain a "W".
                     int port = CX2WStat.PortInitialize(PortName);
-                    string printSize = CX2WStat.GetCounterL(port).ToString();
+                    string printCount = CX2WStat.GetCounterL(port).ToString();
                     string media = CX2WStat.GetMediaCounter(port).ToString();
                     CX2WStat.GetSerialNo(port, serialNo);
                     string sir = (serialNo.ToString()).TrimEnd();
@@ -329,7 +329,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printSize, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
