@@ -22,10 +22,10 @@ namespace WPFModernVerticalMenu
             int dwError = 0;
             int dwNeeded = 0;
             const int pinfCode = 5;  //PRINTER_INFO_5
-            IntPtr pinfPtr = default(IntPtr);
+            IntPtr hPrinter = default(IntPtr);
             bool bRet = false;
 
-            if (!PrinterGlobal.OpenPrinter(sPrinterName, ref pinfPtr, IntPtr.Zero))
+            if (!PrinterGlobal.OpenPrinter(sPrinterName, ref hPrinter, IntPtr.Zero))
             {
                 throw new Win32Exception(Marshal.GetLastWin32Error());
             }
@@ -34,7 +34,7 @@ namespace WPFModernVerticalMenu
             try
             {
                 // Zero-size first call only reports the required byte count in dwNeeded.
-                PrinterGlobal.GetPrinter(pinfPtr, pinfCode, IntPtr.Zero, 0, ref dwNeeded);  // get the buffer size 
+                PrinterGlobal.GetPrinter(hPrinter, pinfCode, IntPtr.Zero, 0, ref dwNeeded);  // get the buffer size 
                 if (dwNeeded <= 0)
                 {
                     throw new Exception("error!");
@@ -42,7 +42,7 @@ namespace WPFModernVerticalMenu
 
                 ptrPrinterInfo = Marshal.AllocHGlobal(dwNeeded);  // allocate the buffer
                 // On this call dwError receives the byte count, not an error code.
-                bRet = PrinterGlobal.GetPrinter(pinfPtr, pinfCode, ptrPrinterInfo, dwNeeded, ref dwError);  // real call
+                bRet = PrinterGlobal.GetPrinter(hPrinter, pinfCode, ptrPrinterInfo, dwNeeded, ref dwError);  // real call
                 if (!bRet)
                 {
                     throw new Win32Exception(Marshal.GetLastWin32Error());
@@ -62,7 +62,7 @@ namespace WPFModernVerticalMenu
             }
             finally
             {
-                PrinterGlobal.ClosePrinter(pinfPtr);
+                PrinterGlobal.ClosePrinter(hPrinter);
                 // FreeHGlobal ignores IntPtr.Zero, so this also runs when the size query failed
                 // before allocation.
                 Marshal.FreeHGlobal(ptrPrinterInfo);

@@ -120,10 +120,10 @@ namespace WPFModernVerticalMenu.Pages
                         // last branch instead of this one.
                         if (printerName.Contains("CX") && !printerName.Contains("W"))
                         {
-                            int stat = CsjCx2Status.PortInitialize(portName);
-                            string Sts = Module2.GetStateStr(stat);
+                            int hnd = CsjCx2Status.PortInitialize(portName);
+                            string Sts = Module2.GetStateStr(hnd);
 
-                            CsjCx2Status.GetMedia(stat, mediaBuffer);
+                            CsjCx2Status.GetMedia(hnd, mediaBuffer);
 
                             string MediaName = mediaBuffer.ToString();
                             // Line breaks are stripped so the driver's media text can match the
@@ -165,15 +165,15 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CZ"))
                         {
-                            int stat = CZ01Stat.PortInitialize(portName);
-                            string Sts = Module3.GetStateStr(stat);
+                            int hnd = CZ01Stat.PortInitialize(portName);
+                            string Sts = Module3.GetStateStr(hnd);
                             // For this family an ERROR status skips the media query as well.
                             if(Sts == "ERROR")
                             {
                                 continue;
                             }
 
-                            CZ01Stat.GetMedia(stat, mediaBuffer);
+                            CZ01Stat.GetMedia(hnd, mediaBuffer);
 
                             string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -196,10 +196,10 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CY"))
                         {
-                            int stat = CyStat.PortInitialize(portName);
-                            string Sts = Module1.GetStateStr(stat);
+                            int hnd = CyStat.PortInitialize(portName);
+                            string Sts = Module1.GetStateStr(hnd);
 
-                            CyStat.GetMedia(stat, mediaBuffer);
+                            CyStat.GetMedia(hnd, mediaBuffer);
 
                             string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -231,10 +231,10 @@ namespace WPFModernVerticalMenu.Pages
                         }
                         else if (printerName.Contains("CX-02W"))
                         {
-                            int stat = CX2WStat.PortInitialize(portName);
-                            string Sts = Module4.GetStateStr(stat);
+                            int hnd = CX2WStat.PortInitialize(portName);
+                            string Sts = Module4.GetStateStr(hnd);
 
-                            CX2WStat.GetMedia(stat, mediaBuffer);
+                            CX2WStat.GetMedia(hnd, mediaBuffer);
 
                             string MediaName = mediaBuffer.ToString();
                             MediaName = MediaName.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -873,8 +873,8 @@ namespace WPFModernVerticalMenu.Pages
                 {
                  
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int stat = CsjCx2Status.PortInitialize(portName);
-                    CsjCx2Status.GetMedia(stat, mediaBuffer);
+                    int hnd = CsjCx2Status.PortInitialize(portName);
+                    CsjCx2Status.GetMedia(hnd, mediaBuffer);
                     string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
@@ -952,8 +952,8 @@ namespace WPFModernVerticalMenu.Pages
                 else if (ComboBox.Text.Contains("CZ"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int stat = CZ01Stat.PortInitialize(portName);
-                    CZ01Stat.GetMedia(stat, mediaBuffer);
+                    int hnd = CZ01Stat.PortInitialize(portName);
+                    CZ01Stat.GetMedia(hnd, mediaBuffer);
                     string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
@@ -1009,8 +1009,8 @@ namespace WPFModernVerticalMenu.Pages
                 } else if (ComboBox.Text.Contains("CY"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int stat = CyStat.PortInitialize(portName);
-                    CyStat.GetMedia(stat, mediaBuffer);
+                    int hnd = CyStat.PortInitialize(portName);
+                    CyStat.GetMedia(hnd, mediaBuffer);
                     string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)
@@ -1076,8 +1076,8 @@ namespace WPFModernVerticalMenu.Pages
                 } else if (ComboBox.Text.Contains("CX-02W"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int stat = CX2WStat.PortInitialize(portName);
-                    CX2WStat.GetMedia(stat, mediaBuffer);
+                    int hnd = CX2WStat.PortInitialize(portName);
+                    CX2WStat.GetMedia(hnd, mediaBuffer);
                     string MediaName = mediaBuffer.ToString();
                     MediaName = MediaName.Replace("\r", "").Replace("\n", "");
                     switch (MediaName)

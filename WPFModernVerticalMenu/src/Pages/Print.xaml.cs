@@ -138,10 +138,10 @@ namespace WPFModernVerticalMenu.Pages
                             // takes the first branch that matches.
                             if (printName.Contains("CX") && !printName.Contains("W"))
                             {
-                                int portStatus = CsjCx2Status.PortInitialize(portName);
-                                state = Module2.GetStateStr(portStatus);
+                                int hnd = CsjCx2Status.PortInitialize(portName);
+                                state = Module2.GetStateStr(hnd);
 
-                                CsjCx2Status.GetMedia(portStatus, mediaBuffer);
+                                CsjCx2Status.GetMedia(hnd, mediaBuffer);
 
                                 // Line breaks are stripped so the reply compares equal to the bare
                                 // codes.
@@ -178,13 +178,13 @@ namespace WPFModernVerticalMenu.Pages
                             }
                             else if (printName.Contains("CZ"))
                             {
-                                int portStatus = CZ01Stat.PortInitialize(portName);
-                                state = Module3.GetStateStr(portStatus);
+                                int hnd = CZ01Stat.PortInitialize(portName);
+                                state = Module3.GetStateStr(hnd);
 
                                 // The CZ family skips media reading on error. count has already
                                 // been incremented for it.
                                 if (state == "ERROR") continue; // 상태가 에러면 무시
-                                CZ01Stat.GetMedia(portStatus, mediaBuffer);
+                                CZ01Stat.GetMedia(hnd, mediaBuffer);
 
                                 string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
@@ -207,10 +207,10 @@ namespace WPFModernVerticalMenu.Pages
                             }
                             else if (printName.Contains("CY"))
                             {
-                                int portStatus = CyStat.PortInitialize(portName);
-                                state = Module1.GetStateStr(portStatus);
+                                int hnd = CyStat.PortInitialize(portName);
+                                state = Module1.GetStateStr(hnd);
 
-                                CyStat.GetMedia(portStatus, mediaBuffer);
+                                CyStat.GetMedia(hnd, mediaBuffer);
 
                                 string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
@@ -242,10 +242,10 @@ namespace WPFModernVerticalMenu.Pages
                             }
                             else if (printName.Contains("CX-02W"))
                             {
-                                int portStatus = CX2WStat.PortInitialize(portName);
-                                state = Module4.GetStateStr(portStatus);
+                                int hnd = CX2WStat.PortInitialize(portName);
+                                state = Module4.GetStateStr(hnd);
 
-                                CX2WStat.GetMedia(portStatus, mediaBuffer);
+                                CX2WStat.GetMedia(hnd, mediaBuffer);
 
                                 string mediaString = mediaBuffer.ToString().Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                                 switch (mediaString)
@@ -1024,9 +1024,9 @@ namespace WPFModernVerticalMenu.Pages
                 if (ComboBox.Text.Contains("CX") && !ComboBox.Text.Contains("W"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int portStatus = CsjCx2Status.PortInitialize(portName);
+                    int hnd = CsjCx2Status.PortInitialize(portName);
 
-                    CsjCx2Status.GetMedia(portStatus, mediaBuffer);
+                    CsjCx2Status.GetMedia(hnd, mediaBuffer);
                     string mediaCode = mediaBuffer.ToString();
                     // Line breaks are removed here. If no case matches, media keeps the value from
                     // an earlier selection.
@@ -1117,9 +1117,9 @@ namespace WPFModernVerticalMenu.Pages
                 else if (ComboBox.Text.Contains("CZ"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int portStatus = CZ01Stat.PortInitialize(portName);
+                    int hnd = CZ01Stat.PortInitialize(portName);
 
-                    CZ01Stat.GetMedia(portStatus, mediaBuffer);
+                    CZ01Stat.GetMedia(hnd, mediaBuffer);
                     string mediaCode = mediaBuffer.ToString();
                     mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
@@ -1188,9 +1188,9 @@ namespace WPFModernVerticalMenu.Pages
                 else if (ComboBox.Text.Contains("CY"))
                 {                  
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int portStatus = CyStat.PortInitialize(portName);
+                    int hnd = CyStat.PortInitialize(portName);
 
-                    CyStat.GetMedia(portStatus, mediaBuffer);
+                    CyStat.GetMedia(hnd, mediaBuffer);
                     string mediaCode = mediaBuffer.ToString();
                     mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
@@ -1271,8 +1271,8 @@ namespace WPFModernVerticalMenu.Pages
                 else if (ComboBox.Text.Contains("CX-02W"))
                 {
                     StringBuilder mediaBuffer = new StringBuilder(256);
-                    int portStatus = CX2WStat.PortInitialize(portName);
-                    CX2WStat.GetMedia(portStatus, mediaBuffer);
+                    int hnd = CX2WStat.PortInitialize(portName);
+                    CX2WStat.GetMedia(hnd, mediaBuffer);
                     string mediaCode = mediaBuffer.ToString();
                     mediaCode = mediaCode.Replace("\r", "").Replace("\n", "");
 
