@@ -18,6 +18,7 @@ namespace WPFModernVerticalMenu
                     g.FillRectangle(Brushes.Red, 0, 0, (float)picBox.Width, (float)picBox.Height);
                 }
             }
+            bmp2.Dispose();
         }
 
         public static void ImgShowPictureFit(ref Image picBox, ref Bitmap bmp)
@@ -27,6 +28,7 @@ namespace WPFModernVerticalMenu
 
             if (bmp != null)
             {
+                bmp2.Dispose();
                 bmp2 = new Bitmap(picBox.Width, picBox.Height);
                 g = Graphics.FromImage(bmp2);
                 g.DrawImage(bmp, 0, 0, picBox.Width, picBox.Height);
@@ -37,6 +39,7 @@ namespace WPFModernVerticalMenu
                     g2.FillRectangle(Brushes.Red, 0, 0, picBox.Width, picBox.Height);
                 }
             }
+            bmp2.Dispose();
         }
 
         /// <summary>
