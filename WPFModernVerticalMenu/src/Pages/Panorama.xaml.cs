@@ -558,7 +558,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         // False ends the whole batch, not only this image. The remaining files are
                         // still cleared below.
-                        if (!CheckPanoramaEnable(true))
+                        if (!await CheckPanoramaEnable(true))
                         {
                             break;
                         }
@@ -623,7 +623,7 @@ namespace WPFModernVerticalMenu.Pages
             }
         }
 
-        private bool CheckPanoramaEnable(bool wait)
+        private async Task<bool> CheckPanoramaEnable(bool wait)
         {
             int     numOfMedia   = 0;
             int     numOfDiv     = (Numeric_NumOfDiv.SelectedItem != null) ? Convert.ToInt32(this.Numeric_NumOfDiv.SelectedItem) : 0;
@@ -647,8 +647,9 @@ namespace WPFModernVerticalMenu.Pages
                 int maxTime = 30 * 1000;        // about 30sec
                 int waitedTime = 0;
 
-                // The budget counts 1000 per pass whatever the two sleeps take, so there are up to
-                // 31 polls and 30 waits before giving up. Cancellation is checked on every pass.
+                // One 1 s wait per pass, so there are up to 31 polls and 30 waits before giving up.
+                // Awaiting the delay keeps the window responsive. Cancellation is checked on every
+                // pass.
                 while (!Cx2APIWrapper.PRINTER_INFO_PanoramaPrint(ref errDetail))
                 {
                     if (this.xPrint_Cancel)
@@ -661,8 +662,7 @@ namespace WPFModernVerticalMenu.Pages
                         return false;
                     }                 
 
-                    Cx2APIWrapper.Sleep(1000);
-                    System.Threading.Thread.Sleep(1000);
+                    await Task.Delay(1000);
 
                     waitedTime += 1000;
                 }
