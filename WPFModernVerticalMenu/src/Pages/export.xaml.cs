@@ -672,7 +672,7 @@ namespace WPFModernVerticalMenu.Pages
                 int retryCount = 0;
 
                 // Up to three move attempts, each 2 s after the previous step. A message is shown
-                // only after the third failure.
+                // only after the third failure, and the files still unmoved are then given up.
                 while (!success && retryCount < 3)
                 {
                     try
@@ -680,6 +680,10 @@ namespace WPFModernVerticalMenu.Pages
                         await Task.Delay(2000);
                         Debug.WriteLine("Attempting to move files after print job.");
                         MoveFilesAfterPrintJob();
+                        if (filesToMove.Count > 0)
+                        {
+                            throw new IOException(filesToMove.Count + " printed file(s) could not be moved to the archive.");
+                        }
 
                         success = true;
                         Debug.WriteLine("Files moved successfully.");
@@ -692,6 +696,7 @@ namespace WPFModernVerticalMenu.Pages
 
                         if (retryCount >= 3)
                         {
+                            filesToMove.Clear();
                             MessageBox.Show(ex.Message);
                         }
                     }
@@ -850,23 +855,24 @@ namespace WPFModernVerticalMenu.Pages
         }
 
         /// <summary>
-        /// A failed move is swallowed so the remaining files are still moved. The list is cleared
-        /// either way, so a file that failed is not retried here.
+        /// A failed move is logged and the remaining files are still moved. Only moved files leave
+        /// the list, so a file that failed, say one the spooler still holds, is tried again by the
+        /// next call.
         /// </summary>
         private void MoveFilesAfterPrintJob()
         {
-            foreach (var (filePath, directoryPath) in filesToMove)
+            foreach (var (filePath, directoryPath) in filesToMove.ToList())
             {
                 try
                 {
                     MoveFiles(filePath, directoryPath);
+                    filesToMove.Remove((filePath, directoryPath));
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Logger.Error(ex, "Error moving " + filePath);
                 }
             }
-
-            filesToMove.Clear(); // Clear the list after moving all files
         }
 
 
