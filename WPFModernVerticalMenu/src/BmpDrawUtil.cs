@@ -10,16 +10,11 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static void DrawString(ref System.Drawing.Bitmap bmp, int x, int y, ref string str)
         {
-            System.Drawing.Font ft = null;
-            System.Drawing.Brush br = null;
-            System.Drawing.Brush br2 = null;
-            System.Drawing.Graphics gx = null;
+            System.Drawing.Graphics gx = System.Drawing.Graphics.FromImage(bmp);
 
-            gx = System.Drawing.Graphics.FromImage(bmp);
-
-            ft = new System.Drawing.Font("Arial", 28);
-            br = System.Drawing.Brushes.DimGray;
-            br2 = System.Drawing.Brushes.Orange;
+            System.Drawing.Font ft = new System.Drawing.Font("Arial", 28);
+            System.Drawing.Brush br = System.Drawing.Brushes.DimGray;
+            System.Drawing.Brush br2 = System.Drawing.Brushes.Orange;
 
             // The orange copy goes first so the DimGray text drawn next lands on top of it.
             // Swapping the two calls would hide the grey text under the shadow.
@@ -35,13 +30,9 @@ namespace WPFModernVerticalMenu
         //Graphicsバージョン。GxはリファラメインでDispose済み！
         public static void DrawString(ref System.Drawing.Graphics gc, int x, int y, ref string str)
         {
-            System.Drawing.Font ft = null;
-            System.Drawing.Brush br = null;
-            System.Drawing.Brush br2 = null;
-
-            ft = new System.Drawing.Font("Arial", 28);
-            br = System.Drawing.Brushes.DimGray;
-            br2 = System.Drawing.Brushes.Orange;
+            System.Drawing.Font ft = new System.Drawing.Font("Arial", 28);
+            System.Drawing.Brush br = System.Drawing.Brushes.DimGray;
+            System.Drawing.Brush br2 = System.Drawing.Brushes.Orange;
 
             gc.DrawString(str, ft, br2, x + 2, y + 2);
             gc.DrawString(str, ft, br, x, y);
@@ -57,9 +48,7 @@ namespace WPFModernVerticalMenu
         public static void FillBitmap(ref System.Drawing.Bitmap bmp, System.Drawing.Color clr)
         {
             var gr = System.Drawing.Graphics.FromImage(bmp);
-            System.Drawing.Brush br = null;
-
-            br = new System.Drawing.SolidBrush(clr);
+            System.Drawing.Brush br = new System.Drawing.SolidBrush(clr);
             gr.FillRectangle(System.Drawing.Brushes.White, 0, 0, bmp.Width, bmp.Height);
             // The white fill first leaves the top 100 px white, and the coloured fill starts at y
             // = 100. On a 1200 px high bitmap, rows 100 to 1199 get the colour.
@@ -72,9 +61,7 @@ namespace WPFModernVerticalMenu
         public static void FillBitmap(ref System.Drawing.Bitmap bmp, System.Drawing.Color clr, ref System.Drawing.Rectangle rect)
         {
             var gr = System.Drawing.Graphics.FromImage(bmp);
-            System.Drawing.Brush br = null;
-
-            br = new System.Drawing.SolidBrush(clr);
+            System.Drawing.Brush br = new System.Drawing.SolidBrush(clr);
             gr.FillRectangle(System.Drawing.Brushes.White, rect);
             // Both fills cover the same rectangle. An opaque colour hides the white completely,
             // while a translucent colour is blended over white rather than over the previous

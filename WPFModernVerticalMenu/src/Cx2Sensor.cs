@@ -10,11 +10,9 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static bool CX2_GetTempSensorInfo(ref float headTemp, ref float mediaTemp, ref float headVolt, ref float humidity)
         {
-            string sInfo = null;
+            string sInfo = Cx2APIWrapper.PRINTER_INFO_Sensor();
 
-            sInfo = Cx2APIWrapper.PRINTER_INFO_Sensor();
-
-            if ((sInfo.Length == 0))
+            if (sInfo.Length == 0)
             {
                 return false;
             }

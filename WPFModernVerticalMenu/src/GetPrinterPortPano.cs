@@ -19,7 +19,7 @@ namespace WPFModernVerticalMenu
         public static string GetPortName(ref string sPrinterName)
         {
             string portName = null;
-            int dwError = 0;
+            int dwReturned = 0;
             int dwNeeded = 0;
             const int pinfCode = 5;  //PRINTER_INFO_5
             IntPtr hPrinter = default(IntPtr);
@@ -41,8 +41,7 @@ namespace WPFModernVerticalMenu
                 }
 
                 ptrPrinterInfo = Marshal.AllocHGlobal(dwNeeded);  // allocate the buffer
-                // On this call dwError receives the byte count, not an error code.
-                bRet = PrinterGlobal.GetPrinter(hPrinter, pinfCode, ptrPrinterInfo, dwNeeded, ref dwError);  // real call
+                bRet = PrinterGlobal.GetPrinter(hPrinter, pinfCode, ptrPrinterInfo, dwNeeded, ref dwReturned);  // real call
                 if (!bRet)
                 {
                     throw new Win32Exception(Marshal.GetLastWin32Error());

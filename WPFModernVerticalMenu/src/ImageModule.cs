@@ -142,8 +142,8 @@ namespace WPFModernVerticalMenu
         public static void ImgHorizontalOffset(ref Bitmap bmpSrc, int offset)
         {
             Graphics g = null;
-            RectangleF rectSrc1 = new RectangleF();
-            RectangleF rectSrc2 = new RectangleF();
+            RectangleF rectTgt = new RectangleF();
+            RectangleF rectSrc = new RectangleF();
             Bitmap bmpWork = new Bitmap(bmpSrc.Width, bmpSrc.Height);
 
             // Zero offset leaves bmpSrc untouched.
@@ -155,28 +155,28 @@ namespace WPFModernVerticalMenu
 
             if (offset > 0)
             {
-                    rectSrc1.X = offset;
-                    rectSrc1.Y = 0;
-                    rectSrc1.Width = bmpSrc.Width - offset;
-                    rectSrc1.Height = bmpSrc.Height;
-                    rectSrc2.X = 0;
-                    rectSrc2.Y = 0;
-                    rectSrc2.Width = bmpSrc.Width - offset;
-                    rectSrc2.Height = bmpSrc.Height;
+                    rectTgt.X = offset;
+                    rectTgt.Y = 0;
+                    rectTgt.Width = bmpSrc.Width - offset;
+                    rectTgt.Height = bmpSrc.Height;
+                    rectSrc.X = 0;
+                    rectSrc.Y = 0;
+                    rectSrc.Width = bmpSrc.Width - offset;
+                    rectSrc.Height = bmpSrc.Height;
             }
             else
             {
-                rectSrc1.X = 0;
-                rectSrc1.Y = 0;
-                rectSrc1.Width = bmpSrc.Width + offset;
-                rectSrc1.Height = bmpSrc.Height;
-                rectSrc2.X = offset * -1;
-                rectSrc2.Y = 0;
-                rectSrc2.Width = bmpSrc.Width + offset;
-                rectSrc2.Height = bmpSrc.Height;
+                rectTgt.X = 0;
+                rectTgt.Y = 0;
+                rectTgt.Width = bmpSrc.Width + offset;
+                rectTgt.Height = bmpSrc.Height;
+                rectSrc.X = offset * -1;
+                rectSrc.Y = 0;
+                rectSrc.Width = bmpSrc.Width + offset;
+                rectSrc.Height = bmpSrc.Height;
             }
 
-            g.DrawImage(bmpSrc, rectSrc1, rectSrc2, GraphicsUnit.Pixel);
+            g.DrawImage(bmpSrc, rectTgt, rectSrc, GraphicsUnit.Pixel);
 
             g.Dispose();
 

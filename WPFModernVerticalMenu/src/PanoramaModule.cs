@@ -19,9 +19,8 @@ namespace WPFModernVerticalMenu
         /// </summary>
         public static void Pano_AllocBitmap(ref Bitmap[] bmpDiv, int width, int height, int num)
         {
-            var i = 0;
             bmpDiv = new Bitmap[num];
-            for (i = 0; i <= num - 1; i++)
+            for (var i = 0; i <= num - 1; i++)
                 bmpDiv[i] = new Bitmap(width, height, PixelFormat.Format32bppRgb);
         }
 
@@ -38,11 +37,10 @@ namespace WPFModernVerticalMenu
             var bmpB = new BitmapAccess();
             // One-byte placeholders stand in for parts that are not loaded, so PP_Divide always
             // gets three non-null buffers.
-            var srcPtr = new byte[1];
             var rPtr = new byte[1];
             var gPtr = new byte[1];
             var bPtr = new byte[1];
-            srcPtr = src.LoadRawData(ref bmpSrc);
+            var srcPtr = src.LoadRawData(ref bmpSrc);
             if (parameter.numOfDiv != 0u)
                 rPtr = bmpR.LoadRawData(ref bmpDiv[0]);
             if (parameter.numOfDiv > 1u)
@@ -69,8 +67,7 @@ namespace WPFModernVerticalMenu
         {
             var ret_val = 0;
             var bmpAccess = new BitmapAccess();
-            byte[] bData = null;
-            bData = bmpAccess.LoadRawData(ref bmp);
+            byte[] bData = bmpAccess.LoadRawData(ref bmp);
             // The PP_ProcessLhs result is returned as is, and the bitmap is stored back whatever
             // it reports.
             ret_val = PanoEnv.PP_ProcessLhs(ref bData, iccFilename, lutFilename, parameter.overlapWidth, parameter.srcWidth, parameter.srcHeight);
@@ -85,8 +82,7 @@ namespace WPFModernVerticalMenu
         {
             var ret_val = 0;
             var bmpAccess = new BitmapAccess();
-            byte[] bData = null;
-            bData = bmpAccess.LoadRawData(ref bmp);
+            byte[] bData = bmpAccess.LoadRawData(ref bmp);
             ret_val = PanoEnv.PP_ProcessBoth(ref bData, iccFilename, lutFilename, parameter.overlapWidth, parameter.srcWidth, parameter.srcHeight);
             bmpAccess.StoreRawData(ref bmp);
             return ret_val;
@@ -99,8 +95,7 @@ namespace WPFModernVerticalMenu
         {
             var ret_val = 0;
             var bmpAccess = new BitmapAccess();
-            byte[] bData = null;
-            bData = bmpAccess.LoadRawData(ref bmp);
+            byte[] bData = bmpAccess.LoadRawData(ref bmp);
             ret_val = PanoEnv.PP_ProcessRhs(ref bData, iccFilename, lutFilename, parameter.overlapWidth, parameter.srcWidth, parameter.srcHeight);
             bmpAccess.StoreRawData(ref bmp);
             return ret_val;

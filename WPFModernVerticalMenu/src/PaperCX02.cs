@@ -53,10 +53,7 @@ namespace WPFModernVerticalMenu
         {
             // The table starts empty. Names are read first, and a failure there skips the codes.
             Array.Clear(PaperSize, 0, PaperSize.Length);
-            bool rc = false;
-
-
-            rc = GetPaperSizeName(sPrinterName);   //専用ドライバの場合
+            bool rc = GetPaperSizeName(sPrinterName);   //専用ドライバの場合
             if (rc == false)
             {
                 return false;
@@ -81,7 +78,7 @@ namespace WPFModernVerticalMenu
             string port;
             int tmp;
             IntPtr ptr = IntPtr.Zero;
-            IntPtr ret = IntPtr.Zero;
+            IntPtr nameBuf = IntPtr.Zero;
             int szBuf;
             int i;
             const int BufSize = 128;
@@ -104,14 +101,14 @@ namespace WPFModernVerticalMenu
             {
                 // Each name fills a fixed 64-character slot of 2-byte characters, 128 bytes. For
                 // example, 10 names need 1280 bytes.
-                ret = Marshal.AllocCoTaskMem(tmp * BufSize);
-                if (ret == IntPtr.Zero)
+                nameBuf = Marshal.AllocCoTaskMem(tmp * BufSize);
+                if (nameBuf == IntPtr.Zero)
                 {
                     return false;
                 }
 
                 szBuf = DeviceCapabilities(sPrinterName, port, DC_PAPERNAMES,
-                                        ret, IntPtr.Zero);
+                                        nameBuf, IntPtr.Zero);
                 if (szBuf <= 0)
                 {
                     return false;
@@ -126,7 +123,7 @@ namespace WPFModernVerticalMenu
                 // The managed copy lets each slot be cut out by offset. Only tmp * BufSize bytes
                 // are filled, and the extra byte is never read.
                 buff = new byte[tmp * BufSize + 1];
-                Marshal.Copy(ret, buff, 0, tmp * BufSize);
+                Marshal.Copy(nameBuf, buff, 0, tmp * BufSize);
 
                 for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
@@ -147,7 +144,7 @@ namespace WPFModernVerticalMenu
                 // FreeCoTaskMem ignores IntPtr.Zero, so this runs even when an allocation never
                 // happened.
                 Marshal.FreeCoTaskMem(ptr);
-                Marshal.FreeCoTaskMem(ret);
+                Marshal.FreeCoTaskMem(nameBuf);
             }
 
             return rc;

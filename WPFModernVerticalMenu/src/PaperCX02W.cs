@@ -38,10 +38,7 @@ namespace WPFModernVerticalMenu
         {
             // The table starts empty. Names first, then codes.
             Array.Clear(PaperSize, 0, PaperSize.Length);
-            bool rc = false;
-
-
-            rc = GetPaperSizeName(sPrinterName);
+            bool rc = GetPaperSizeName(sPrinterName);
             if (rc == false)
             {
                 return false;
@@ -58,7 +55,7 @@ namespace WPFModernVerticalMenu
             string port;
             int tmp;
             IntPtr ptr = IntPtr.Zero;
-            IntPtr ret = IntPtr.Zero;
+            IntPtr nameBuf = IntPtr.Zero;
             int szBuf;
             int i;
             const int BufSize = 128;
@@ -81,14 +78,14 @@ namespace WPFModernVerticalMenu
             {
                 // 64 two-byte characters per name gives 128 bytes a slot. For example, 5 names
                 // need 640 bytes.
-                ret = Marshal.AllocCoTaskMem(tmp * BufSize);
-                if (ret == IntPtr.Zero)
+                nameBuf = Marshal.AllocCoTaskMem(tmp * BufSize);
+                if (nameBuf == IntPtr.Zero)
                 {
                     return false;
                 }
 
                 szBuf = DeviceCapabilities(sPrinterName, port, DC_PAPERNAMES,
-                                        ret, IntPtr.Zero);
+                                        nameBuf, IntPtr.Zero);
                 if (szBuf <= 0)
                 {
                     return false;
@@ -101,7 +98,7 @@ namespace WPFModernVerticalMenu
                 }
 
                 buff = new byte[tmp * BufSize + 1];
-                Marshal.Copy(ret, buff, 0, tmp * BufSize);
+                Marshal.Copy(nameBuf, buff, 0, tmp * BufSize);
 
                 for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
@@ -120,7 +117,7 @@ namespace WPFModernVerticalMenu
             {
                 // Freeing IntPtr.Zero does nothing, so both frees can always run here.
                 Marshal.FreeCoTaskMem(ptr);
-                Marshal.FreeCoTaskMem(ret);
+                Marshal.FreeCoTaskMem(nameBuf);
             }
 
             return rc;

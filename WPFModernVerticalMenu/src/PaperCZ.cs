@@ -43,10 +43,7 @@ namespace WPFModernVerticalMenu
         {
             // The table starts empty. Codes are read only after names succeed.
             Array.Clear(PaperSize, 0, PaperSize.Length);
-            bool rc = false;
-
-
-            rc = GetPaperSizeName(sPrinterName);   //専用ドライバの場合
+            bool rc = GetPaperSizeName(sPrinterName);   //専用ドライバの場合
             if (rc == false)
             {
                 return false;
@@ -71,7 +68,7 @@ namespace WPFModernVerticalMenu
             string port;
             int tmp;
             IntPtr ptr = IntPtr.Zero;
-            IntPtr ret = IntPtr.Zero;
+            IntPtr nameBuf = IntPtr.Zero;
             int szBuf;
             int i;
             const int BufSize = 128;
@@ -94,14 +91,14 @@ namespace WPFModernVerticalMenu
             {
                 // Each name is a fixed 64-character slot of 2-byte characters, 128 bytes. For
                 // example, 8 names take 1024 bytes.
-                ret = Marshal.AllocCoTaskMem(tmp * BufSize);
-                if (ret == IntPtr.Zero)
+                nameBuf = Marshal.AllocCoTaskMem(tmp * BufSize);
+                if (nameBuf == IntPtr.Zero)
                 {
                     return false;
                 }
 
                 szBuf = DeviceCapabilities(sPrinterName, port, DC_PAPERNAMES,
-                                        ret, IntPtr.Zero);
+                                        nameBuf, IntPtr.Zero);
                 if (szBuf <= 0)
                 {
                     return false;
@@ -116,7 +113,7 @@ namespace WPFModernVerticalMenu
                 // The managed copy lets each slot be picked out by offset. The extra byte is never
                 // filled or read.
                 buff = new byte[tmp * BufSize + 1];
-                Marshal.Copy(ret, buff, 0, tmp * BufSize);
+                Marshal.Copy(nameBuf, buff, 0, tmp * BufSize);
 
                 for (i = 0; i <= tmp - 1 && i < MediaNumMax; i++)
                 {
@@ -137,7 +134,7 @@ namespace WPFModernVerticalMenu
                 // FreeCoTaskMem does nothing for IntPtr.Zero, so these frees are harmless when an
                 // allocation never happened.
                 Marshal.FreeCoTaskMem(ptr);
-                Marshal.FreeCoTaskMem(ret);
+                Marshal.FreeCoTaskMem(nameBuf);
             }
 
             return rc;

@@ -16,7 +16,7 @@ namespace WPFModernVerticalMenu
 		private ArrayList sPrintImageArray;
 		private int sLifeCountAtStart;
 		private int sLifeCountAtFin;
-		public int sHasMorePage;
+		public int sPagesLeft;
 		public int sPrintCount;
 		public DevmodePano.StructPrintSetting sPrnSet;
 		private int sPaperSize;
@@ -52,17 +52,17 @@ namespace WPFModernVerticalMenu
 		}
 		public bool SetPanoramaSetting(bool bLast, float overlapInch)
 		{
-			int PrePano;
-			if (bLast == true) { PrePano = 0; } else { PrePano = 1; }
+			int continuous;
+			if (bLast == true) { continuous = 0; } else { continuous = 1; }
 			// Overlap goes in hundredths of an inch, so 0.5 becomes 50. The last panel sends 0,
 			// the others send 1.
-			return Cx2APIWrapper.PRINTER_CTRL_ContPanorama(PrePano, Convert.ToInt32(overlapInch * 100d));
+			return Cx2APIWrapper.PRINTER_CTRL_ContPanorama(continuous, Convert.ToInt32(overlapInch * 100d));
 		}
 		private void SetPrintConfig()
 		{
 			sPrintDoc.PrinterSettings.PrinterName = PrinterGlobal.sPrinterName;
 			DevmodePano.PrintSetting(ref sPrnSet, ref sPrintDoc, PrinterGlobal.sPrinterName);
-			sHasMorePage = Paper.PaperSize[sPaperSize].MultiCut;
+			sPagesLeft = Paper.PaperSize[sPaperSize].MultiCut;
 			// StandardPrintController prints without showing the progress dialog.
 			sPrintDoc.PrintController = new StandardPrintController();
 		}
@@ -212,7 +212,7 @@ namespace WPFModernVerticalMenu
 		private bool PrintImage(bool bBlockingCall)
 		{
 			bool bRet = true;
-			uint iStatus = 0;
+			uint uiStatus = 0;
 			sbAbort = false;
 
 			if (sPrintImageArray.Count == 0)
@@ -252,14 +252,14 @@ namespace WPFModernVerticalMenu
 
 				Application.DoEvents();
 				if (PrinterGlobal.sCx2APIInstance.GetCounterL(Cx2APIWrapper.PrgEnv, PrinterGlobal.sPortNo) >= sLifeCountAtFin) { break; }
-				iStatus = PrinterGlobal.sCx2APIInstance.GetStatus(Cx2APIWrapper.PrgEnv, PrinterGlobal.sPortNo);
+				uiStatus = PrinterGlobal.sCx2APIInstance.GetStatus(Cx2APIWrapper.PrgEnv, PrinterGlobal.sPortNo);
 				// Any status outside the five accepted in DoPrint counts as an error and ends the
 				// wait.
-				if ((iStatus != CommonDef.STATUS_USUALLY_IDLE) &&
-					(iStatus != CommonDef.STATUS_USUALLY_COOLING) &&
-					(iStatus != CommonDef.STATUS_USUALLY_MOTCOOLING) &&
-					(iStatus != CommonDef.STATUS_USUALLY_STANDBY_MODE) &&
-					(iStatus != CommonDef.STATUS_USUALLY_PRINTING))
+				if ((uiStatus != CommonDef.STATUS_USUALLY_IDLE) &&
+					(uiStatus != CommonDef.STATUS_USUALLY_COOLING) &&
+					(uiStatus != CommonDef.STATUS_USUALLY_MOTCOOLING) &&
+					(uiStatus != CommonDef.STATUS_USUALLY_STANDBY_MODE) &&
+					(uiStatus != CommonDef.STATUS_USUALLY_PRINTING))
 				{
 					MessageBox.Show("Printing error. Abort printing.", "", MessageBoxButtons.OK);
 					sbAbort = true;
@@ -277,16 +277,16 @@ namespace WPFModernVerticalMenu
 		{
 			if (sPrintImageArray.Count > 0)
 			{
-				e.Graphics.DrawImage(((Image)sPrintImageArray[0]), 0, 0, e.PageBounds.Width, e.PageBounds.Height);
+				e.Graphics.DrawImage((Image)sPrintImageArray[0], 0, 0, e.PageBounds.Width, e.PageBounds.Height);
 				((Image)sPrintImageArray[0]).Dispose();
 				sPrintImageArray.Remove(sPrintImageArray[0]);
 			}
-			// sHasMorePage is set from MultiCut and the job keeps going while it stays above zero.
+			// sPagesLeft is set from MultiCut and the job keeps going while it stays above zero.
 			// With MultiCut 2, the first page leaves 1 and the second leaves 0. Once it reaches
 			// zero, each later Print() emits a single page.
-			sHasMorePage--;
+			sPagesLeft--;
 			sPrintCount++;
-			if (sHasMorePage > 0)
+			if (sPagesLeft > 0)
 			{
 				e.HasMorePages = true;
 			}
