@@ -50,23 +50,20 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         int MakePortList()
         {
-            string printerPorname = null;
-            string printerName = null;
             int iCountPrinter = 0;
 
             PrinterList = new List<string>();
 
-            foreach (string sPrinterName in PrinterSettings.InstalledPrinters)
+            foreach (string printerName in PrinterSettings.InstalledPrinters)
             {
-                printerName = sPrinterName;
-                printerPorname = GetPrinterPort.GetPortName(printerName);
+                string printerPortName = GetPrinterPort.GetPortName(printerName);
 
                 // Printers without a port name are skipped before the "USB" check.
-                if (!string.IsNullOrEmpty(printerPorname))
+                if (!string.IsNullOrEmpty(printerPortName))
                 {
                     // The match is case-sensitive and may sit anywhere in the port name, so
                     // "USB001" passes.
-                    if (printerPorname.IndexOf("USB") >= 0)
+                    if (printerPortName.IndexOf("USB") >= 0)
                     {
                         iCountPrinter++;
                         PrinterList.Add(printerName);
@@ -75,9 +72,7 @@ namespace WPFModernVerticalMenu.Pages
             }
 
 
-            var info = new List<Printer>();
-
-            info = GetPrinters();
+            var info = GetPrinters();
 
             // A new list is assigned on every tick, so the view shows only the printers found on
             // this pass.
@@ -106,7 +101,7 @@ namespace WPFModernVerticalMenu.Pages
 
                 // One buffer is shared by the serial, firmware and media calls. Each result is
                 // copied into a string before the next call uses the buffer.
-                StringBuilder serialNo = new StringBuilder(256);
+                StringBuilder buffer = new StringBuilder(256);
                 string PortName = GetPrinterPort.GetPortName(printerName);
                 string img1;
                 string state;
@@ -118,8 +113,8 @@ namespace WPFModernVerticalMenu.Pages
                     int port = CsjCx2Status.PortInitialize(PortName);
                     string printCount = CsjCx2Status.GetCounterL(port).ToString();
                     string media = CsjCx2Status.GetMediaCounter(port).ToString();
-                    CsjCx2Status.GetSerialNo(port, serialNo);
-                    string sir = (serialNo.ToString()).TrimEnd();
+                    CsjCx2Status.GetSerialNo(port, buffer);
+                    string serialNo = buffer.ToString().TrimEnd();
                     state = Module2.GetStateStr(port);
 
                     // Only the exact state "Idle" gives the green light. Any other text, including
@@ -131,12 +126,12 @@ namespace WPFModernVerticalMenu.Pages
                     else
                         img1 = "/Assets/red1.jpg";
 
-                    CsjCx2Status.GetFirmwVersion(port, serialNo);
-                    string fwVer = (serialNo.ToString()).TrimEnd();
+                    CsjCx2Status.GetFirmwVersion(port, buffer);
+                    string fwVer = buffer.ToString().TrimEnd();
 
-                    CsjCx2Status.GetMedia(port, serialNo);
+                    CsjCx2Status.GetMedia(port, buffer);
                     string img = "/Assets/CX-02.png";
-                    string materialType = serialNo.ToString();
+                    string materialType = buffer.ToString();
                     // Line breaks are removed so the code compares exactly against the cases
                     // below.
                     materialType = materialType.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -168,7 +163,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, serialNo, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
@@ -185,8 +180,8 @@ namespace WPFModernVerticalMenu.Pages
                     }
                     string printCount = CZ01Stat.GetCounterL(port).ToString();
                     string media = CZ01Stat.GetMediaCounter(port).ToString();
-                    CZ01Stat.GetSerialNo(port, serialNo);
-                    string sir = (serialNo.ToString()).TrimEnd();
+                    CZ01Stat.GetSerialNo(port, buffer);
+                    string serialNo = buffer.ToString().TrimEnd();
 
                     if (state == "Idle")
                     {
@@ -195,12 +190,12 @@ namespace WPFModernVerticalMenu.Pages
                     else
                         img1 = "/Assets/red1.jpg";
 
-                    CZ01Stat.GetFirmwVersion(port, serialNo);
-                    string fwVer = (serialNo.ToString()).TrimEnd();
+                    CZ01Stat.GetFirmwVersion(port, buffer);
+                    string fwVer = buffer.ToString().TrimEnd();
 
-                    CZ01Stat.GetMedia(port, serialNo);
+                    CZ01Stat.GetMedia(port, buffer);
                     string img = "/Assets/CZ-01.png";
-                    string materialType = serialNo.ToString();
+                    string materialType = buffer.ToString();
                     materialType = materialType.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                     switch (materialType)
                     {
@@ -219,7 +214,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, serialNo, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
@@ -230,11 +225,11 @@ namespace WPFModernVerticalMenu.Pages
                     string media = CyStat.GetMediaCounter(port).ToString();
                     // Parsing cannot fail here, since the text came from an int. For example, a
                     // counter of 350 is shown as 300.
-                    int m = int.Parse(media);
-                    m -= 50;
-                    media = m.ToString();
-                    CyStat.GetSerialNo(port, serialNo);
-                    string sir = (serialNo.ToString()).TrimEnd();
+                    int remainingCount = int.Parse(media);
+                    remainingCount -= 50;
+                    media = remainingCount.ToString();
+                    CyStat.GetSerialNo(port, buffer);
+                    string serialNo = buffer.ToString().TrimEnd();
                     state = Module1.GetStateStr(port);
 
                     if (state == "Idle")
@@ -244,13 +239,13 @@ namespace WPFModernVerticalMenu.Pages
                     else
                         img1 = "/Assets/red1.jpg";
 
-                    CyStat.GetFirmwVersion(port, serialNo);
-                    string fwVer = (serialNo.ToString()).TrimEnd();
+                    CyStat.GetFirmwVersion(port, buffer);
+                    string fwVer = buffer.ToString().TrimEnd();
 
                     string img = "/Assets/CY.png";
 
-                    CyStat.GetMedia(port, serialNo);
-                    string materialType = serialNo.ToString();
+                    CyStat.GetMedia(port, buffer);
+                    string materialType = buffer.ToString();
                     materialType = materialType.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                     switch (materialType)
                     {
@@ -278,7 +273,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, serialNo, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }
@@ -290,8 +285,8 @@ namespace WPFModernVerticalMenu.Pages
                     int port = CX2WStat.PortInitialize(PortName);
                     string printCount = CX2WStat.GetCounterL(port).ToString();
                     string media = CX2WStat.GetMediaCounter(port).ToString();
-                    CX2WStat.GetSerialNo(port, serialNo);
-                    string sir = (serialNo.ToString()).TrimEnd();
+                    CX2WStat.GetSerialNo(port, buffer);
+                    string serialNo = buffer.ToString().TrimEnd();
                     state = Module4.GetStateStr(port);
 
                     if (state == "Idle")
@@ -301,13 +296,13 @@ namespace WPFModernVerticalMenu.Pages
                     else
                         img1 = "/Assets/red1.jpg";
 
-                    CX2WStat.GetFirmwVersion(port, serialNo);
-                    string fwVer = (serialNo.ToString()).TrimEnd();
+                    CX2WStat.GetFirmwVersion(port, buffer);
+                    string fwVer = buffer.ToString().TrimEnd();
 
                     string img = "/Assets/CX-02W.png";
 
-                    CX2WStat.GetMedia(port, serialNo);
-                    string materialType = serialNo.ToString();
+                    CX2WStat.GetMedia(port, buffer);
+                    string materialType = buffer.ToString();
                     materialType = materialType.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                     switch (materialType)
                     {
@@ -329,7 +324,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         selectedPrinter = new List<Printer>
                     {
-                        new Printer(printerName, printCount, sir, fwVer, state, media, materialType,img,img1)
+                        new Printer(printerName, printCount, serialNo, fwVer, state, media, materialType,img,img1)
                     };
                     }
                 }

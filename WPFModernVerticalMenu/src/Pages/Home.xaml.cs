@@ -85,8 +85,7 @@ namespace WPFModernVerticalMenu.Pages
                 }
             }
 
-            List<Printer> listPrinter = new List<Printer>();
-            listPrinter = GetPrinters();
+            List<Printer> listPrinter = GetPrinters();
             if (listPrinter.Count == 0)
             {
                 TextBlockNoPrinters.Visibility = Visibility.Visible;
@@ -115,7 +114,7 @@ namespace WPFModernVerticalMenu.Pages
                 List<Printer> xresult = new List<Printer>();
                 // One 256-character buffer is passed in turn to the serial, firmware and media
                 // queries, so each result is read into a string before the next call.
-                StringBuilder Serialnr = new StringBuilder(256);
+                StringBuilder buffer = new StringBuilder(256);
                 String strport = GetPrinterPort.GetPortName(printerName);
 
                 // Branch order matters: a CX-02W name also contains "CX", so this branch excludes
@@ -129,8 +128,8 @@ namespace WPFModernVerticalMenu.Pages
                         PrintCount = CsjCx2Status.GetCounterL(porthandle).ToString();
                         RemainingPrint = CsjCx2Status.GetMediaCounter(porthandle).ToString();
 
-                        CsjCx2Status.GetSerialNo(porthandle, Serialnr);
-                        SerialNo = Serialnr.ToString().TrimEnd();
+                        CsjCx2Status.GetSerialNo(porthandle, buffer);
+                        SerialNo = buffer.ToString().TrimEnd();
                         
                         String sState = Module2.GetStateStr(porthandle);
 
@@ -139,14 +138,14 @@ namespace WPFModernVerticalMenu.Pages
                         else if (sState == "Printing") Image = "/Assets/blue.jpg";
                         else Image = "/Assets/red1.jpg";
 
-                        CsjCx2Status.GetFirmwVersion(porthandle, Serialnr);
-                        Version = Serialnr.ToString().TrimEnd();
+                        CsjCx2Status.GetFirmwVersion(porthandle, buffer);
+                        Version = buffer.ToString().TrimEnd();
 
 
 
-                        CsjCx2Status.GetMedia(porthandle, Serialnr);
+                        CsjCx2Status.GetMedia(porthandle, buffer);
                         Url = "/Assets/CX-02.png";
-                        string sPaper = Serialnr.ToString();
+                        string sPaper = buffer.ToString();
 
                         // Line breaks are stripped so the media reply can match the five-digit
                         // codes below. An unknown code is shown as the raw text.
@@ -185,19 +184,19 @@ namespace WPFModernVerticalMenu.Pages
                     PrintCount = CZ01Stat.GetCounterL(porthandle).ToString();
                     RemainingPrint = CZ01Stat.GetMediaCounter(porthandle).ToString();
 
-                    CZ01Stat.GetSerialNo(porthandle, Serialnr);
-                    SerialNo = Serialnr.ToString().TrimEnd();
+                    CZ01Stat.GetSerialNo(porthandle, buffer);
+                    SerialNo = buffer.ToString().TrimEnd();
 
                     if (sState == "Idle") Image = "/Assets/green1.jpg";
                     else if (sState == "Printing") Image = "/Assets/blue.jpg";
                     else Image = "/Assets/red1.jpg";
 
-                    CZ01Stat.GetFirmwVersion(porthandle, Serialnr);
-                    Version = Serialnr.ToString().TrimEnd();
+                    CZ01Stat.GetFirmwVersion(porthandle, buffer);
+                    Version = buffer.ToString().TrimEnd();
 
-                    CZ01Stat.GetMedia(porthandle, Serialnr);
+                    CZ01Stat.GetMedia(porthandle, buffer);
                     Url = "/Assets/CZ-01.png";
-                    string sPaper = Serialnr.ToString();
+                    string sPaper = buffer.ToString();
 
 
                     sPaper = sPaper.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
@@ -227,8 +226,8 @@ namespace WPFModernVerticalMenu.Pages
                     remainingCount -= 50;
                     RemainingPrint = remainingCount.ToString();
 
-                    CyStat.GetSerialNo(porthandle, Serialnr);
-                        SerialNo = Serialnr.ToString().TrimEnd();
+                    CyStat.GetSerialNo(porthandle, buffer);
+                        SerialNo = buffer.ToString().TrimEnd();
 
                         String sState = Module1.GetStateStr(porthandle);
 
@@ -236,14 +235,14 @@ namespace WPFModernVerticalMenu.Pages
                         else if (sState == "Printing") Image = "/Assets/blue.jpg";
                         else Image = "/Assets/red1.jpg";
 
-                        CyStat.GetFirmwVersion(porthandle, Serialnr);
-                        Version = Serialnr.ToString().TrimEnd();
+                        CyStat.GetFirmwVersion(porthandle, buffer);
+                        Version = buffer.ToString().TrimEnd();
 
 
 
                         Url = "/Assets/CY.png";
-                        CyStat.GetMedia(porthandle, Serialnr);
-                        string sPaper = Serialnr.ToString();
+                        CyStat.GetMedia(porthandle, buffer);
+                        string sPaper = buffer.ToString();
 
                         sPaper = sPaper.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                         switch (sPaper)
@@ -268,20 +267,20 @@ namespace WPFModernVerticalMenu.Pages
                         PrintCount = CX2WStat.GetCounterL(porthandle).ToString();
                         RemainingPrint = CX2WStat.GetMediaCounter(porthandle).ToString();
 
-                        CX2WStat.GetSerialNo(porthandle, Serialnr);
-                        SerialNo = Serialnr.ToString().TrimEnd();
+                        CX2WStat.GetSerialNo(porthandle, buffer);
+                        SerialNo = buffer.ToString().TrimEnd();
 
                         String sState = Module4.GetStateStr(porthandle);
                         if (sState == "Idle") Image = "/Assets/green1.jpg";
                         else if (sState == "Printing") Image = "/Assets/blue.jpg";
                         else Image = "/Assets/red1.jpg";
 
-                        CX2WStat.GetFirmwVersion(porthandle, Serialnr);
-                        Version = Serialnr.ToString().TrimEnd();
+                        CX2WStat.GetFirmwVersion(porthandle, buffer);
+                        Version = buffer.ToString().TrimEnd();
 
                         Url = "/Assets/CX-02W.png";
-                        CX2WStat.GetMedia(porthandle, Serialnr);
-                        string sPaper = Serialnr.ToString();
+                        CX2WStat.GetMedia(porthandle, buffer);
+                        string sPaper = buffer.ToString();
 
                         sPaper = sPaper.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                         switch (sPaper)
