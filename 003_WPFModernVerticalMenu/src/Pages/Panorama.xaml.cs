@@ -85,8 +85,7 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         public int CheckEnvironment()
         {
-            OperatingSystem OS;
-            OS = System.Environment.OSVersion;
+            OperatingSystem OS = System.Environment.OSVersion;
             if (OS.Platform == PlatformID.Win32NT)
             {
                 OS_Version = OS.Version.Major;
@@ -98,11 +97,11 @@ namespace WPFModernVerticalMenu.Pages
 
             if (IntPtr.Size == 4)
             {
-                return (32);
+                return 32;
             }
             else
             {
-                return (64);
+                return 64;
             }
         }
 
@@ -310,8 +309,7 @@ namespace WPFModernVerticalMenu.Pages
             // first, so DevidePanoramaImage fails for the file and the print loop says so.
             try
             {
-                System.Drawing.Rectangle srcRect;
-                srcRect = new System.Drawing.Rectangle();
+                System.Drawing.Rectangle srcRect = new System.Drawing.Rectangle();
 
                 if (sBmpSrc != null)
                 {
@@ -399,8 +397,8 @@ namespace WPFModernVerticalMenu.Pages
             scaleHeight = imgDst.Height / imgSrc.PixelHeight;
             scale = Math.Max(scaleWidth, scaleHeight);
             // スケールされた画像
-            int scaleImgWidth = Convert.ToInt32(Math.Ceiling(((scale * imgSrc.PixelWidth))));
-            int scaleImgHeight = Convert.ToInt32(Math.Ceiling((scale * imgSrc.PixelHeight)));
+            int scaleImgWidth = Convert.ToInt32(Math.Ceiling(scale * imgSrc.PixelWidth));
+            int scaleImgHeight = Convert.ToInt32(Math.Ceiling(scale * imgSrc.PixelHeight));
             RenderTargetBitmap targetBitmap = new RenderTargetBitmap(scaleImgWidth, scaleImgHeight, 96, 96, PixelFormats.Default);
             DrawingVisual drawingVisual = new DrawingVisual();
             using (DrawingContext drawingContext = drawingVisual.RenderOpen())
@@ -571,15 +569,15 @@ namespace WPFModernVerticalMenu.Pages
             bool isLast = false;
             bool isContPrint = false;  // set in WIN if there is a following job
             ClassPanoramaCommon.StructPanoramaImageParam sPanoImageParam = new ClassPanoramaCommon.StructPanoramaImageParam();
-            string sOvlIPPath = null;
+            string iccTblFilename = null;
 
             if (TextBox_ICCTblFilename.Text.Length > 0)
             {
-                sOvlIPPath = TextBox_ICCTblFilename.Text;
+                iccTblFilename = TextBox_ICCTblFilename.Text;
             }
             else
             {
-                sOvlIPPath = null;       // If there is no overlapping table setting ,Set "null"
+                iccTblFilename = null;       // If there is no overlapping table setting ,Set "null"
             }
 
             // Called once per photo, before its first panel is processed.
@@ -605,7 +603,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     //처음것
                     sLutPath = TextBox_LUTFilename.Text;
-                    nRet = PanoramaModule.Pano_ProcImage1st(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref sOvlIPPath, ref sLutPath);
+                    nRet = PanoramaModule.Pano_ProcImage1st(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref iccTblFilename, ref sLutPath);
                     if (nRet < 0)
                     {
                         break;
@@ -615,7 +613,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     //중간
                     sLutPath = TextBox_LUTFilename.Text;
-                    nRet = PanoramaModule.Pano_ProcImageMid(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref sOvlIPPath, ref sLutPath);
+                    nRet = PanoramaModule.Pano_ProcImageMid(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref iccTblFilename, ref sLutPath);
                     if (nRet < 0)
                     {
                         break;
@@ -625,7 +623,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     //마지막것
                     sLutPath = TextBox_LUTFilename.Text;
-                    nRet = PanoramaModule.Pano_ProcImageLast(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref sOvlIPPath, ref sLutPath);
+                    nRet = PanoramaModule.Pano_ProcImageLast(ref sBmpPanoramaTbl[i], ref sPanoImageParam, ref iccTblFilename, ref sLutPath);
                     if (nRet < 0)
                     {
                         break;

@@ -229,7 +229,7 @@ namespace WPFModernVerticalMenu.Pages
         private int MakePortList()
         {
             string prtPort = null;
-            string TblPrt  = null;
+            string printerName = null;
             int    iPrt    = 0;
 
             try
@@ -238,25 +238,25 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     try
                     {
-                        // TblPrt is passed by ref, and the name added to the list is its value
+                        // printerName is passed by ref, and the name added to the list is its value
                         // after the call.
-                        TblPrt = prt;
-                        prtPort = GetPrinterPortPano.GetPortName(ref TblPrt);
+                        printerName = prt;
+                        prtPort = GetPrinterPortPano.GetPortName(ref printerName);
                         // Only USB-connected printers whose names contain "CX" are listed. iPrt
                         // counts every USB printer, listed or not.
                         if (!string.IsNullOrEmpty(prtPort) && prtPort.Contains("USB"))
                         {
                             iPrt++;
-                            if (TblPrt.Contains("CX"))  // Panorama printer CX02 and CX02W
+                            if (printerName.Contains("CX"))  // Panorama printer CX02 and CX02W
                             {
-                                ComboBox.Items.Add(TblPrt);
+                                ComboBox.Items.Add(printerName);
                             }
                         }
                     }
                     catch (Exception ex)
                     {
                         // A failing printer is logged and skipped; enumeration continues.
-                        Logger.Error(ex, $"Error processing printer {TblPrt}.");
+                        Logger.Error(ex, $"Error processing printer {printerName}.");
                     }
                 }
             }
@@ -702,11 +702,11 @@ namespace WPFModernVerticalMenu.Pages
                 param.numOfDiv = (uint)Convert.ToInt32(Numeric_NumOfDiv.SelectedItem.ToString());
                 // The overlap in divide units is the selection times 300: "2" gives 600, "1" gives
                 // 300. MakePanoramaImage computes the same product, and the two must agree.
-                param.overlapWidth = (uint)(Convert.ToInt32(Numeric_OverlapWidth * 300d));
+                param.overlapWidth = (uint)Convert.ToInt32(Numeric_OverlapWidth * 300d);
                 param.srcWidth = (uint)this.sBmpSrc.Width;
                 param.srcHeight = (uint)this.sBmpSrc.Height;
-                param.dstWidth = (uint)(PAPER_SIZE_WIDTH);
-                param.dstHeight = (uint)(PAPER_SIZE_HEIGHT);
+                param.dstWidth = (uint)PAPER_SIZE_WIDTH;
+                param.dstHeight = (uint)PAPER_SIZE_HEIGHT;
 
                 ret = PanoramaModule.Pano_DivImage(ref sBmpPanoramaTbl, ref sBmpSrc, ref param);
                 Logger.Debug($"Division process result: {ret}");
@@ -763,7 +763,7 @@ namespace WPFModernVerticalMenu.Pages
                     Logger.Debug($"Processing image segment {i + 1} of {Numeric_NumOfDiv.SelectedItem}.");
                     string iccLutTblFilename;
 
-                    if (i == (int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1))
+                    if (i == int.Parse(Numeric_NumOfDiv.SelectedItem.ToString()) - 1)
                     {
                         /* 1st block */
                         Logger.Debug("Processing first image segment.");
