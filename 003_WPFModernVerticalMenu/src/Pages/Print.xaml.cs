@@ -86,7 +86,7 @@ namespace WPFModernVerticalMenu.Pages
             public string Text;
             public int Number;
             public override string ToString() { return Text; }
-            public ComboItem(string S, int I) { Text = S; Number = I; }
+            public ComboItem(string text, int number) { Text = text; Number = number; }
         }
 
         /// <summary>
@@ -95,14 +95,10 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         private int MakePortList()
         {
-            string portName = null;
-            string printerName = null;
-            int iSetPrinterCnt = 0;
-            foreach (string printer in PrinterSettings.InstalledPrinters)
+            int count = 0;
+            foreach (string printerName in PrinterSettings.InstalledPrinters)
             {
-                printerName = printer;
-
-                portName = GetPrinterPort.GetPortName(printerName);
+                string portName = GetPrinterPort.GetPortName(printerName);
                 // This buffer is filled by GetMedia, and its capacity of 256 is the room given to
                 // the call.
                 StringBuilder mediaBuffer = new StringBuilder(256);
@@ -115,7 +111,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         // This counts every printer on a USB port, including those left out of the
                         // combo for status or media, and including families not matched below.
-                        iSetPrinterCnt++;
+                        count++;
                         // Names containing "W" are excluded here, so a "CX-02W" name reaches the
                         // last branch instead of this one.
                         if (printerName.Contains("CX") && !printerName.Contains("W"))
@@ -261,7 +257,7 @@ namespace WPFModernVerticalMenu.Pages
                     }
                 }
             }
-            return iSetPrinterCnt;
+            return count;
         }
 
         /// <summary>
@@ -290,10 +286,7 @@ namespace WPFModernVerticalMenu.Pages
                 files = Dialog.FileNames;
                 for (int i = 0; i < files.Length; i++)
                 {
-                    string name = System.IO.Path.GetFileName(files[i]);
                     string fullPath = System.IO.Path.GetFullPath(files[i]);
-                    
-                    var info = new System.IO.FileInfo(files[i]);
 
                     UploadingFileList.Items.Add(fullPath);
                     
@@ -353,11 +346,8 @@ namespace WPFModernVerticalMenu.Pages
                             imgDisplay.Width = (int)(bitmapImage.PixelWidth * scale);
                         }
 
-                        float blankHeight;
-                        float blankWidth;
-
-                        blankHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
-                        blankWidth = (float)Panel1.ActualWidth - (float)imgDisplay.Width;
+                        float blankHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
+                        float blankWidth = (float)Panel1.ActualWidth - (float)imgDisplay.Width;
 
                         // The image is aligned to the top-left in the XAML, so half the spare
                         // space on each axis becomes the left and top margin to centre it. In the
@@ -405,11 +395,8 @@ namespace WPFModernVerticalMenu.Pages
                             imgDisplay.Width = (int)(bitmapImage.PixelWidth * scale);
                         }
 
-                        float blankHeight;
-                        float blankWidth;
-
-                        blankHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
-                        blankWidth = (float)Panel1.ActualWidth - (float)imgDisplay.Width;
+                        float blankHeight = (float)Panel1.ActualHeight - (float)imgDisplay.Height;
+                        float blankWidth = (float)Panel1.ActualWidth - (float)imgDisplay.Width;
 
                         imgDisplay.Margin = new Thickness(blankWidth / 2, blankHeight / 2, 0, 0);
                     }
@@ -433,7 +420,7 @@ namespace WPFModernVerticalMenu.Pages
                 if (path == null) path = new List<string>();
                 string[] ImgExtensions = { ".emf", ".wmf" ,".jpg", ".jpeg", ".jfif", ".jpe",".png", ".bmp", ".dib" ,".rle", ".gif"
                     ,".emz", ".wmz", ".tif", ".tiff", ".svg", ".ico" };
-                string[] FileList = ((string[])e.Data.GetData(DataFormats.FileDrop));
+                string[] FileList = (string[])e.Data.GetData(DataFormats.FileDrop);
                 foreach (string filepath in FileList)
                 {
                     // The extension is lowercased so ".JPG" also passes. Each rejected file shows
@@ -447,10 +434,7 @@ namespace WPFModernVerticalMenu.Pages
                     }
                     else
                     {
-                        string name = System.IO.Path.GetFileName(filepath);
-                        string fileName = System.IO.Path.GetFileName(filepath);
                         string fullPath = System.IO.Path.GetFullPath(filepath);
-                        var info = new System.IO.FileInfo(filepath);
 
                         UploadingFileList.Items.Add(fullPath);
                         
@@ -474,7 +458,7 @@ namespace WPFModernVerticalMenu.Pages
         string photo;
 
 
-        int PrnCount = 0, HasMore = 0;
+        int PrnCount = 0, pagesLeft = 0;
         Devmode1.PRINT_SETTING PrnSet;
 
 
@@ -550,11 +534,11 @@ namespace WPFModernVerticalMenu.Pages
                         SetPrintSettingInfo();
                         Devmode1.PrintSetting(PrnSet, ref pd);
                         
-                        // PrintPage decrements HasMore and asks for another page while it stays
+                        // PrintPage decrements pagesLeft and asks for another page while it stays
                         // above zero, so one Print call draws the same photo MultiCut times. For
                         // example, MultiCut 2 gives two pages, and 0 or 1 gives one page. This
                         // value must be set before Print.
-                        HasMore = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
+                        pagesLeft = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
                         try
                         {
                             // PrintDocument.Print runs the PrintPage callbacks before it returns.
@@ -611,7 +595,7 @@ namespace WPFModernVerticalMenu.Pages
         /// Picks the print orientation for one file, rotating and rewriting the file when needed.
         /// It returns the chosen orientation code.
         /// </summary>
-        public int DetermineAndDisplayOrientation(string rute)
+        public int DetermineAndDisplayOrientation(string imagePath)
         {
             if (media != null)
             {
@@ -633,24 +617,24 @@ namespace WPFModernVerticalMenu.Pages
                     // rotated and PrnSet.Orientation keeps the value it came in with (3 for AUTO).
                     if (mediaMatches.Count >= 2 && paperMatches.Count >= 2)
                     {
-                        // 첫 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "width" 변수에 저장합니다.
-                        double width = double.Parse(mediaMatches[0].Value);
-                        // 첫 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "height" 변수에 저장합니다.
-                        double height = double.Parse(mediaMatches[1].Value);
+                        // 첫 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "mediaWidth" 변수에 저장합니다.
+                        double mediaWidth = double.Parse(mediaMatches[0].Value);
+                        // 첫 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "mediaHeight" 변수에 저장합니다.
+                        double mediaHeight = double.Parse(mediaMatches[1].Value);
 
-                        // 두 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "widthMatches" 변수에 저장합니다.
-                        double widthMatches = double.Parse(paperMatches[0].Value);
-                        // 두 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "heightMatches" 변수에 저장합니다.
-                        double heightMatches = double.Parse(paperMatches[1].Value);
+                        // 두 번째 "matches" 객체에서 첫 번째 일치된 숫자를 double로 변환하여 "paperWidth" 변수에 저장합니다.
+                        double paperWidth = double.Parse(paperMatches[0].Value);
+                        // 두 번째 "matches" 객체에서 두 번째 일치된 숫자를 double로 변환하여 "paperHeight" 변수에 저장합니다.
+                        double paperHeight = double.Parse(paperMatches[1].Value);
 
                         // 첫 번째 "matches" 객체에서 추출한 너비가 높이보다 작고, 두 번째 "matches" 객체에서 추출한 '너비'가 '높이'보다 크다면
-                        if (width < height)
+                        if (mediaWidth < mediaHeight)
                         {
 
-                            if (widthMatches > heightMatches)
+                            if (paperWidth > paperHeight)
                             {
 
-                                using (var image = new ImageMagick.MagickImage(rute))
+                                using (var image = new ImageMagick.MagickImage(imagePath))
                                 {
                                     // AutoOrient applies the file's stored orientation first, so
                                     // width and height are measured as the picture is viewed. A
@@ -676,7 +660,7 @@ namespace WPFModernVerticalMenu.Pages
                                         // of the same file take the w > h path and are not turned
                                         // again. A square image (w == h) is rotated once.
                                         image.Rotate(90);
-                                        image.Write(rute);
+                                        image.Write(imagePath);
                                         PrnSet.Orientation = 1;
                                     }
                                     image.Dispose();
@@ -686,7 +670,7 @@ namespace WPFModernVerticalMenu.Pages
                             else
                             {
 
-                                using (var image = new ImageMagick.MagickImage(rute))
+                                using (var image = new ImageMagick.MagickImage(imagePath))
                                 {
                                     image.AutoOrient();
                                     // 사진을 읽습니다.
@@ -704,7 +688,7 @@ namespace WPFModernVerticalMenu.Pages
                                     else
                                     {
                                         image.Rotate(90);
-                                        image.Write(rute);
+                                        image.Write(imagePath);
                                         PrnSet.Orientation = 2;
                                     }
                                     image.Dispose();
@@ -716,7 +700,7 @@ namespace WPFModernVerticalMenu.Pages
                         //그 외의 경우
                         else
                         {
-                            using (var image = new ImageMagick.MagickImage(rute))
+                            using (var image = new ImageMagick.MagickImage(imagePath))
                             {
                                 // 사진을 읽습니다.
                                 image.AutoOrient();
@@ -734,7 +718,7 @@ namespace WPFModernVerticalMenu.Pages
                                 else
                                 {
                                     image.Rotate(90);
-                                    image.Write(rute);
+                                    image.Write(imagePath);
                                     PrnSet.Orientation = 1;
                                 }
                                 image.Dispose();
@@ -758,7 +742,7 @@ namespace WPFModernVerticalMenu.Pages
             {
                 // Without a media string from a printer, the file is only read and never
                 // rewritten. The orientation is chosen from the photo's own aspect.
-                using (var image = new ImageMagick.MagickImage(rute))
+                using (var image = new ImageMagick.MagickImage(imagePath))
                 {
                     image.AutoOrient();
 
@@ -792,38 +776,26 @@ namespace WPFModernVerticalMenu.Pages
         {
             using (System.Drawing.Image img = System.Drawing.Image.FromFile(photo))
             {
-                float WHRatio = 0;
-                float actualImgWidth=0;
-                float actualImgHeight=0;
-
-
                 // Scale to fill the page rather than fit inside it: first match the page height,
                 // and if the result is too narrow, match the width instead. The negative margin
                 // centres the overflow, which falls off the page. Example: page 600x400, photo
                 // 4000x2000 gives ratio 0.2, so the image is 800x400 with side margin -100. A
                 // portrait photo 2000x3000 gives ratio 0.133, which is only 267 wide, so the width
                 // is matched with ratio 0.3 instead, giving 600x900 and a top margin of -250.
-                WHRatio = (float)e.PageBounds.Height / img.Height;
-                actualImgWidth = img.Width * WHRatio;
-                actualImgHeight = img.Height * WHRatio;
+                float ratio = (float)e.PageBounds.Height / img.Height;
+                float actualImgWidth = img.Width * ratio;
+                float actualImgHeight = img.Height * ratio;
                 if (actualImgWidth < e.PageBounds.Width)
                 {
-                    WHRatio = (float)e.PageBounds.Width / img.Width;
-                    actualImgWidth = img.Width * WHRatio;
-                    actualImgHeight = img.Height * WHRatio;
+                    ratio = (float)e.PageBounds.Width / img.Width;
+                    actualImgWidth = img.Width * ratio;
+                    actualImgHeight = img.Height * ratio;
                 }
 
-                float sideMargin;
-                float topMargin;
-
-
-                float blankWidth;
-                float blankHeight;
-
-                blankWidth = e.PageBounds.Width - actualImgWidth;
-                blankHeight = e.PageBounds.Height - actualImgHeight;
-                sideMargin = blankWidth / 2;
-                topMargin = blankHeight / 2;
+                float blankWidth = e.PageBounds.Width - actualImgWidth;
+                float blankHeight = e.PageBounds.Height - actualImgHeight;
+                float sideMargin = blankWidth / 2;
+                float topMargin = blankHeight / 2;
 
                 e.Graphics.DrawImage(img, sideMargin, topMargin, actualImgWidth, actualImgHeight);
 
@@ -831,8 +803,8 @@ namespace WPFModernVerticalMenu.Pages
                   
                 
                  
-                HasMore--;
-                e.HasMorePages = (HasMore > 0);
+                pagesLeft--;
+                e.HasMorePages = (pagesLeft > 0);
 
                 PrnCount++;
 

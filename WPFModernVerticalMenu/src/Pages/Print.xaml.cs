@@ -73,7 +73,7 @@ namespace WPFModernVerticalMenu.Pages
         private string media;
         private string[] files;
         private int PrnCount;
-        private int HasMore;
+        private int pagesLeft;
         private Devmode1.PRINT_SETTING PrnSet;
         private string photo;
         private int currentValue = 1;
@@ -110,19 +110,15 @@ namespace WPFModernVerticalMenu.Pages
         /// </summary>
         private int MakePortList()
         {
-            string portName = null;
-            string printName = null;
             int count = 0;
 
             try
             {
                 foreach (string printerName in PrinterSettings.InstalledPrinters)
                 {
-                    printName = printerName;
-
                     try
                     {
-                        portName = GetPrinterPort.GetPortName(printName);
+                        string portName = GetPrinterPort.GetPortName(printerName);
 
                         // Only USB ports are considered; network and virtual printers are never
                         // listed.
@@ -136,7 +132,7 @@ namespace WPFModernVerticalMenu.Pages
                             // Branch order matters: "CX" names containing "W" skip this branch and
                             // reach the "CX-02W" branch last. A name matching several families
                             // takes the first branch that matches.
-                            if (printName.Contains("CX") && !printName.Contains("W"))
+                            if (printerName.Contains("CX") && !printerName.Contains("W"))
                             {
                                 int hnd = CsjCx2Status.PortInitialize(portName);
                                 state = Module2.GetStateStr(hnd);
@@ -173,10 +169,10 @@ namespace WPFModernVerticalMenu.Pages
                                 // listed as long as its state is valid.
                                 if (!string.IsNullOrEmpty(mediaString) && state != "ERROR" && !string.IsNullOrEmpty(state))
                                 {
-                                    ComboBox.Items.Add(printName);
+                                    ComboBox.Items.Add(printerName);
                                 }
                             }
-                            else if (printName.Contains("CZ"))
+                            else if (printerName.Contains("CZ"))
                             {
                                 int hnd = CZ01Stat.PortInitialize(portName);
                                 state = Module3.GetStateStr(hnd);
@@ -202,10 +198,10 @@ namespace WPFModernVerticalMenu.Pages
 
                                 if (!string.IsNullOrEmpty(mediaString) && state != "ERROR" && !string.IsNullOrEmpty(state))
                                 {
-                                    ComboBox.Items.Add(printName);
+                                    ComboBox.Items.Add(printerName);
                                 }
                             }
-                            else if (printName.Contains("CY"))
+                            else if (printerName.Contains("CY"))
                             {
                                 int hnd = CyStat.PortInitialize(portName);
                                 state = Module1.GetStateStr(hnd);
@@ -237,10 +233,10 @@ namespace WPFModernVerticalMenu.Pages
 
                                 if (!string.IsNullOrEmpty(mediaString) && state != "ERROR" && !string.IsNullOrEmpty(state))
                                 {
-                                    ComboBox.Items.Add(printName);
+                                    ComboBox.Items.Add(printerName);
                                 }
                             }
-                            else if (printName.Contains("CX-02W"))
+                            else if (printerName.Contains("CX-02W"))
                             {
                                 int hnd = CX2WStat.PortInitialize(portName);
                                 state = Module4.GetStateStr(hnd);
@@ -266,14 +262,14 @@ namespace WPFModernVerticalMenu.Pages
 
                                 if (!string.IsNullOrEmpty(mediaString) && state != "ERROR" && !string.IsNullOrEmpty(state))
                                 {
-                                    ComboBox.Items.Add(printName);
+                                    ComboBox.Items.Add(printerName);
                                 }
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        Logger.Error(ex, $"Error processing printer {printName}. Port name or initialization failed.");
+                        Logger.Error(ex, $"Error processing printer {printerName}. Port name or initialization failed.");
 
                         // The warning is shown at most once per enumeration pass, however many
                         // printers fail.
@@ -327,7 +323,7 @@ namespace WPFModernVerticalMenu.Pages
             openFileDialog.Multiselect = true;
             openFileDialog.Filter = "*.emf; *.wmf; *.jpg; *.jpeg; *.jfif; *.jpe; *.png; *.bmp; *.dib; *.rle; *.gif; *.emz; *.wmz; *.tif; *.tiff; *.svg; *.ico)|*.emf;*.wmf;*.jpg;*.jpeg;*.jfif;*.jpe;*.png;*.bmp;*.dib;*.rle;*.gif;*.emz;*.wmz;*.tif;*.tiff;*.svg;*.ico";
 
-            Nullable<bool> dialogOK = openFileDialog.ShowDialog();
+            bool? dialogOK = openFileDialog.ShowDialog();
             if (dialogOK == true)
             {
                 files = openFileDialog.FileNames;
@@ -604,7 +600,7 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         // PrintPage decrements this once per page and asks for another page while it
                         // stays above zero.
-                        HasMore = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
+                        pagesLeft = PaperCY02.PaperSize[PaperSize.SelectedIndex].MultiCut;
                         try
                         {
                             printdocument.Print();
@@ -661,11 +657,11 @@ namespace WPFModernVerticalMenu.Pages
         /// Picks the driver orientation for one photo from the loaded media, the chosen paper and
         /// the photo's shape. It reads PrnSet.Orientation as set from the Orientation combo (3
         /// Auto, 1 Landscape, 2 Portrait) and may replace it. It also rotates a photo that is not
-        /// wider than tall by 90 degrees and saves it back to route. If media or the paper text
+        /// wider than tall by 90 degrees and saves it back to imagePath. If media or the paper text
         /// holds fewer than two numbers, for example "Empty", nothing changes and Auto (3) stays in
         /// PrnSet. Returns the resulting orientation.
         /// </summary>
-        public int DetermineAndDisplayOrientation(string route)
+        public int DetermineAndDisplayOrientation(string imagePath)
         {
             int retryCount = 0;
 
@@ -696,11 +692,11 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 if (paperWidth > paperHeight)
                                 {
-                                    // The file at route is overwritten by the Write calls below
+                                    // The file at imagePath is overwritten by the Write calls below
                                     // whenever the image is rotated, so the caller's photo on disk
                                     // changes and PrintPage later reads the rotated pixels from
                                     // the same path.
-                                    using (MagickImage image = new MagickImage(route))
+                                    using (MagickImage image = new MagickImage(imagePath))
                                     {
                                         // EXIF orientation is applied before measuring, so width
                                         // and height are the upright ones. When rotated, the
@@ -734,7 +730,7 @@ namespace WPFModernVerticalMenu.Pages
                                             // Auto and Landscape then become 1, and Portrait
                                             // becomes 1 as well.
                                             image.Rotate(90);
-                                            image.Write(route);
+                                            image.Write(imagePath);
 
                                             if (PrnSet.Orientation == 3)
                                             {
@@ -754,7 +750,7 @@ namespace WPFModernVerticalMenu.Pages
                                 }
                                 else
                                 {
-                                    using (MagickImage image = new MagickImage(route))
+                                    using (MagickImage image = new MagickImage(imagePath))
                                     {
                                         image.AutoOrient();
 
@@ -779,7 +775,7 @@ namespace WPFModernVerticalMenu.Pages
                                         else
                                         {
                                             image.Rotate(90);
-                                            image.Write(route);
+                                            image.Write(imagePath);
 
                                             if (PrnSet.Orientation == 3)
                                             {
@@ -800,7 +796,7 @@ namespace WPFModernVerticalMenu.Pages
                             }
                             else
                             {
-                                using (MagickImage image = new MagickImage(route))
+                                using (MagickImage image = new MagickImage(imagePath))
                                 {
                                     image.AutoOrient();
 
@@ -825,7 +821,7 @@ namespace WPFModernVerticalMenu.Pages
                                     else
                                     {
                                         image.Rotate(90);
-                                        image.Write(route);
+                                        image.Write(imagePath);
 
                                         if (PrnSet.Orientation == 3)
                                         {
@@ -851,7 +847,7 @@ namespace WPFModernVerticalMenu.Pages
                         // No loaded media is known, so the photo is only measured, never rotated
                         // or rewritten. Wide photos map Auto and Landscape to 2 and Portrait to 1;
                         // others map Auto and Landscape to 1 and keep Portrait at 2.
-                        using (MagickImage image = new MagickImage(route))
+                        using (MagickImage image = new MagickImage(imagePath))
                         {
                             image.AutoOrient();
 
@@ -954,11 +950,11 @@ namespace WPFModernVerticalMenu.Pages
 
                 e.Graphics.DrawImage(image, centerX, centerY, imageWidth, imageHeight);
 
-                // HasMore is shared across PrintPage calls; with 2 left before this page, the
+                // pagesLeft is shared across PrintPage calls; with 2 left before this page, the
                 // count drops to 1 and one more page is requested.
-                HasMore -= 1;
+                pagesLeft -= 1;
 
-                if (HasMore > 0)
+                if (pagesLeft > 0)
                 {
                     e.HasMorePages = true;
                 }
@@ -1454,10 +1450,10 @@ namespace WPFModernVerticalMenu.Pages
                 return Text;
             }
 
-            public ComboItem(string S, int I)
+            public ComboItem(string text, int number)
             {
-                Text = S;
-                Number = I;
+                Text = text;
+                Number = number;
             }
         }
     }
