@@ -34,10 +34,10 @@ namespace WPFModernVerticalMenu.Pages
                 return this.Text;
             }
 
-            public ComboItem(string S, int I)
+            public ComboItem(string text, int number)
             {
-                this.Text = S;
-                this.Number = I;
+                this.Text = text;
+                this.Number = number;
             }
         }
 
@@ -65,7 +65,7 @@ namespace WPFModernVerticalMenu.Pages
         /// Printer paper number, set by PrinterSupportsPaperSize and read by PrintToPrinter.
         /// </summary>
         private int PAPER_SIZE;
-        private int PrnCount = 0, HasMore = 0;
+        private int PrnCount = 0, pagesLeft = 0;
         private string photo;
         private List<string> photos;
         private int photoIndex = 0, totalPhotos = 0;
@@ -140,14 +140,12 @@ namespace WPFModernVerticalMenu.Pages
             // one.
             if (Directory.Exists(userInput) && currentPath == path.Text && !path.Text.Contains("CitizenHotFolder"))
             {
-                folderPath = "CitizenHotFolder";
-                folderPath = System.IO.Path.Combine(path.Text, folderPath);
+                folderPath = System.IO.Path.Combine(path.Text, "CitizenHotFolder");
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);
                 }
-                picturesDone = "PhotoArchive";
-                picturesDone = System.IO.Path.Combine(path.Text, picturesDone);
+                picturesDone = System.IO.Path.Combine(path.Text, "PhotoArchive");
                 if (!Directory.Exists(picturesDone))
                 {
                     Directory.CreateDirectory(picturesDone);
@@ -156,14 +154,12 @@ namespace WPFModernVerticalMenu.Pages
             }
             if (Directory.Exists(userInput) && currentPath != path.Text && !path.Text.Contains("CitizenHotFolder"))
             {
-                folderPath = "CitizenHotFolder";
-                folderPath = System.IO.Path.Combine(path.Text, folderPath);
+                folderPath = System.IO.Path.Combine(path.Text, "CitizenHotFolder");
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);
                 }
-                picturesDone = "PhotoArchive";
-                picturesDone = System.IO.Path.Combine(path.Text, picturesDone);
+                picturesDone = System.IO.Path.Combine(path.Text, "PhotoArchive");
                 if (!Directory.Exists(picturesDone))
                 {
                     Directory.CreateDirectory(picturesDone);
@@ -414,9 +410,9 @@ namespace WPFModernVerticalMenu.Pages
                 // Only ask for confirmation if autoprint is not enabled and there are files
                 if (createdFilePaths.Count != 0)
                 {
-                    MessageBoxResult mes = MessageBox.Show("You have photos in the folder. Press yes if you want to reprint.", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Question);
+                    MessageBoxResult result = MessageBox.Show("You have photos in the folder. Press yes if you want to reprint.", "Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Question);
 
-                    if (mes == MessageBoxResult.Yes)
+                    if (result == MessageBoxResult.Yes)
                     {
                         SelectedColumn1Values = new List<string>();
                         SelectedColumn2Values = new List<string>();
@@ -437,13 +433,13 @@ namespace WPFModernVerticalMenu.Pages
                         createdFilePaths.Clear();
                         DistributePrintJob(filePaths, SelectedColumn1Values, SelectedColumn2Values);
                     }
-                    else if (mes == MessageBoxResult.No)
+                    else if (result == MessageBoxResult.No)
                     {
                         // Answering No moves every waiting file to the archive unprinted, so it is
                         // not offered again.
                         filePaths = new List<string>(createdFilePaths);
                         foreach (var file in filePaths)
-                            Movefiles(file);
+                            MoveFiles(file);
                         filePaths.Clear();
                         createdFilePaths.Clear();
                     }
@@ -461,13 +457,11 @@ namespace WPFModernVerticalMenu.Pages
         private int MakePortList()
         {
             string PortName;
-            string PrinterName = null;
             string size;
             string menu;
             string remaining;
             string state;
 
-            int iRet = 0;
             int count = 0;
             int hnd;
 
@@ -477,10 +471,9 @@ namespace WPFModernVerticalMenu.Pages
 
             StringBuilder MediaBuffer = new StringBuilder(256);
 
-            foreach (string strPrinterName in PrinterSettings.InstalledPrinters)
+            foreach (string printerName in PrinterSettings.InstalledPrinters)
             {
-                PrinterName = strPrinterName;
-                PortName = GetPrinterPort.GetPortName(PrinterName);
+                PortName = GetPrinterPort.GetPortName(printerName);
                 if (!string.IsNullOrEmpty(PortName))
                 {
                     // Only printers on a USB port are queried and counted. The return value counts
@@ -489,13 +482,13 @@ namespace WPFModernVerticalMenu.Pages
                     {
                         count++;
 
-                        if (PrinterName.Contains("CX") && !PrinterName.Contains("W"))
+                        if (printerName.Contains("CX") && !printerName.Contains("W"))
                         {
                             hnd = CsjCx2Status.PortInitialize(PortName);
 
                             remaining = CsjCx2Status.GetMediaCounter(hnd).ToString();
                             state = Module2.GetStateStr(hnd);
-                            iRet = CsjCx2Status.GetMedia(hnd, MediaBuffer);
+                            CsjCx2Status.GetMedia(hnd, MediaBuffer);
                             string result = MediaBuffer.ToString();
                             result = result.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             // Media codes from the printer are mapped to size labels. An unknown
@@ -515,7 +508,7 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 DataItems.Add(new DataItem
                                 {
-                                    Column1 = PrinterName,
+                                    Column1 = printerName,
                                     Column2 = result,
                                     Column3 = state,
                                     Column4 = remaining,
@@ -525,7 +518,7 @@ namespace WPFModernVerticalMenu.Pages
                             }
                         }
 
-                        else if (PrinterName.Contains("CZ"))
+                        else if (printerName.Contains("CZ"))
                         {
                             hnd = CZ01Stat.PortInitialize(PortName);
 
@@ -535,7 +528,7 @@ namespace WPFModernVerticalMenu.Pages
                             if (state == "ERROR")
                                 continue;
                             remaining = CZ01Stat.GetMediaCounter(hnd).ToString();
-                            iRet = CZ01Stat.GetMedia(hnd, MediaBuffer);
+                            CZ01Stat.GetMedia(hnd, MediaBuffer);
                             string result = MediaBuffer.ToString();
                             result = result.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (result)
@@ -548,7 +541,7 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 DataItems.Add(new DataItem
                                 {
-                                    Column1 = PrinterName,
+                                    Column1 = printerName,
                                     Column2 = result,
                                     Column3 = state,
                                     Column4 = remaining,
@@ -558,7 +551,7 @@ namespace WPFModernVerticalMenu.Pages
                             }
                         }
 
-                        else if (PrinterName.Contains("CY"))
+                        else if (printerName.Contains("CY"))
                         {
                             hnd = CyStat.PortInitialize(PortName);
                             remaining = CyStat.GetMediaCounter(hnd).ToString();
@@ -568,7 +561,7 @@ namespace WPFModernVerticalMenu.Pages
                             remainingCount = remainingCount - 50;
                             remaining = remainingCount.ToString();
                             state = Module1.GetStateStr(hnd);
-                            iRet = CyStat.GetMedia(hnd, MediaBuffer);
+                            CyStat.GetMedia(hnd, MediaBuffer);
                             string result = MediaBuffer.ToString();
                             result = result.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (result)
@@ -585,7 +578,7 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 DataItems.Add(new DataItem
                                 {
-                                    Column1 = PrinterName,
+                                    Column1 = printerName,
                                     Column2 = result,
                                     Column3 = state,
                                     Column4 = remaining,
@@ -595,12 +588,12 @@ namespace WPFModernVerticalMenu.Pages
                                 dataGrid.ItemsSource = DataItems;
                             }
                         }
-                        else if (PrinterName.Contains("CX-02W"))
+                        else if (printerName.Contains("CX-02W"))
                         {
                             hnd = CX2WStat.PortInitialize(PortName);
                             remaining = CX2WStat.GetMediaCounter(hnd).ToString();
                             state = Module4.GetStateStr(hnd);
-                            iRet = CX2WStat.GetMedia(hnd, MediaBuffer);
+                            CX2WStat.GetMedia(hnd, MediaBuffer);
                             string result = MediaBuffer.ToString();
                             result = result.Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                             switch (result)
@@ -614,7 +607,7 @@ namespace WPFModernVerticalMenu.Pages
                             {
                                 DataItems.Add(new DataItem
                                 {
-                                    Column1 = PrinterName,
+                                    Column1 = printerName,
                                     Column2 = result,
                                     Column3 = state,
                                     Column4 = remaining,
@@ -725,7 +718,7 @@ namespace WPFModernVerticalMenu.Pages
                 string filePath = filePaths[fileIndex];
                 // selectedColumn2Values holds each printer's media label, in the same order as the
                 // printer names.
-                string media = selectedColumn2Values[(lastUsedPrinterIndex % selectedColumn2Values.Count)];
+                string media = selectedColumn2Values[lastUsedPrinterIndex % selectedColumn2Values.Count];
 
                 try
                 {
@@ -801,8 +794,8 @@ namespace WPFModernVerticalMenu.Pages
                     string nextFile = filePaths[fileIndex + 1];
                     DetermineOrientation(nextFile);
                     PrintToPrinter(new List<string> { filePaths[fileIndex], filePaths[fileIndex + 1] }, currentPrinterName);
-                    Movefiles(filePaths[fileIndex]);
-                    Movefiles(filePaths[fileIndex + 1]);
+                    MoveFiles(filePaths[fileIndex]);
+                    MoveFiles(filePaths[fileIndex + 1]);
                     // Together with the for loop's own increment, this skips the partner file.
                     fileIndex++; // Skip the next file in the next iteration
                 }
@@ -810,7 +803,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     DetermineAndDisplayOrientation(filePath, media);
                     PrintToPrinter(new List<string> { filePath }, currentPrinterName);
-                    Movefiles(filePath);
+                    MoveFiles(filePath);
                 }
 
                 return true; // Indicate that a print job was successfully processed
@@ -837,7 +830,7 @@ namespace WPFModernVerticalMenu.Pages
         {
             foreach (string file in filePaths)
             {
-                Movefiles(file);
+                MoveFiles(file);
             }
         }
 
@@ -851,7 +844,7 @@ namespace WPFModernVerticalMenu.Pages
                 && directoryPath.Trim() == "(6x4)";
         }
 
-        private void Movefiles(string file)
+        private void MoveFiles(string file)
         {
             // Get the source and destination file paths
             string fileName = System.IO.Path.GetFileName(file);
@@ -874,9 +867,9 @@ namespace WPFModernVerticalMenu.Pages
             }
         }
 
-        public int DetermineOrientation(string rute)
+        public int DetermineOrientation(string imagePath)
         {
-            using (MagickImage magickImage = new MagickImage(rute))
+            using (MagickImage magickImage = new MagickImage(imagePath))
             {
                 // AutoOrient applies the EXIF rotation first, so width and height compare as the
                 // photo is viewed.
@@ -893,7 +886,7 @@ namespace WPFModernVerticalMenu.Pages
                     // Portrait images are turned 90 degrees and written over the source file, so
                     // the archived copy is the rotated one.
                     magickImage.Rotate(90);
-                    magickImage.Write(rute);
+                    magickImage.Write(imagePath);
                     PrnSet.Orientation = 1;
                 }
             }
@@ -901,9 +894,9 @@ namespace WPFModernVerticalMenu.Pages
             return PrnSet.Orientation;
         }
 
-        public int DetermineAndDisplayOrientation(string rute, string media)
+        public int DetermineAndDisplayOrientation(string imagePath, string media)
         {
-            string directoryPath = Path.GetDirectoryName(rute);
+            string directoryPath = Path.GetDirectoryName(imagePath);
             int lastBackslashIndex = directoryPath.LastIndexOf("\\");
             if (lastBackslashIndex != -1)
             {
@@ -929,7 +922,7 @@ namespace WPFModernVerticalMenu.Pages
                 {
                     if (directoryX > directoryY)
                     {
-                        using (MagickImage image = new MagickImage(rute))
+                        using (MagickImage image = new MagickImage(imagePath))
                         {
                             image.AutoOrient();
                             int width = (int)image.Width;
@@ -942,14 +935,14 @@ namespace WPFModernVerticalMenu.Pages
                             else
                             {
                                 image.Rotate(90);
-                                image.Write(rute);
+                                image.Write(imagePath);
                                 PrnSet.Orientation = 1;
                             }
                         }
                     }
                     else
                     {
-                        using (MagickImage image = new MagickImage(rute))
+                        using (MagickImage image = new MagickImage(imagePath))
                         {
                             image.AutoOrient();
                             int width = (int)image.Width;
@@ -962,7 +955,7 @@ namespace WPFModernVerticalMenu.Pages
                             else
                             {
                                 image.Rotate(90);
-                                image.Write(rute);
+                                image.Write(imagePath);
                                 PrnSet.Orientation = 2;
                             }
                         }
@@ -970,7 +963,7 @@ namespace WPFModernVerticalMenu.Pages
                 }
                 else
                 {
-                    using (MagickImage image = new MagickImage(rute))
+                    using (MagickImage image = new MagickImage(imagePath))
                     {
                         image.AutoOrient();
                         int width = (int)image.Width;
@@ -983,7 +976,7 @@ namespace WPFModernVerticalMenu.Pages
                         else
                         {
                             image.Rotate(90);
-                            image.Write(rute);
+                            image.Write(imagePath);
                             PrnSet.Orientation = 1;
                         }
                     }
@@ -992,13 +985,13 @@ namespace WPFModernVerticalMenu.Pages
             return PrnSet.Orientation;
         }
 
-        private static bool IsFileInUse(string usedpath)
+        private static bool IsFileInUse(string filePath)
         {
             try
             {
                 // With FileShare.None the open fails with IOException while any other handle on
                 // the file is open.
-                using (FileStream inputStream = File.Open(usedpath, FileMode.Open, FileAccess.Read, FileShare.None))
+                using (FileStream inputStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     return false;
                 }
@@ -1009,14 +1002,14 @@ namespace WPFModernVerticalMenu.Pages
             }
         }
 
-        private bool PrinterSupportsPaperSize(string printerName, string myPath, out string directoryPath, string media)
+        private bool PrinterSupportsPaperSize(string printerName, string filePath, out string directoryPath, string media)
         {
             int i = 0;
 
             // The folder name is wrapped in parentheses to match the paper table names that
             // InitializeWatcher stripped when it made the folders. For example,
             // ...\CitizenHotFolder\6x4\a.jpg gives "(6x4)".
-            directoryPath = Path.GetDirectoryName(myPath);
+            directoryPath = Path.GetDirectoryName(filePath);
             int lastBackslashIndex = directoryPath.LastIndexOf("\\");
             if (lastBackslashIndex != -1)
             {

@@ -259,12 +259,12 @@ namespace WPFModernVerticalMenu.Pages
             public override string ToString()
             {
                 // ToString returns Text so lists show the label rather than the struct type.
-                return (Text); // Displayed as string
+                return Text; // Displayed as string
             }
-            public ComboItem(string S, int I)
+            public ComboItem(string text, int number)
             {
-                Text = S;
-                Number = I;
+                Text = text;
+                Number = number;
             }
         }
 
@@ -310,15 +310,13 @@ namespace WPFModernVerticalMenu.Pages
             // hot folder. Otherwise the text is used as the hot folder unchanged.
             if (Directory.Exists(myDirectory) && currentPath == path.Text && !path.Text.Contains("CitizenHotFolder"))
             {
-                folderPath = "CitizenHotFolder";
-                folderPath = Path.Combine(path.Text, folderPath);
+                folderPath = Path.Combine(path.Text, "CitizenHotFolder");
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);
                 }
 
-                picturesDone = "PhotoArchive";
-                picturesDone = Path.Combine(path.Text, picturesDone);
+                picturesDone = Path.Combine(path.Text, "PhotoArchive");
                 if (!Directory.Exists(picturesDone))
                 {
                     Directory.CreateDirectory(picturesDone);
@@ -327,15 +325,13 @@ namespace WPFModernVerticalMenu.Pages
             }
             else if (Directory.Exists(myDirectory) && currentPath != path.Text && !path.Text.Contains("CitizenHotFolder"))
             {
-                folderPath = "CitizenHotFolder";
-                folderPath = Path.Combine(path.Text, folderPath);
+                folderPath = Path.Combine(path.Text, "CitizenHotFolder");
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);
                 }
 
-                picturesDone = "PhotoArchive";
-                picturesDone = Path.Combine(path.Text, picturesDone);
+                picturesDone = Path.Combine(path.Text, "PhotoArchive");
                 if (!Directory.Exists(picturesDone))
                 {
                     Directory.CreateDirectory(picturesDone);
@@ -358,14 +354,14 @@ namespace WPFModernVerticalMenu.Pages
         {
             try
             {
-                string path = this.path.Text;
+                string folderText = path.Text;
                 // The parent folder is stored, so on restart PathTextBox appends the hot-folder
                 // name again instead of nesting it.
-                if (path.Contains("CitizenHotFolder"))
+                if (folderText.Contains("CitizenHotFolder"))
                 {
-                    path = System.IO.Path.GetDirectoryName(path);
+                    folderText = System.IO.Path.GetDirectoryName(folderText);
                 }
-                Properties.Settings.Default.PathText = path;
+                Properties.Settings.Default.PathText = folderText;
                 Properties.Settings.Default.Save();
 
                 // The backup is taken right after each save, so it holds the last written
@@ -992,9 +988,8 @@ namespace WPFModernVerticalMenu.Pages
         //Build the list of connected printers
         private int MakePortList()
         {
-            string mediaString, stat, mediCount;
+            string mediaString, stat, mediaCount;
             string portName = null;
-            string printerName = null;
             int count = 0;
 
             // DataItems is rebuilt from scratch on every call, once a second through the
@@ -1007,11 +1002,10 @@ namespace WPFModernVerticalMenu.Pages
             try
             {
                 StringBuilder paperTitle = new StringBuilder(256);
-                var listSelectedId = SaveSelectedIds();
+                var selectedIds = SaveSelectedIds();
 
-                foreach (string printer in PrinterSettings.InstalledPrinters)
+                foreach (string printerName in PrinterSettings.InstalledPrinters)
                 {
-                    printerName = printer;
                     // Only valid printers on a port whose name contains "USB" are listed. The
                     // return value counts those printers, not rows added, and is 0 after an
                     // unexpected error.
@@ -1030,7 +1024,7 @@ namespace WPFModernVerticalMenu.Pages
                             if (printerName.Contains("CX") && !printerName.Contains("W"))
                             {
                                 int hnd = CsjCx2Status.PortInitialize(portName);
-                                mediCount = CsjCx2Status.GetMediaCounter(hnd).ToString();
+                                mediaCount = CsjCx2Status.GetMediaCounter(hnd).ToString();
                                 stat = Module2.GetStateStr(hnd); // STATUS
                                 CsjCx2Status.GetMedia(hnd, paperTitle);
                             }
@@ -1046,21 +1040,21 @@ namespace WPFModernVerticalMenu.Pages
                                 }
                                 else
                                 {
-                                    mediCount = CZ01Stat.GetMediaCounter(hnd).ToString();
+                                    mediaCount = CZ01Stat.GetMediaCounter(hnd).ToString();
                                     CZ01Stat.GetMedia(hnd, paperTitle);
                                 }
                             }
                             else if (printerName.Contains("CY"))
                             {
                                 int hnd = CyStat.PortInitialize(portName);
-                                mediCount = CyStat.GetMediaCounter(hnd).ToString();
+                                mediaCount = CyStat.GetMediaCounter(hnd).ToString();
                                 stat = Module1.GetStateStr(hnd); // STATUS
                                 CyStat.GetMedia(hnd, paperTitle);
                             }
                             else if (printerName.Contains("CX-02W"))
                             {
                                 int hnd = CX2WStat.PortInitialize(portName);
-                                mediCount = CX2WStat.GetMediaCounter(hnd).ToString();
+                                mediaCount = CX2WStat.GetMediaCounter(hnd).ToString();
                                 stat = Module4.GetStateStr(hnd); // STATUS
                                 CX2WStat.GetMedia(hnd, paperTitle);
                             }
@@ -1091,9 +1085,9 @@ namespace WPFModernVerticalMenu.Pages
                             // are dropped.
                             if (!string.IsNullOrEmpty(mediaString) &&
                                 !string.IsNullOrEmpty(stat) &&
-                                stat != "ERROR" && mediCount != "-1")
+                                stat != "ERROR" && mediaCount != "-1")
                             {
-                                DataItems.Add(new DataItem { Column1 = printerName, Column2 = mediaString, Column3 = stat, Column4 = mediCount });
+                                DataItems.Add(new DataItem { Column1 = printerName, Column2 = mediaString, Column3 = stat, Column4 = mediaCount });
 
                             }
                         }
@@ -1120,7 +1114,7 @@ namespace WPFModernVerticalMenu.Pages
                 isSpoolerWarningDisplayed = false;
 
                 dataGrid.ItemsSource = DataItems;
-                RestoreSelectedIds(listSelectedId);
+                RestoreSelectedIds(selectedIds);
 
                 // Duplicate the field selection:
                 foreach (var item in DataItems)
@@ -1308,9 +1302,9 @@ namespace WPFModernVerticalMenu.Pages
         /// is rotated 90° and written back over the source file, so the file on disk changes before
         /// printing.
         /// </summary>
-        public int DetermineOrientation(string rute)
+        public int DetermineOrientation(string imagePath)
         {
-            using (MagickImage image = new MagickImage(rute))
+            using (MagickImage image = new MagickImage(imagePath))
             {
                 image.AutoOrient();
 
@@ -1324,7 +1318,7 @@ namespace WPFModernVerticalMenu.Pages
                 else
                 {
                     image.Rotate(90);
-                    image.Write(rute); // Save the image after rotation
+                    image.Write(imagePath); // Save the image after rotation
                     PrnSet.Orientation = 1; // paramètre paysage
                 }
             }
@@ -1337,7 +1331,7 @@ namespace WPFModernVerticalMenu.Pages
         /// number is not smaller gives 1. If either side yields fewer than two numbers,
         /// PrnSet.Orientation is returned unchanged and the file is not touched.
         /// </summary>
-        public int DetermineAndDisplayOrientation(string rute, string media)
+        public int DetermineAndDisplayOrientation(string imagePath, string media)
         {
             int retryCount = 0;
 
@@ -1345,7 +1339,7 @@ namespace WPFModernVerticalMenu.Pages
             {
                 try
                 {
-                    string directoryPath = System.IO.Path.GetDirectoryName(rute);
+                    string directoryPath = System.IO.Path.GetDirectoryName(imagePath);
                     int lastSlashIndex = directoryPath.LastIndexOf("\\");
                     if (lastSlashIndex != -1)
                     {
@@ -1369,11 +1363,11 @@ namespace WPFModernVerticalMenu.Pages
                         {
                             if (directoryHeight > directoryWidth)
                             {
-                                return DetermineOrientationAndSet(rute, 1);
+                                return DetermineOrientationAndSet(imagePath, 1);
                             }
-                            return DetermineOrientationAndSet(rute, 2);
+                            return DetermineOrientationAndSet(imagePath, 2);
                         }
-                        return DetermineOrientationAndSet(rute, 1);
+                        return DetermineOrientationAndSet(imagePath, 1);
                     }
                     return PrnSet.Orientation;
                 }
@@ -1398,9 +1392,9 @@ namespace WPFModernVerticalMenu.Pages
         /// Same rotation as DetermineOrientation, but the caller picks the orientation value.
         /// Portrait files are overwritten rotated.
         /// </summary>
-        private int DetermineOrientationAndSet(string rute, short orientation)
+        private int DetermineOrientationAndSet(string imagePath, short orientation)
         {
-            using (MagickImage image = new MagickImage(rute))
+            using (MagickImage image = new MagickImage(imagePath))
             {
                 image.AutoOrient();
 
@@ -1414,7 +1408,7 @@ namespace WPFModernVerticalMenu.Pages
                 else
                 {
                     image.Rotate(90);
-                    image.Write(rute); // Save the image after rotation
+                    image.Write(imagePath); // Save the image after rotation
                     PrnSet.Orientation = orientation; // paramètre paysage
                 }
             }
@@ -1433,11 +1427,11 @@ namespace WPFModernVerticalMenu.Pages
         /// PrintToPrinter reads that field later, so this must be the last call made for the file
         /// about to print.
         /// </summary>
-        private bool PrinterSupportsPaperSize(string printerName, string myPath, out string directoryPath, string media)
+        private bool PrinterSupportsPaperSize(string printerName, string filePath, out string directoryPath, string media)
         {
             int i = 0;
 
-            directoryPath = System.IO.Path.GetDirectoryName(myPath);
+            directoryPath = System.IO.Path.GetDirectoryName(filePath);
             int lastSlashIndex = directoryPath.LastIndexOf("\\");
             if (lastSlashIndex != -1)
             {
