@@ -240,20 +240,20 @@ namespace WPFModernVerticalMenu.Pages
             {
                 return Text;
             }
-            public ComboItem(string S, int I)
+            public ComboItem(string text, int number)
             {
-                Text = S;
-                Number = I;
+                Text = text;
+                Number = number;
             }
         }
         public struct ComboInt
         {
             public int value;
             public int Number;
-            public ComboInt(int V, int I)
+            public ComboInt(int value, int number)
             {
-                value = V;
-                Number = I;
+                this.value = value;
+                Number = number;
             }
         }
 

@@ -32,10 +32,10 @@ namespace WPFModernVerticalMenu.Pages
             public string Text;
             public int Number;
             public override string ToString() { return this.Text; }
-            public ComboItem(string S, int I)
+            public ComboItem(string text, int number)
             {
-                this.Text = S;
-                this.Number = I;
+                this.Text = text;
+                this.Number = number;
             }
         }
 
@@ -44,10 +44,10 @@ namespace WPFModernVerticalMenu.Pages
             public int value;
             public int Number;
 
-            public ComboInt(int V, int I)
+            public ComboInt(int value, int number)
             {
-                this.value = V;
-                this.Number = I;
+                this.value = value;
+                this.Number = number;
             }
         }
 
